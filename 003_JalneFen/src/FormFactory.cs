@@ -19,9 +19,9 @@ namespace JalneFen
         }
 
         private readonly List<PluginInfo> _plugins = new();
-        private readonly List<(string Name, Type Type)> _legacyModules = new();
+        private readonly List<(string DisplayName, Type FormType)> _legacyModules = new();
 
-        public IReadOnlyList<(string Name, Type Type)> LegacyModules => _legacyModules;
+        public IReadOnlyList<(string DisplayName, Type FormType)> LegacyModules => _legacyModules;
 
         public IConfigurationForm CreateLegacyForm(Type formType)
             => (IConfigurationForm)Activator.CreateInstance(formType)!;
@@ -59,7 +59,7 @@ namespace JalneFen
                         // A type already registered as a plugin or legacy module is ignored, so
                         // file order decides which registration wins.
                         if (_plugins.Any(p => p.FormType == type) ||
-                            _legacyModules.Any(m => m.Type == type))
+                            _legacyModules.Any(m => m.FormType == type))
                             continue;
 
                         // Types marked as legacy modules are kept apart and never matched by

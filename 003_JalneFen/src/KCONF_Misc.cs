@@ -6,7 +6,6 @@ using System.Management;
 using System.Security.Cryptography;
 using Microsoft.Win32;
 using System.Net.NetworkInformation;
-using System.Text.Json;
 
 
 /// <summary>

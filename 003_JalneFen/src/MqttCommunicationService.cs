@@ -125,7 +125,7 @@ namespace JalneFen
         {
             try
             {
-                string payloadStr = System.Text.Encoding.UTF8.GetString(e.ApplicationMessage.PayloadSegment);
+                string payloadStr = System.Text.Encoding.UTF8.GetString(e.ApplicationMessage.PayloadSegment.Array!, e.ApplicationMessage.PayloadSegment.Offset, e.ApplicationMessage.PayloadSegment.Count);
                 var response = JObject.Parse(payloadStr);
                 string reqId = response["request_id"]?.ToString();
                 // Messages with no request_id cannot be matched to a request and are ignored.

@@ -308,7 +308,7 @@ namespace JalneFen.Forms
             if (_formFactory.LoadErrors.Count > 0)
             {
                 string detalle = string.Join("\n",
-                    _formFactory.LoadErrors.Select(x => x.Plugin + ": " + x.Error));
+                    _formFactory.LoadErrors.Select(x => x.FileName + ": " + x.Error));
                 MessageBox.Show(this, string.Format(Strings.ErrorPluginDiscoveryMessage, detalle),
                     Strings.ErrorPluginDiscoveryTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }

@@ -30,7 +30,6 @@ static class Program
             Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
         }
 
-        Application.SetHighDpiMode(HighDpiMode.SystemAware);
         Application.EnableVisualStyles();
         Application.SetCompatibleTextRenderingDefault(false);
 
