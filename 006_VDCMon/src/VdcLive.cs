@@ -1,4 +1,4 @@
-using KalilConf.Core.Live;
+using EvtenexConf.Core.Live;
 
 namespace VDCMon {
 
@@ -24,7 +24,7 @@ namespace VDCMon {
         /// title.
         /// </summary>
         public static LiveDefinition Build(System.Func<MainViewModel?> vm, System.Func<int, string> statusText) {
-            System.Func<KalilConf.Core.ConfigurationModel?> model = () => vm()?.CurrentConfig;
+            System.Func<EvtenexConf.Core.ConfigurationModel?> model = () => vm()?.CurrentConfig;
             System.Func<string, double?> num = name => LiveValues.Num(model(), name);
             // Truncates toward zero, so a status read back as 2.9 counts as 2; a missing parameter
             // yields null rather than 0.

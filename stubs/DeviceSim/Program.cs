@@ -18,7 +18,10 @@ public static class Program
         string bind = "127.0.0.1", units = "1";
         int port = 502;
         int? sid = null, bid = null;
-        string? valuesFile = null;
+        string? valuesFile = null, rtu = null, user = null, password = null;
+        bool mqtt = false;
+        string broker = "127.0.0.1", path = "ships/KExpress/plc/Multin571/rpc/";
+        int brokerPort = 1883, baud = 9600;
         for (int i = 0; i < args.Length; i++)
         {
             string Next() => i + 1 < args.Length ? args[++i] : throw new ArgumentException($"{args[i]} needs a value");
@@ -30,9 +33,19 @@ public static class Program
                 case "--sid": sid = Num(Next()); break;
                 case "--bid": bid = Num(Next()); break;
                 case "--values": valuesFile = Next(); break;
+                case "--rtu": rtu = Next(); break;
+                case "--baud": baud = Num(Next()); break;
+                case "--mqtt": mqtt = true; break;
+                case "--broker": broker = Next(); break;
+                case "--broker-port": brokerPort = Num(Next()); break;
+                case "--path": path = Next(); break;
+                case "--user": user = Next(); break;
+                case "--password": password = Next(); break;
                 default:
                     Console.Error.WriteLine($"Unknown argument {args[i]}");
-                    Console.Error.WriteLine("Usage: DeviceSim [--bind 127.0.0.1] [--port 502] [--unit 1[,2,...]] [--sid N] [--bid N] [--values file.json]");
+                    Console.Error.WriteLine("Usage: DeviceSim [--bind 127.0.0.1] [--port 502] [--unit 1[,2,...]] [--sid N] [--bid N] [--values file.json]\n" +
+                        "                 [--rtu <serial device> --baud 9600]\n" +
+                        "                 [--mqtt --broker 127.0.0.1 --broker-port 1883 --path P [--user U --password W]]");
                     return 2;
             }
         }
@@ -60,6 +73,21 @@ public static class Program
         var endpoint = (IPEndPoint)listener.LocalEndpoint;
         Log($"serving units {string.Join(",", ids)} (first also as 252)");
         Console.WriteLine($"DeviceSim listening on {endpoint.Address}:{endpoint.Port}");
+        try
+        {
+            if (mqtt)
+                Console.WriteLine($"DeviceSim gateway on {MqttGateway.Start(slave, ids[0], broker, brokerPort, path, user, password)}");
+            if (rtu is not null)
+            {
+                RtuFrontEnd.Start(slave, rtu, baud);
+                Console.WriteLine($"DeviceSim RTU on {rtu}");
+            }
+        }
+        catch (Exception ex)
+        {
+            Console.Error.WriteLine($"DeviceSim: {ex.Message}");
+            return 1;
+        }
         while (true)
         {
             TcpClient client = listener.AcceptTcpClient();

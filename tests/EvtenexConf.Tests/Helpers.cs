@@ -7,29 +7,40 @@ using System.Reflection;
 
 namespace EvtenexConf.Tests;
 
-/// <summary>Runs a test body on a UI thread with a WinForms message loop, as the program does.</summary>
+/// <summary>
+/// Runs test bodies on one UI thread with a WinForms message loop, as the program does, one after
+/// the other for the whole test run.
+/// </summary>
 static class Ui
 {
-    public static void Run(Func<Task> body)
+    static readonly SynchronizationContext Context = StartUiThread();
+
+    static SynchronizationContext StartUiThread()
     {
-        Exception? error = null;
+        SynchronizationContext? context = null;
+        using var ready = new ManualResetEventSlim();
         var thread = new Thread(() =>
         {
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            var done = false;
-            async void Go()
-            {
-                try { await body(); }
-                catch (Exception ex) { error = ex; }
-                finally { done = true; Application.ExitThread(); }
-            }
-            Go();
-            if (!done) Application.Run();
-        });
+            context = new WindowsFormsSynchronizationContext();
+            SynchronizationContext.SetSynchronizationContext(context);
+            ready.Set();
+            Application.Run();
+        }) { IsBackground = true };
         thread.SetApartmentState(ApartmentState.STA);
         thread.Start();
-        if (!thread.Join(TimeSpan.FromMinutes(2))) throw new TimeoutException("UI test did not finish");
-        if (error != null) throw new Exception(error.Message, error);
+        ready.Wait();
+        return context!;
+    }
+
+    public static void Run(Func<Task> body)
+    {
+        var done = new TaskCompletionSource<bool>();
+        Context.Post(async _ =>
+        {
+            try { await body(); done.SetResult(true); }
+            catch (Exception ex) { done.SetException(ex); }
+        }, null);
+        if (!done.Task.Wait(TimeSpan.FromMinutes(2))) throw new TimeoutException("UI test did not finish");
     }
 
     public static void Run(Action body) => Run(() => { body(); return Task.CompletedTask; });

@@ -25,7 +25,7 @@ public class HostTests : IDisposable
     {
         Settings.Default.Reset();
         Settings.Default.PluginPath = PluginFolder;
-        EvtenexTheme.SetMode(ThemeMode.System);
+        Ui.Run(() => EvtenexTheme.SetMode(ThemeMode.System));
     }
 
     public void Dispose() => Settings.Default.Reset();
@@ -76,6 +76,8 @@ public class HostTests : IDisposable
         });
     }
 
+    static string Invalid(string label) => string.Format(Strings.Settings_InvalidValue, label.TrimEnd(':'));
+
     static FrmSettings OpenSettings()
     {
         var form = new FrmSettings();
@@ -105,7 +107,7 @@ public class HostTests : IDisposable
             {
                 Ui.Field<Button>(form, "btnOk").PerformClick();
                 Application.DoEvents();
-                Assert.Contains(string.Format(Strings.Settings_InvalidValue, "Port"), modal.All);
+                Assert.Contains(Invalid(Strings.Settings_Port), modal.All);
             }
             Assert.False(form.IsDisposed);
             Settings.Default.Reload();
@@ -128,19 +130,20 @@ public class HostTests : IDisposable
                 Application.DoEvents();
                 return modal.All;
             }
-            Assert.Contains(string.Format(Strings.Settings_InvalidValue, "Baud rate"),
+            Assert.Contains(Invalid(Strings.Settings_Baudrate),
                 Refused(() => Ui.Field<ComboBox>(form, "cmbBaudrate").Text = "fast"));
             Ui.Field<ComboBox>(form, "cmbBaudrate").Text = "9600";
-            Assert.Contains(string.Format(Strings.Settings_InvalidValue, "IP"),
+            Assert.Contains(Invalid(Strings.Settings_IP),
                 Refused(() => Ui.Field<TextBox>(form, "tbIP").Text = "my host"));
-            Assert.Contains(string.Format(Strings.Settings_InvalidValue, "Port"),
+            Ui.Field<TextBox>(form, "tbIP").Text = "127.0.0.1";
+            Assert.Contains(Invalid(Strings.Settings_Port),
                 Refused(() => Ui.Field<TextBox>(form, "tbMqttPort").Text = "70000"));
             Ui.Field<TextBox>(form, "tbMqttPort").Text = "1883";
             // The IP is only checked in TCP mode; in MQTT mode the broker is.
-            Assert.Contains(string.Format(Strings.Settings_InvalidValue, "Broker"),
+            Assert.Contains(Invalid(Strings.Settings_Broker),
                 Refused(() => { Ui.Field<RadioButton>(form, "rbMQTT").Checked = true; Ui.Field<TextBox>(form, "tbMqttBroker").Text = ""; }));
-            Ui.Field<RadioButton>(form, "rbMBRTU").Checked = true;
-            Assert.Equal("", Refused(() => { }));
+            Assert.Equal("", Refused(() => { Ui.Field<RadioButton>(form, "rbMBRTU").Checked = true; Ui.Field<TextBox>(form, "tbIP").Text = "my host"; }));
+            Assert.True(form.IsDisposed);
             Settings.Default.Reload();
             Assert.False(Settings.Default.DefaultCommIP);
             Assert.Equal("my host", Settings.Default.IPAdd);
@@ -170,6 +173,7 @@ public class HostTests : IDisposable
             var link = Link(main);
             Assert.Equal(new ushort[] { 0x0100, 0x0501 }, await link.SafeMBM_ReadHoldingRegistersAsync(0, 2, default));
             await Assert.ThrowsAsync<ModbusDeviceException>(() => link.SafeMBM_ReadHoldingRegistersAsync(0xFFFF, 2, default));
+            Assert.True(link.GetConnectionStatus());
             await Ui.Until(() => status.Text.EndsWith("OK: 1 | Errors: 1"));
 
             Ui.Field<Button>(main, "buttonDisconnect").PerformClick();

@@ -1,10 +1,10 @@
 using System.Text.Json;
-using KalilConf.Core;
+using EvtenexConf.Core;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.IO;
 using System;
-using Param = KalilConf.Core.Parameter;
+using Param = EvtenexConf.Core.Parameter;
 
 namespace VDCMon.Persistence {
     public class JsonFilePersistenceService : IConfigPersistenceService {
