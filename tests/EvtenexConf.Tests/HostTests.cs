@@ -91,6 +91,7 @@ public class HostTests : IDisposable
         Ui.Run(() =>
         {
             var form = OpenSettings();
+            Assert.True(form.Width >= form.MinimumSize.Width);
             Ui.Field<TextBox>(form, "tbIP").Text = "127.0.0.2";
             Ui.Field<TextBox>(form, "tbPort").Text = "1502";
             Ui.Field<Button>(form, "btnRefresh").PerformClick();
