@@ -104,6 +104,35 @@ sealed class Modal : IDisposable
     public void Dispose() => _timer.Dispose();
 }
 
+/// <summary>A device module opened as a user opens it in the program.</summary>
+static class Modules
+{
+    /// <summary>
+    /// Starts the program's main window over the built Plugins folder, connects it to the device
+    /// and clicks the device's tile; returns the main window and the module it opened.
+    /// </summary>
+    public static async Task<(JalneFen.Forms.FrmMain Main, Form Module)> OpenAsync(DeviceSim sim, string tileName)
+    {
+        JalneFen.Properties.Settings.Default.Reset();
+        JalneFen.Properties.Settings.Default.IPPort = sim.Port;
+        var main = new JalneFen.Forms.FrmMain();
+        main.Show();
+        Ui.Field<Button>(main, "buttonConnect").PerformClick();
+        await Ui.Until(() => Ui.Field<Button>(main, "buttonDisconnect").Enabled);
+        var tile = Ui.Field<List<EvtenexConf.Core.DeviceTile>>(main, "_tiles").Single(t => t.Name == tileName);
+        Ui.Call(main, "DeviceButton_Click", tile, EventArgs.Empty);
+        return (main, (Form)Ui.Field<EvtenexConf.Core.IConfigurationForm>(main, "_activeConfigForm"));
+    }
+
+    /// <summary>Closes the module and the main window, answering their questions.</summary>
+    public static void Close(JalneFen.Forms.FrmMain main, Form module, DialogResult answer = DialogResult.No)
+    {
+        using (new Modal(answer)) module.Close();
+        using (new Modal(DialogResult.Yes)) main.Close();
+        main.Dispose();
+    }
+}
+
 /// <summary>The device stand-in program, started on a free loopback port.</summary>
 sealed class DeviceSim : IDisposable
 {
@@ -122,8 +151,10 @@ sealed class DeviceSim : IDisposable
             UseShellExecute = false,
             RedirectStandardOutput = true,
         })!;
+        // Started once its last front end is up: the MQTT gateway subscribed, the RTU device open.
+        string ready = args.Contains("--rtu") ? "RTU on" : args.Contains("--mqtt") ? "gateway on" : "listening";
         string? line;
-        while ((line = _process.StandardOutput.ReadLine()) != null && !line.Contains("listening")) { }
+        while ((line = _process.StandardOutput.ReadLine()) != null && !line.Contains(ready)) { }
         if (line == null) throw new InvalidOperationException("DeviceSim did not start");
         Task.Run(() => _process.StandardOutput.ReadToEnd());
     }
@@ -132,5 +163,93 @@ sealed class DeviceSim : IDisposable
     {
         try { _process.Kill(); } catch { }
         _process.Dispose();
+    }
+}
+
+/// <summary>A free loopback TCP port.</summary>
+static class FreePort
+{
+    public static int Next()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+}
+
+/// <summary>Debian's mosquitto broker on a free loopback port; with a user, only that user and password get in.</summary>
+sealed class Mosquitto : IDisposable
+{
+    private readonly Process _process;
+    private readonly string _dir = Path.Combine(Path.GetTempPath(), "evtenex-mqtt-" + Guid.NewGuid().ToString("N"));
+    public int Port { get; } = FreePort.Next();
+
+    public Mosquitto(string? user = null, string? password = null)
+    {
+        Directory.CreateDirectory(_dir);
+        var conf = $"listener {Port} 127.0.0.1\npersistence false\n";
+        if (user is null) conf += "allow_anonymous true\n";
+        else
+        {
+            var file = Path.Combine(_dir, "passwords");
+            using (var passwd = Process.Start(new ProcessStartInfo("mosquitto_passwd", $"-b -c \"{file}\" {user} {password}") { UseShellExecute = false })!)
+                passwd.WaitForExit();
+            conf += $"allow_anonymous false\npassword_file {file}\n";
+        }
+        File.WriteAllText(Path.Combine(_dir, "mosquitto.conf"), conf);
+        _process = Process.Start(new ProcessStartInfo("/usr/sbin/mosquitto", $"-c \"{Path.Combine(_dir, "mosquitto.conf")}\"")
+        {
+            UseShellExecute = false,
+            RedirectStandardError = true,
+        })!;
+        Task.Run(() => _process.StandardError.ReadToEnd());
+        for (var end = DateTime.UtcNow.AddSeconds(10); ; Thread.Sleep(50))
+        {
+            try { using var probe = new TcpClient("127.0.0.1", Port); return; }
+            catch (SocketException) when (DateTime.UtcNow < end && !_process.HasExited) { }
+        }
+    }
+
+    public void Dispose()
+    {
+        try { _process.Kill(); _process.WaitForExit(); } catch { }
+        _process.Dispose();
+        try { Directory.Delete(_dir, true); } catch { }
+    }
+}
+
+/// <summary>
+/// A pseudo-terminal pair made by socat: <see cref="Host"/> for the program's serial port, <see cref="Device"/>
+/// for the device end. Opening it with SerialPort needs stubs/PtySerial preloaded (a pty has no modem lines).
+/// </summary>
+sealed class PtyPair : IDisposable
+{
+    private readonly Process _process;
+    private readonly string _dir = Path.Combine(Path.GetTempPath(), "evtenex-pty-" + Guid.NewGuid().ToString("N"));
+    public string Host => Path.Combine(_dir, "host");
+    public string Device => Path.Combine(_dir, "device");
+
+    public PtyPair()
+    {
+        if (!File.ReadAllText("/proc/self/maps").Contains("ptyserial"))
+            throw new InvalidOperationException("Modbus RTU tests open a pty with SerialPort, which needs the stubs/PtySerial shim: " +
+                "run them through .ci/run, or build it (cc -shared -fPIC -o ptyserial.so stubs/PtySerial/ptyserial.c -ldl) and " +
+                "set LD_PRELOAD=<path>/ptyserial.so for dotnet test.");
+        Directory.CreateDirectory(_dir);
+        _process = Process.Start(new ProcessStartInfo("socat", $"pty,raw,echo=0,link={Host} pty,raw,echo=0,link={Device}")
+        {
+            UseShellExecute = false,
+        })!;
+        for (var end = DateTime.UtcNow.AddSeconds(10); !(File.Exists(Host) && File.Exists(Device)); Thread.Sleep(50))
+            if (DateTime.UtcNow > end || _process.HasExited) throw new InvalidOperationException("socat did not make the pty pair");
+    }
+
+    public void Dispose()
+    {
+        try { _process.Kill(); _process.WaitForExit(); } catch { }
+        _process.Dispose();
+        try { Directory.Delete(_dir, true); } catch { }
     }
 }
