@@ -222,13 +222,15 @@ sealed class Mosquitto : IDisposable
 
 /// <summary>
 /// A pseudo-terminal pair made by socat: <see cref="Host"/> for the program's serial port, <see cref="Device"/>
-/// for the device end. Opening it with SerialPort needs stubs/PtySerial preloaded (a pty has no modem lines).
+/// for the device end. The host end is linked as /dev/ttyUSB-evtenex-… (needs root), a name Mono's
+/// SerialPort.GetPortNames lists like a USB serial adapter, so Com. settings offers it. Opening it with
+/// SerialPort needs stubs/PtySerial preloaded (a pty has no modem lines).
 /// </summary>
 sealed class PtyPair : IDisposable
 {
     private readonly Process _process;
     private readonly string _dir = Path.Combine(Path.GetTempPath(), "evtenex-pty-" + Guid.NewGuid().ToString("N"));
-    public string Host => Path.Combine(_dir, "host");
+    public string Host { get; } = "/dev/ttyUSB-evtenex-" + Guid.NewGuid().ToString("N").Substring(0, 8);
     public string Device => Path.Combine(_dir, "device");
 
     public PtyPair()
@@ -243,13 +245,14 @@ sealed class PtyPair : IDisposable
             UseShellExecute = false,
         })!;
         for (var end = DateTime.UtcNow.AddSeconds(10); !(File.Exists(Host) && File.Exists(Device)); Thread.Sleep(50))
-            if (DateTime.UtcNow > end || _process.HasExited) throw new InvalidOperationException("socat did not make the pty pair");
+            if (DateTime.UtcNow > end || _process.HasExited) throw new InvalidOperationException($"socat did not make the pty pair {Host}, {Device}");
     }
 
     public void Dispose()
     {
         try { _process.Kill(); _process.WaitForExit(); } catch { }
         _process.Dispose();
+        File.Delete(Host);
         try { Directory.Delete(_dir, true); } catch { }
     }
 }
