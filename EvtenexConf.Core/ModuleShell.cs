@@ -1,4 +1,5 @@
 using System.Reflection;
+using EvtenexConf.Core.Firmware;
 
 namespace EvtenexConf.Core;
 
@@ -53,6 +54,13 @@ public sealed class ModuleShell
     private bool _online, _busy, _commandsEnabled, _saveOnLanguageReload;
     private string? _busyText;
     private bool[] _fileButtonsEnabled = Array.Empty<bool>();
+    private ushort _bid;
+    private Panel _header = null!;
+    private ToolTip _tips = null!;
+    // Firmware update (E.4): what EnableFirmwareUpdate was given, and its header button and Help-menu item.
+    private (IModbusCommunicator Communicator, FirmwareUpdateTarget Target, Action? OnFlashed)? _firmware;
+    private Button? _firmwareButton;
+    private ToolStripMenuItem? _firmwareItem;
 
     private ModuleShell(Form form, ModuleShellParts parts)
     {
@@ -92,7 +100,7 @@ public sealed class ModuleShell
 
         // Header: glyph | badge | settings, connect, disconnect, live switch.
         int tallest = new Control[] { p.SettingsButton, p.ConnectButton, p.DisconnectButton }.Max(c => c.Height);
-        var header = new Panel { Name = "shellHeader", Dock = DockStyle.Top, Height = Math.Max(64, tallest + 16), Padding = new Padding(8, 4, 8, 4) };
+        var header = _header = new Panel { Name = "shellHeader", Dock = DockStyle.Top, Height = Math.Max(64, tallest + 16), Padding = new Padding(8, 4, 8, 4) };
         int inner = header.Height - header.Padding.Vertical;
         var glyph = new DeviceTile { Name = "shellGlyph", Glyph = p.Glyph, Dock = DockStyle.Left, Width = 56, TabStop = false };
         glyph.Cursor = Cursors.Default;
@@ -229,7 +237,7 @@ public sealed class ModuleShell
         if (p.LiveCheck != null) p.LiveCheck.Text = ChromeText.Get("Chk_LiveUpdate");
         p.CommandGroup.Text = ChromeText.Get("Grp_OnlineCommands");
         p.FileCaption.Text = ChromeText.Get("Lbl_CurrentFile");
-        ToolTip tips = FindToolTip(_form);
+        ToolTip tips = _tips = FindToolTip(_form);
         tips.SetToolTip(p.NewButton, ChromeText.Get("Tip_New"));
         tips.SetToolTip(p.OpenButton, ChromeText.Get("Tip_Open"));
         tips.SetToolTip(p.SaveButton, ChromeText.Get("Tip_Save"));
@@ -252,6 +260,8 @@ public sealed class ModuleShell
     {
         bool cameOnline = online && !_online;
         _online = online;
+        _bid = bid;
+        UpdateFirmwareCommand();
         _badge.SetDevice(online, sid, bid, name, detail, statusText);
         if (_busy) _badge.SetBusy(true, _busyText);
         if (cameOnline && LiveUpdateSetting.Enabled && _parts.LiveCheck != null) _parts.LiveCheck.Checked = true;
@@ -289,6 +299,60 @@ public sealed class ModuleShell
             _badge.SetBusy(false);
         }
         _form.UseWaitCursor = busy;
+        UpdateFirmwareCommand();
+    }
+
+    /// <summary>
+    /// Adds the "Update firmware…" command (a header button beside the badge and the last item of the last menu,
+    /// Help) for <paramref name="target"/>; enabled while online with one of its boards over a Modbus link and not
+    /// busy. <paramref name="onFlashed"/> runs on the UI thread after a successful update.
+    /// </summary>
+    public void EnableFirmwareUpdate(IModbusCommunicator communicator, FirmwareUpdateTarget target, Action? onFlashed)
+    {
+        _firmware = (communicator, target, onFlashed);
+        if (_firmwareButton == null)
+        {
+            string text = ChromeText.Get("FwMenu");
+            _firmwareButton = new Button { Name = "shellFirmware", Text = text, AutoSize = true, Height = _parts.ConnectButton.Height };
+            _firmwareButton.Click += FirmwareCommand_Click;
+            var holder = new Panel { Name = "shellFirmwarePanel", Dock = DockStyle.Right };
+            holder.Controls.Add(_firmwareButton);
+            holder.Width = _firmwareButton.PreferredSize.Width + 12;
+            _firmwareButton.Location = new Point(6, Math.Max(0, (_header.Height - _header.Padding.Vertical - _firmwareButton.Height) / 2));
+            _header.Controls.Add(holder);
+            _header.Controls.SetChildIndex(holder, 1); // docked after the connection buttons, before the badge fills
+            _firmwareItem = new ToolStripMenuItem(text) { Name = "shellFirmwareMenuItem" };
+            _firmwareItem.Click += FirmwareCommand_Click;
+            if (_parts.Menu.Items.OfType<ToolStripMenuItem>().LastOrDefault() is { } help)
+            {
+                help.DropDownItems.Add(new ToolStripSeparator());
+                help.DropDownItems.Add(_firmwareItem);
+            }
+        }
+        UpdateFirmwareCommand();
+    }
+
+    private void UpdateFirmwareCommand()
+    {
+        if (_firmware is not { } fw || _firmwareButton == null || _firmwareItem == null) return;
+        string? refusal = FirmwareUpdater.Refusal(fw.Communicator, fw.Target, _online, _bid);
+        _firmwareButton.Enabled = _firmwareItem.Enabled = refusal == null && !_busy;
+        _tips.SetToolTip(_firmwareButton, refusal ?? ChromeText.Get("FwTitle"));
+        _firmwareItem.ToolTipText = refusal;
+    }
+
+    private async void FirmwareCommand_Click(object? sender, EventArgs e)
+    {
+        if (_firmware is not { } fw || _busy) return;
+        try
+        {
+            await new FirmwareUpdater(_form, this, fw.Communicator, fw.Target, fw.OnFlashed).RunAsync();
+        }
+        catch (Exception ex)
+        {
+            MessageBox.Show(_form, string.Format(ChromeText.Get("FwFailed"), ex.Message), ChromeText.Get("FwTitle"),
+                MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
     }
 
     /// <summary>Short text in the footer; null clears it.</summary>

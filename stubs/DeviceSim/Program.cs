@@ -21,7 +21,9 @@ public static class Program
         string? valuesFile = null, rtu = null, user = null, password = null;
         bool mqtt = false;
         string broker = "127.0.0.1", path = "ships/KExpress/plc/Multin571/rpc/";
-        int brokerPort = 1883, baud = 9600;
+        int brokerPort = 1883, baud = 9600, bootEntry = 11, bootBlock = 64;
+        int? bootSid = null;
+        string? bootImage = null;
         for (int i = 0; i < args.Length; i++)
         {
             string Next() => i + 1 < args.Length ? args[++i] : throw new ArgumentException($"{args[i]} needs a value");
@@ -41,11 +43,16 @@ public static class Program
                 case "--path": path = Next(); break;
                 case "--user": user = Next(); break;
                 case "--password": password = Next(); break;
+                case "--boot-entry": bootEntry = Num(Next()); break;
+                case "--boot-block": bootBlock = Num(Next()); break;
+                case "--boot-sid": bootSid = Num(Next()); break;
+                case "--boot-image": bootImage = Next(); break;
                 default:
                     Console.Error.WriteLine($"Unknown argument {args[i]}");
                     Console.Error.WriteLine("Usage: DeviceSim [--bind 127.0.0.1] [--port 502] [--unit 1[,2,...]] [--sid N] [--bid N] [--values file.json]\n" +
                         "                 [--rtu <serial device> --baud 9600]\n" +
-                        "                 [--mqtt --broker 127.0.0.1 --broker-port 1883 --path P [--user U --password W]]");
+                        "                 [--mqtt --broker 127.0.0.1 --broker-port 1883 --path P [--user U --password W]]\n" +
+                        "                 [--boot-entry 11] [--boot-block 64] [--boot-sid N] [--boot-image flash.bin]");
                     return 2;
             }
         }
@@ -66,7 +73,10 @@ public static class Program
             if (bid is int b) unit.Holding[1] = (ushort)b;
             bank[id] = unit;
         }
-        var slave = new Slave(bank, ids[0]);
+        var slave = new Slave(bank, ids[0])
+        {
+            BootEntry = bootEntry, BootBlock = bootBlock, BootSid = bootSid, BootImage = bootImage is null ? null : Path.GetFullPath(bootImage),
+        };
 
         var listener = new TcpListener(IPAddress.Parse(bind), port);
         listener.Start();

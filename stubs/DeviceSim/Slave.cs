@@ -13,6 +13,10 @@ public sealed class Unit
     public bool Silent;
     public List<(int Fc, int? Address)> Fail = new();
     public Dictionary<int, (int Min, int Max)> Limits = new();
+    /// <summary>The application's holding registers while the unit runs its bootloader (null in application mode).</summary>
+    public ushort[]? AppHolding;
+    /// <summary>Program flash written through the bootloader, by block address.</summary>
+    public Dictionary<int, byte[]> Flash = new();
 
     /// <summary>Applies one unit object of the values file.</summary>
     public void Load(JObject o)
@@ -74,6 +78,18 @@ public sealed class Slave
     private readonly object _lock = new();
     private readonly Dictionary<byte, Unit> _units;
 
+    // Bootloader (stubs.md §3.5; protocol at the top of EvtenexConf.Core/Firmware/FirmwareUpdater.cs).
+    /// <summary>FC6 of 0x55 to this holding register enters the bootloader.</summary>
+    public int BootEntry = 11;
+    /// <summary>Erase/write block size in bytes (HR2 of the bootloader).</summary>
+    public int BootBlock = 64;
+    /// <summary>Bootloader version (HR0 of the bootloader).</summary>
+    public ushort BootVersion = 0x0200;
+    /// <summary>SID the application reports after "run"; null keeps the old one.</summary>
+    public int? BootSid;
+    /// <summary>File that receives the flash image (0xFF where not written) after "run".</summary>
+    public string? BootImage;
+
     public Slave(Dictionary<byte, Unit> units, byte firstUnit)
     {
         _units = new Dictionary<byte, Unit>(units);
@@ -89,7 +105,16 @@ public sealed class Slave
         byte[]? reply;
         lock (_lock)
         {
-            reply = _units.TryGetValue(unit, out var u) && !u.Silent ? Process(u, fc, pdu) : null;
+            if (!_units.TryGetValue(unit, out var u) || u.Silent) reply = null;
+            else if (u.AppHolding != null && fc is not (3 or 6 or 16)) reply = Error(fc, 1);
+            else
+            {
+                reply = Process(u, fc, pdu);
+                if ((reply[0] & 0x80) == 0 && u.AppHolding == null && fc == 6 && address == BootEntry && count == 1 && pdu[3] == 0 && pdu[4] == 0x55)
+                    EnterBootloader(u);
+                else if ((reply[0] & 0x80) == 0 && u.AppHolding != null && (fc == 6 || fc == 16) && address <= 5 && address + count > 5)
+                    Execute(u);
+            }
         }
         string result = reply is null ? "no reply" : (reply[0] & 0x80) != 0 ? $"exception {reply[1]:D2}" : "ok";
         Program.Log($"unit={unit} fc={fc} address={address} count={count} -> {result}");
@@ -156,6 +181,64 @@ public sealed class Slave
                 return pdu.Take(5).ToArray();
             }
         }
+    }
+
+    private void EnterBootloader(Unit u)
+    {
+        var registers = new ushort[16 + BootBlock / 2];
+        registers[0] = BootVersion;
+        registers[1] = u.Holding[1];
+        registers[2] = (ushort)BootBlock;
+        u.AppHolding = u.Holding;
+        u.Holding = registers;
+        Program.Log("bootloader started");
+    }
+
+    /// <summary>Runs the command in HR5 on the block at HR3-HR4: 1 erase, 2 write buffer, 3 read into buffer, 4 run.</summary>
+    private void Execute(Unit u)
+    {
+        ushort[] r = u.Holding;
+        int address = r[3] | r[4] << 16, command = r[5];
+        r[5] = 0;
+        r[6] = 0;
+        if (command == 4)
+        {
+            Run(u);
+            return;
+        }
+        if (address % BootBlock != 0 || command < 1 || command > 3)
+        {
+            r[6] = 0x81;
+            return;
+        }
+        if (command == 1) u.Flash[address] = Enumerable.Repeat((byte)0xFF, BootBlock).ToArray();
+        else if (command == 2)
+        {
+            var block = new byte[BootBlock];
+            for (int i = 0; i < BootBlock / 2; i++) { block[2 * i] = (byte)r[16 + i]; block[2 * i + 1] = (byte)(r[16 + i] >> 8); }
+            u.Flash[address] = block;
+        }
+        else
+        {
+            byte[] block = u.Flash.TryGetValue(address, out var b) ? b : Enumerable.Repeat((byte)0xFF, BootBlock).ToArray();
+            for (int i = 0; i < BootBlock / 2; i++) r[16 + i] = (ushort)(block[2 * i] | block[2 * i + 1] << 8);
+        }
+    }
+
+    /// <summary>Back to the application with the new SID; writes the flash image file when one was named.</summary>
+    private void Run(Unit u)
+    {
+        u.Holding = u.AppHolding!;
+        u.AppHolding = null;
+        u.Holding[BootEntry] = 0;
+        if (BootSid is int sid) u.Holding[0] = (ushort)sid;
+        if (BootImage != null)
+        {
+            var image = Enumerable.Repeat((byte)0xFF, u.Flash.Keys.DefaultIfEmpty(0).Max() + BootBlock).ToArray();
+            foreach (var block in u.Flash) Buffer.BlockCopy(block.Value, 0, image, block.Key, BootBlock);
+            File.WriteAllBytes(BootImage, image);
+        }
+        Program.Log($"application started, SID 0x{u.Holding[0]:X4}");
     }
 
     private static bool InLimits(Unit u, int address, int value)

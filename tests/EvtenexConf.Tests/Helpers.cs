@@ -17,6 +17,8 @@ static class Ui
 
     static SynchronizationContext StartUiThread()
     {
+        // Mono's file dialogs open on the desktop folder and complain in a box when a fresh home lacks it.
+        Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
         SynchronizationContext? context = null;
         using var ready = new ManualResetEventSlim();
         var thread = new Thread(() =>

@@ -211,6 +211,8 @@ public class HostTests : IDisposable
             Assert.Equal("File", Ui.Field<ToolStripMenuItem>(main, "mnuFile").Text);
             Settings.Default.Reload();
             Assert.Equal("en-US", Settings.Default.UserLanguage);
+            Assert.Equal("127.0.0.1", Settings.Default.IPAdd);
+            Assert.Equal(502, Settings.Default.IPPort);
             Close(main);
         });
     }

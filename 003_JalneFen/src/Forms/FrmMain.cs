@@ -170,11 +170,13 @@ namespace JalneFen.Forms
                 _activeSid = null;
                 // The reopen is posted with BeginInvoke so the module's event handler returns
                 // before that module is closed and replaced.
-                form.LanguageChanged += (s, args) => BeginInvoke(new Action(() =>
+                // Queued without the caller's execution context: restoring it after the callback would
+                // undo the culture that ApplyLanguageFromSettings sets.
+                form.LanguageChanged += (s, args) => { using (ExecutionContext.SuppressFlow()) BeginInvoke(new Action(() =>
                 {
                     ApplyLanguageFromSettings();
                     OpenLegacyModule(formType);
-                }));
+                })); };
 
                 form.SetCommunicator(_communicator, _settingsService, new KUIService(this));
                 ((Form)form).Show(this);
@@ -556,11 +558,13 @@ namespace JalneFen.Forms
                 _activeSid = sid;
                 // BID and SID are captured, so the reopen restores the same layout, not the latest
                 // version.
-                configForm.LanguageChanged += (s, args) => BeginInvoke(new Action(() =>
+                // Queued without the caller's execution context: restoring it after the callback would
+                // undo the culture that ApplyLanguageFromSettings sets.
+                configForm.LanguageChanged += (s, args) => { using (ExecutionContext.SuppressFlow()) BeginInvoke(new Action(() =>
                 {
                     ApplyLanguageFromSettings();
                     LoadAndShowConfigForm(bid, sid);
-                }));
+                })); };
 
                 configForm.SetCommunicator(_communicator, _settingsService, new KUIService(this));
                 ((Form)configForm).Show(this);

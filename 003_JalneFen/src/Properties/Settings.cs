@@ -7,6 +7,13 @@ internal sealed class Settings : ApplicationSettingsBase
 {
     public static Settings Default { get; } = (Settings)Synchronized(new Settings());
 
+    /// <summary>Mono saves a setting not set in this run as an empty value, which breaks the next start: each is set first.</summary>
+    public override void Save()
+    {
+        foreach (SettingsProperty property in Properties) this[property.Name] = this[property.Name];
+        base.Save();
+    }
+
     [UserScopedSetting, DefaultSettingValue("en-US")]
     public string UserLanguage { get => (string)this[nameof(UserLanguage)]; set => this[nameof(UserLanguage)] = value; }
 
