@@ -1,6 +1,6 @@
 using System;
-using KalilConf.Core;
-using KalilConf.Core.Live;
+using EvtenexConf.Core;
+using EvtenexConf.Core.Live;
 using VelraFen.MainViewModelNS;
 
 namespace VelraFen

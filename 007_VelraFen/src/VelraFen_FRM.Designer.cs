@@ -512,6 +512,7 @@ namespace VelraFen
             // 
             resources.ApplyResources(this.salirToolStripMenuItem, "salirToolStripMenuItem");
             this.salirToolStripMenuItem.Name = "salirToolStripMenuItem";
+            this.salirToolStripMenuItem.Click += new System.EventHandler(this.MnuFileExit_Click);
             // 
             // idiomaToolStripMenuItem
             // 
@@ -1068,7 +1069,7 @@ namespace VelraFen
             // 
             resources.ApplyResources(this.nudADCOversample, "nudADCOversample");
             this.nudADCOversample.Maximum = new decimal(new int[] {
-            256,
+            255,
             0,
             0,
             0});

@@ -3,8 +3,8 @@ using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using KalilConf.Core;
-using KalilConf.Core.Live;
+using EvtenexConf.Core;
+using EvtenexConf.Core.Live;
 using VelraFen.Persistence;
 
 namespace VelraFen
@@ -101,11 +101,13 @@ namespace VelraFen
         // SetCommunicator only sets it later.
         public VelraFen_FRM()
         {
+            // The host sets the module's language only while it constructs the module: keep it for later texts.
+            Strings.Culture = System.Globalization.CultureInfo.CurrentUICulture;
             InitializeComponent();
             _helpPanelManager = new HelpPanelManager(this);
             RegisterHelpStrings();
             CurrentFilePath = null;
-            KalilTheme.Apply(this);
+            EvtenexTheme.Apply(this);
             tabConfig = WrapConfigInTabs();
             _live = LiveTabsHost.Attach(tabConfig, CargadorLive.Build(() => _viewModel));
             AttachShell();
@@ -188,6 +190,7 @@ namespace VelraFen
             _viewModel = new MainViewModelNS.MainViewModel(persistenceService, _communicator, uiService);
 
             _viewModel.PropertyChanged += ViewModel_PropertyChanged;
+            _viewModel.SetRefreshrate(_communicator.GetRefreshInterval());
 
             UpdateUiForConnectionStatus();
             UpdateLanguageCheckmark();
@@ -434,7 +437,7 @@ namespace VelraFen
             BindControl(nudPWMIFLM, "Value", "PWM_I_FLM");
             BindControl(nudPWMVFLM, "Value", "PWM_V_FLM");
             BindControl(nudADCOversample, "Value", "adc_oversample");
-            BindControl(nudTminModeChange, "Value", "tmin_mode_change");
+            BindFixedPointControl(nudTminModeChange, "Value", "tmin_mode_change");
 
             BindFixedPointControl(nudTeFanOn, "Value", "te_fan_on");
             BindFixedPointControl(nudTeFanHyst, "Value", "te_fan_hyst");
@@ -651,6 +654,8 @@ namespace VelraFen
             try
             {
                 await _viewModel.SaveConfigurationAsync(filePath);
+                _isDirty = false;
+                Text = Text.TrimEnd('*');
                 MessageBox.Show(Strings.SaveSuccessMessage, Strings.SaveSuccessTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             catch (Exception ex)
