@@ -95,6 +95,13 @@ public class HostTests : IDisposable
             Ui.Field<TextBox>(form, "tbIP").Text = "127.0.0.2";
             Ui.Field<TextBox>(form, "tbPort").Text = "1502";
             Ui.Field<Button>(form, "btnRefresh").PerformClick();
+            using (var modal = new Modal())
+            {
+                Ui.Field<TextBox>(form, "tbPluginFilePath").Text = PluginFolder;
+                Ui.Field<Button>(form, "btnPluginPathSelect").PerformClick();
+                Assert.Single(modal.Shown);
+                Assert.Equal(PluginFolder, Ui.Field<TextBox>(form, "tbPluginFilePath").Text);
+            }
             Ui.Field<Button>(form, "btnOk").PerformClick();
             Assert.Equal(DialogResult.OK, form.DialogResult);
             Settings.Default.Reload();
