@@ -67,6 +67,7 @@ public static class ChromeText
         ["Off"] = "Off",
         ["CommandSent"] = "Command sent.",
         ["Restarting"] = "Restarting the device…",
+        ["LiveStateNoDataConnect"] = "No live data. Connect to the device to see current values.",
         // Module shell and help panel.
         ["UnsavedChangesTitle"] = "Unsaved changes",
         ["UnsavedChangesMessage"] = "The configuration has unsaved changes. Save them before closing?",
@@ -123,6 +124,18 @@ public static class ChromeText
         ["HexReasonChars"] = "invalid characters",
         ["HexReasonLength"] = "record length does not match",
         ["HexReasonChecksum"] = "checksum error",
+        // Calibration page.
+        ["CalTabTitle"] = "Calibration",
+        ["CalOffline"] = "Connect to the device to calibrate.",
+        ["CalNeedsFirmware"] = "Calibration needs firmware {0} or later.",
+        ["CalPickup"] = "Pickup {0}",
+        ["CalHint"] = "Run the machine at a steady speed, measure it with a reference tachometer, enter that speed and press Calibrate: the device then corrects the pickup's reading by that ratio.",
+        ["CalReference"] = "Reference speed (rpm)",
+        ["CalStart"] = "Calibrate",
+        ["CalNoSpeed"] = "The pickup measures no speed: run the machine first.",
+        ["CalOutOfRange"] = "The correction for {0} rpm measured against {1} rpm is out of range (0.5 to 2): check the pickup's teeth and measuring mode.",
+        ["CalDone"] = "Measured {0} rpm; new factor {1:0.0000}.",
+        ["CalFailed"] = "The calibration failed.\n{0}",
     };
 
     private static readonly Dictionary<string, string> Spanish = new()
@@ -183,6 +196,7 @@ public static class ChromeText
         ["Off"] = "Apagado",
         ["CommandSent"] = "Comando enviado.",
         ["Restarting"] = "Reiniciando el equipo…",
+        ["LiveStateNoDataConnect"] = "Sin datos en vivo. Conéctese al equipo para ver los valores actuales.",
         ["UnsavedChangesTitle"] = "Cambios sin guardar",
         ["UnsavedChangesMessage"] = "La configuración tiene cambios sin guardar. ¿Guardarlos antes de cerrar?",
         ["LanguageSwitchTitle"] = "Cambiar idioma",
@@ -235,6 +249,17 @@ public static class ChromeText
         ["HexReasonChars"] = "caracteres no válidos",
         ["HexReasonLength"] = "la longitud del registro no coincide",
         ["HexReasonChecksum"] = "error de suma de verificación",
+        ["CalTabTitle"] = "Calibración",
+        ["CalOffline"] = "Conéctese al equipo para calibrar.",
+        ["CalNeedsFirmware"] = "La calibración requiere el firmware {0} o posterior.",
+        ["CalPickup"] = "Pickup {0}",
+        ["CalHint"] = "Haga girar la máquina a velocidad constante, mídala con un tacómetro de referencia, ingrese esa velocidad y pulse Calibrar: el equipo corrige entonces la lectura del pickup en esa proporción.",
+        ["CalReference"] = "Velocidad de referencia (rpm)",
+        ["CalStart"] = "Calibrar",
+        ["CalNoSpeed"] = "El pickup no mide velocidad: ponga la máquina en marcha primero.",
+        ["CalOutOfRange"] = "La corrección para {0} rpm medidas contra {1} rpm está fuera de rango (0,5 a 2): revise los dientes y el modo de medida del pickup.",
+        ["CalDone"] = "Medido {0} rpm; nuevo factor {1:0.0000}.",
+        ["CalFailed"] = "La calibración falló.\n{0}",
     };
 
     /// <summary>Control or item name → key of its text (table C.6.2).</summary>

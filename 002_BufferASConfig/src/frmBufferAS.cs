@@ -4,10 +4,10 @@ using System.Drawing;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using BufferASConfig.Persistence;
-using KalilConf.Core;
-using KalilConf.Core.Firmware;
-using KalilConf.Core.Live;
-using KalilConf.Core.Properties;
+using EvtenexConf.Core;
+using EvtenexConf.Core.Firmware;
+using EvtenexConf.Core.Live;
+using EvtenexConf.Core.Properties;
 
 namespace BufferASConfig;
 
@@ -123,7 +123,7 @@ public class frmBufferAS : Form, IConfigurationForm
         _helpPanelManager = new HelpPanelManager(this);
         RegisterHelpStrings();
 
-        KalilTheme.Apply(this);
+        EvtenexTheme.Apply(this);
 
         // Live data counts as current only while online and when the last good read is under 4 s
         // old. With 1 s polling, about three missed reads in a row hide it.
@@ -466,6 +466,9 @@ public class frmBufferAS : Form, IConfigurationForm
                     progressBar1.Value = 100;
                     // The controls are bound again to the configuration that was just read.
                     BindControlsToViewModel();
+                    // The values the read put into the controls are the device's, not user edits.
+                    _isDirty = false;
+                    Text = Text.TrimEnd('*');
                     MessageBox.Show(Strings.ReadSuccessMessage, Strings.ReadFromDeviceTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
                 catch (OperationCanceledException)
@@ -610,6 +613,9 @@ public class frmBufferAS : Form, IConfigurationForm
             CurrentFilePath = null;
             await _viewModel.ReadAllFromDeviceAsync(_viewModel.PollingToken, progress);
             progressBar1.Value = 100;
+            // The values the read put into the controls are the device's, not user edits.
+            _isDirty = false;
+            Text = Text.TrimEnd('*');
             MessageBox.Show(Strings.ReadSuccessMessage, Strings.ReadFromDeviceTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
         catch (OperationCanceledException)

@@ -179,8 +179,6 @@ namespace VDCMon
         {
             this.InitializeComponent();
             InitControlArrays();
-            // Mono draws right-aligned NumericUpDown text under the spin buttons, which hides the values.
-            if (Type.GetType("Mono.Runtime") != null) foreach (var n in nudBankLowV.Concat(nudBankHighV).Concat(nudBankHyst).Concat(nudBankDelay).Append(nudMBS_Address)) n.TextAlign = HorizontalAlignment.Left;
             SetImages();
             ApplyTexts();
             CurrentFilePath = null;

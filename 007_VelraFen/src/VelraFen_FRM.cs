@@ -101,8 +101,6 @@ namespace VelraFen
         // SetCommunicator only sets it later.
         public VelraFen_FRM()
         {
-            // The host sets the module's language only while it constructs the module: keep it for later texts.
-            Strings.Culture = System.Globalization.CultureInfo.CurrentUICulture;
             InitializeComponent();
             _helpPanelManager = new HelpPanelManager(this);
             RegisterHelpStrings();
@@ -732,8 +730,8 @@ namespace VelraFen
                 try
                 {
                     // Live polling is paused while the EEPROM save runs and is then restored to
-                    // match the checkbox. If the save throws, the restore line is skipped and
-                    // polling stays off.
+                    // match the checkbox. If the save throws, the finally below restores it, or
+                    // polling would stay off while the checkbox shows it on.
                     _viewModel.SetLiveUpdateStatus(false);
                     ShowCommandResult(await _viewModel.SaveConfigurationToDeviceEepromAsync(_viewModel.PollingToken), Strings.SaveEepromSuccess);
                     _viewModel.SetLiveUpdateStatus(cbLiveUpdate.Checked);
@@ -745,6 +743,7 @@ namespace VelraFen
                 {
                     MessageBox.Show(string.Format(Strings.CommandFailedMessage, ex.Message), Strings.CommunicationErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
+                finally { _viewModel.SetLiveUpdateStatus(cbLiveUpdate.Checked); }
             }
         }
 
