@@ -10,7 +10,7 @@ using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using KalilConf.Core;
+using EvtenexConf.Core;
 
 /// <summary>
 /// Lector Modbus RTU de los tableros de alarma Velmenix ACDC Piscator.
@@ -48,9 +48,9 @@ public class frmLegacyAcdc : Form, IConfigurationForm
         lblConnection.Font = new Font(Font, FontStyle.Bold);
         ApplyTexts();
         BuildBoardRows();
-        KalilTheme.Apply(this);
-        lblHint.ForeColor = KalilBrand.Muted;
-        KalilTheme.ThemeChanged += OnThemeChanged;
+        EvtenexTheme.Apply(this);
+        lblHint.ForeColor = EvtenexBrand.Muted;
+        EvtenexTheme.ThemeChanged += OnThemeChanged;
         UpdateConnectionUi();
         // The check box stays hidden, but its Checked state still drives the timer through
         // chkAutoRefresh_CheckedChanged.
@@ -117,7 +117,7 @@ public class frmLegacyAcdc : Form, IConfigurationForm
         if (IsDisposed)
             return;
 
-        lblHint.ForeColor = KalilBrand.Muted;
+        lblHint.ForeColor = EvtenexBrand.Muted;
         // Status colors depend on the theme, so the channel cells and the detail panel are
         // repainted when it changes.
         RefreshChannelCells();
@@ -537,16 +537,16 @@ public class frmLegacyAcdc : Form, IConfigurationForm
 
     private static string LevelText(bool high) => high ? Strings.LevelHigh : Strings.LevelLow;
 
-    private static Color Red => KalilTheme.IsDark
+    private static Color Red => EvtenexTheme.IsDark
         ? Color.FromArgb(255, 107, 107)
         : Color.FromArgb(211, 47, 47);
 
     private static Color StatusColor(ChannelStatus s) => s switch
     {
         ChannelStatus.Alarm => Red,
-        ChannelStatus.CausedShutdown => KalilTheme.IsDark ? Color.FromArgb(255, 82, 82) : Color.FromArgb(183, 28, 28),
-        ChannelStatus.Filtering or ChannelStatus.Clearing => KalilTheme.IsDark ? Color.FromArgb(255, 183, 77) : Color.FromArgb(224, 138, 0),
-        ChannelStatus.Acknowledged => KalilTheme.IsDark ? Color.FromArgb(255, 152, 0) : Color.FromArgb(192, 106, 0),
+        ChannelStatus.CausedShutdown => EvtenexTheme.IsDark ? Color.FromArgb(255, 82, 82) : Color.FromArgb(183, 28, 28),
+        ChannelStatus.Filtering or ChannelStatus.Clearing => EvtenexTheme.IsDark ? Color.FromArgb(255, 183, 77) : Color.FromArgb(224, 138, 0),
+        ChannelStatus.Acknowledged => EvtenexTheme.IsDark ? Color.FromArgb(255, 152, 0) : Color.FromArgb(192, 106, 0),
         _ => Color.Empty,
     };
 
@@ -676,7 +676,7 @@ public class frmLegacyAcdc : Form, IConfigurationForm
             // not reset the caret or overwrite the name.
             if (!txtChannelName.Focused)
                 txtChannelName.Text = entry.ChannelNames[n] ?? "";
-            txtChannelName.PlaceholderText = AcdcMap.DefaultName(n);
+            // net48 (and Mono) TextBox has no PlaceholderText: the grid shows the default name "Canal n".
         }
         finally
         {
@@ -697,7 +697,7 @@ public class frmLegacyAcdc : Form, IConfigurationForm
         // Normal and unknown states have no status color, so they fall back to the theme text
         // color instead of Color.Empty.
         valState.ForeColor = st is null || StatusColor(st.Status) == Color.Empty
-            ? KalilBrand.Text
+            ? EvtenexBrand.Text
             : StatusColor(st.Status);
         // Each timer unit is 0.262144 s. For example, 10 units are shown as 10 and 2.62144 s.
         valTimer.Text = st is null ? "-" : string.Format(CultureInfo.CurrentCulture, Strings.SecondsFormat, st.TimerUnits, st.TimerUnits * 0.262144);
@@ -710,7 +710,7 @@ public class frmLegacyAcdc : Form, IConfigurationForm
         if (cfg is null)
             note = Strings.NoteNoData + "\n" + note;
         lblChannelNote.Text = note;
-        lblChannelNote.ForeColor = KalilBrand.Muted;
+        lblChannelNote.ForeColor = EvtenexBrand.Muted;
     }
 
     private void txtChannelName_TextChanged(object? sender, EventArgs e)
@@ -781,7 +781,7 @@ public class frmLegacyAcdc : Form, IConfigurationForm
         if (snap?.Warnings is { Count: > 0 } warnings)
             notes.Add(Strings.WarningsPrefix + " " + string.Join("; ", warnings.Take(4)));
         lblBoardNote.Text = string.Join("\n", notes);
-        lblBoardNote.ForeColor = KalilBrand.Muted;
+        lblBoardNote.ForeColor = EvtenexBrand.Muted;
     }
 
     private void SaveSystem()
@@ -893,7 +893,7 @@ public class frmLegacyAcdc : Form, IConfigurationForm
         }
         // ThemeChanged and LiveUpdateSetting.Changed are static events. Unsubscribing stops them
         // from keeping this form alive and from calling into it after it is closed.
-        KalilTheme.ThemeChanged -= OnThemeChanged;
+        EvtenexTheme.ThemeChanged -= OnThemeChanged;
         LiveUpdateSetting.Changed -= ApplyLiveSetting;
         // Saves on close to keep any name change that was typed but never validated.
         SaveSystem();

@@ -25,7 +25,12 @@ public class BufferAsTests : IDisposable
     static readonly string Values = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/DeviceSim/bufferas.json"));
     readonly string _dir = Path.Combine(Path.GetTempPath(), "evtenex-bufferas-" + Guid.NewGuid().ToString("N"));
 
-    public BufferAsTests() => Directory.CreateDirectory(_dir);
+    public BufferAsTests()
+    {
+        // The requests each job sends are counted with the live poll off.
+        LiveUpdateSetting.Enabled = false;
+        Directory.CreateDirectory(_dir);
+    }
 
     public void Dispose()
     {
@@ -157,7 +162,7 @@ public class BufferAsTests : IDisposable
             Assert.False(module.IsDisposed);
             Modules.Close(main, module, DialogResult.Yes);
             Assert.True(module.IsDisposed);
-            Assert.Equal(43, Saved(file, "T_PS"));
+            await Ui.Until(() => { try { return Saved(file, "T_PS") == 43; } catch (IOException) { return false; } });
         });
     }
 

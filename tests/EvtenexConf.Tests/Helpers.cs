@@ -37,12 +37,27 @@ static class Ui
     public static void Run(Func<Task> body)
     {
         var done = new TaskCompletionSource<bool>();
+        // Each test starts in the program's default language, whatever an earlier
+        // one chose; set from the message loop, as the program's start sets them.
+        using (ExecutionContext.SuppressFlow()) Context.Post(_ =>
+        {
+            var english = new System.Globalization.CultureInfo("en-US");
+            Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = english;
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = english;
+            JalneFen.Properties.Settings.Default.UserLanguage = "en-US";
+        }, null);
         Context.Post(async _ =>
         {
             try { await body(); done.SetResult(true); }
             catch (Exception ex) { done.SetException(ex); }
         }, null);
         if (!done.Task.Wait(TimeSpan.FromMinutes(2))) throw new TimeoutException("UI test did not finish");
+    }
+
+    /// <summary>Runs <paramref name="action"/> from the message loop, as a user's click runs: outside the test's flowing context.</summary>
+    public static void FromLoop(Control control, Action action)
+    {
+        using (ExecutionContext.SuppressFlow()) control.BeginInvoke(action);
     }
 
     public static void Run(Action body) => Run(() => { body(); return Task.CompletedTask; });

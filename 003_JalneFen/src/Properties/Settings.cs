@@ -10,8 +10,18 @@ internal sealed class Settings : ApplicationSettingsBase
     /// <summary>Mono saves a setting not set in this run as an empty value, which breaks the next start: each is set first.</summary>
     public override void Save()
     {
-        foreach (SettingsProperty property in Properties) this[property.Name] = this[property.Name];
-        base.Save();
+        lock (this)
+        {
+            foreach (SettingsProperty property in Properties) this[property.Name] = this[property.Name];
+            base.Save();
+        }
+    }
+
+    /// <summary>The link's pool threads read the settings too, and Mono's synchronized settings do not lock their values.</summary>
+    public override object this[string propertyName]
+    {
+        get { lock (this) return base[propertyName]; }
+        set { lock (this) base[propertyName] = value; }
     }
 
     [UserScopedSetting, DefaultSettingValue("en-US")]

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using KalilConf.Core;
+using EvtenexConf.Core;
 
 namespace K1W16V3.Firmware;
 

@@ -1,4 +1,4 @@
-using KalilConf.Core;
+using EvtenexConf.Core;
 using System;
 using System.Linq;
 using System.Text;

@@ -1,4 +1,4 @@
-using KalilConf.Core;
+using EvtenexConf.Core;
 using K1W16V3.HexFileServiceNS;
 using System.ComponentModel;
 using K1W16V3.Persistence;

@@ -3,7 +3,7 @@ using System.IO;
 using System.Text.Json;
 using System.Threading.Tasks;
 using K1W16V3.Firmware;
-using KalilConf.Core;
+using EvtenexConf.Core;
 
 namespace K1W16V3.Persistence
 {

@@ -1,6 +1,6 @@
 using System;
-using KalilConf.Core;
-using KalilConf.Core.Live;
+using EvtenexConf.Core;
+using EvtenexConf.Core.Live;
 using K1W16V3.MainViewModelNS;
 using K1W16V3.UI;
 

@@ -1718,6 +1718,7 @@ namespace K1W16V3.UI
             // 
             resources.ApplyResources(acercaDeToolStripMenuItem, "acercaDeToolStripMenuItem");
             acercaDeToolStripMenuItem.Name = "acercaDeToolStripMenuItem";
+            acercaDeToolStripMenuItem.Click += btnAbout_Click;
             // 
             // lblCurrentFile
             // 

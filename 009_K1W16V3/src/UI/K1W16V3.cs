@@ -170,7 +170,9 @@ namespace K1W16V3.UI
             {
                 // Only controls that this method disables are recorded. A control that was already
                 // disabled for another reason is not recorded, so it is not re-enabled later.
-                if (c.Enabled) { c.Enabled = false; _disabledByFirmware.Add(c); }
+                // On Mono a modal box disables the form (rebinding can run under it), so a control whose parent
+                // is disabled counts as enabled here.
+                if (c.Enabled || c.Parent?.Enabled == false) { c.Enabled = false; _disabledByFirmware.Add(c); }
                 return;
             }
             // Remove returns true only for controls disabled here, so re-enabling never overrides
@@ -311,7 +313,7 @@ namespace K1W16V3.UI
             {
                 DeviceName = "K1W16", Bids = new[] { (ushort)4609 }, Mcu = "PIC18F46K22",
                 EntryRegister = 0x000B, EntryValue = 0x0055
-            }, () => _viewModel?.RefreshDetectedFirmware());
+            }, () => _viewModel?.RefreshDetectedFirmware(true));
 
             var persistenceService = new JsonFilePersistenceService();
             // The view model is given the SID read from the communicator at this moment.
@@ -953,11 +955,23 @@ namespace K1W16V3.UI
             BindControl(cntrMB_OK, "Text", "MBS_ErCount_OK");
         }
 
+        // Mono leaves a removed binding hooked to its control and its parameter, so it would keep copying values
+        // between them (e.g. into the previous channel): it is switched off before it is removed.
+        private static void ClearBindings(Control control)
+        {
+            foreach (Binding old in control.DataBindings)
+            {
+                old.ControlUpdateMode = ControlUpdateMode.Never;
+                old.DataSourceUpdateMode = DataSourceUpdateMode.Never;
+            }
+            control.DataBindings.Clear();
+        }
+
         private void BindControl(Control control, string propertyName, string parameterKey, bool formattingEnabled = false, string formatString = null)
         {
             // Old bindings are cleared first. If the parameter is absent, the control is left
             // unbound and disabled instead of staying bound to the previous channel's parameter.
-            control.DataBindings.Clear();
+            ClearBindings(control);
 
             var parameter = _viewModel.CurrentConfig.GetParameter(parameterKey);
             SetPresence(control, parameter != null);
@@ -971,7 +985,7 @@ namespace K1W16V3.UI
 
         private void BindStatusControl(Control control, string propertyName, string parameterKey, bool formattingEnabled = true)
         {
-            control.DataBindings.Clear();
+            ClearBindings(control);
 
             var parameter = _viewModel.CurrentConfig.GetParameter(parameterKey);
             SetPresence(control, parameter != null);
@@ -989,7 +1003,7 @@ namespace K1W16V3.UI
             // With no view model or configuration yet, the control is disabled outright and its
             // bindings are left as they were.
             if (_viewModel is null || _viewModel.CurrentConfig is null) { control.Enabled = false; return; }
-            control.DataBindings.Clear();
+            ClearBindings(control);
 
             var parameter = _viewModel.CurrentConfig.GetParameter(parameterKey);
             SetPresence(control, parameter != null);
@@ -1220,7 +1234,7 @@ namespace K1W16V3.UI
         // Only designer components are disposed here. The view model is disposed in OnFormClosing.
         protected override void Dispose(bool disposing) { if (disposing && components != null) components.Dispose(); base.Dispose(disposing); }
         void IConfigurationForm.Close() => Close();
-        // Saving through the interface does not change the remembered path or the dirty flag.
-        Task IConfigurationForm.SaveAsAsync(string filePath) => _viewModel.SaveConfigurationAsync(filePath);
+        // The form's own save (IConfigurationForm has no such member): it changes neither the remembered path nor the dirty flag.
+        public Task SaveAsAsync(string filePath) => _viewModel.SaveConfigurationAsync(filePath);
     }
 }
