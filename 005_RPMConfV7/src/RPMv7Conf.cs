@@ -381,10 +381,9 @@ namespace RPMConfV7
         {
             if (!present)
             {
-                if (control.Enabled)
+                if (_disabledByFirmware.Add(control))
                 {
                     control.Enabled = false;
-                    _disabledByFirmware.Add(control);
                 }
             }
             else if (_disabledByFirmware.Remove(control))
@@ -623,6 +622,7 @@ namespace RPMConfV7
 
             // v7.1: controles exclusivos de RPMv7.
             BindV7Controls();
+            UpdateV7Ui(_viewModel.IsOnline);
         }
 
         private void ViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -724,7 +724,7 @@ namespace RPMConfV7
                 {
                     try
                     {
-                        bool ramOk = await _viewModel.WriteAllToDeviceAsync(_viewModel.PollingToken);
+                        await _viewModel.WriteAllToDeviceAsync(_viewModel.PollingToken);
                         // Persistir a EEPROM inmediatamente: sin pulsar además "Guardar
                         // configuración", un corte de alimentación devolvía lo escrito.
                         bool eepromOk = await _viewModel.SaveConfigurationToDeviceEepromAsync(_viewModel.PollingToken);

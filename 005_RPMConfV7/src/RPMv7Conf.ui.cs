@@ -157,8 +157,8 @@ namespace RPMConfV7
             }
             AddRow(grid, "", NewLabel(S("V7_OutputA"), true), NewLabel(S("V7_OutputB"), true));
             AddRow(grid, S("V7_Source"), cols[0][0], cols[1][0]);
-            AddRow(grid, S(""), cols[0][1], cols[1][1]);
-            AddRow(grid, S(""), cols[0][2], cols[1][2]);
+            AddRow(grid, S("V7_Rpm0V"), cols[0][1], cols[1][1]);
+            AddRow(grid, S("V7_Rpm10V"), cols[0][2], cols[1][2]);
             AddRow(grid, S("V7_Offset"), cols[0][3], cols[1][3]);
             AddRow(grid, S("V7_Gain"), cols[0][4], cols[1][4]);
             AddRow(grid, S("V7_Test"), cols[0][5], cols[1][5]);

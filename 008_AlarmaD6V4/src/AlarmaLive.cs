@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using KalilConf.Core;
-using KalilConf.Core.Live;
+using EvtenexConf.Core;
+using EvtenexConf.Core.Live;
 using AlarmaD6V4.MainViewModelNS;
 
 namespace AlarmaD6V4

@@ -7,7 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using EvtenexConf.Core;
 using RPMConfV7.Firmware;
-using RPMConfV7.HexFileServiceNS;
+using K1W16V3.HexFileServiceNS;
 using RPMConfV7.Persistence;
 using System.Text;
 using System.Timers;
