@@ -11,8 +11,8 @@ using System.Windows.Forms;
 using AlarmaD12V7.Firmware;
 using AlarmaD12V7.MainViewModelNS;
 using AlarmaD12V7.Persistence;
-using KalilConf.Core;
-using KalilConf.Core.Live;
+using EvtenexConf.Core;
+using EvtenexConf.Core.Live;
 
 namespace AlarmaD12V7
 {
@@ -99,7 +99,7 @@ namespace AlarmaD12V7
             LocalizePluginControls();   // sobrescribe lo que localiza el chrome
             RegisterHelpStrings();
             CurrentFilePath = null;
-            KalilTheme.Apply(this);
+            EvtenexTheme.Apply(this);
             // El banner de estado lleva el acento melon de los avisos suaves, no azul.
             pnlBanner.BackColor = Color.FromArgb(255, 247, 230);
 
@@ -800,6 +800,8 @@ namespace AlarmaD12V7
             {
                 if (await RunDeviceAsync(t => _viewModel.LoadFactoryDefaultsAsync(t)))
                 {
+                    // The values now come from the device, as after a read: a later Save must not overwrite the old file.
+                    CurrentFilePath = null;
                     MarkClean();
                     MessageBox.Show(Strings.ReadDefaultsSuccess,
                                     Strings.CommandSentTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -943,12 +945,11 @@ namespace AlarmaD12V7
                 Filter = Strings.FileFilter, Title = Strings.OpenConfigTitle, CheckFileExists = true
             };
             if (openDialog.ShowDialog() != DialogResult.OK) return;
-            // The path is set before loading, so it stays pointing at the chosen file even if
-            // loading fails.
-            CurrentFilePath = openDialog.FileName;
             try
             {
-                await _viewModel.LoadConfigurationAsync(CurrentFilePath);
+                await _viewModel.LoadConfigurationAsync(openDialog.FileName);
+                // Only a file that loaded becomes the current file: after a failed load, Save must not overwrite it.
+                CurrentFilePath = openDialog.FileName;
                 MessageBox.Show(Strings.LoadSuccessMessage,
                     Strings.SaveSuccessTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 string? sourceVersion = _viewModel.LastLoadedFileVersion;
@@ -1293,7 +1294,7 @@ namespace AlarmaD12V7
             //
             // btnNew
             //
-            btnNew.Image = KalilConf.Core.Properties.Resources.icons8_new_file_32;
+            btnNew.Image = EvtenexConf.Core.Properties.Resources.icons8_new_file_32;
             btnNew.Location = new Point(9, 8);
             btnNew.Name = "btnNew";
             btnNew.Size = new Size(42, 42);
@@ -1303,7 +1304,7 @@ namespace AlarmaD12V7
             //
             // btnLoadFromFile
             //
-            btnLoadFromFile.Image = KalilConf.Core.Properties.Resources.icons8_opened_folder_32;
+            btnLoadFromFile.Image = EvtenexConf.Core.Properties.Resources.icons8_opened_folder_32;
             btnLoadFromFile.Location = new Point(9, 56);
             btnLoadFromFile.Name = "btnLoadFromFile";
             btnLoadFromFile.Size = new Size(42, 42);
@@ -1313,7 +1314,7 @@ namespace AlarmaD12V7
             //
             // btnSaveToFile
             //
-            btnSaveToFile.Image = KalilConf.Core.Properties.Resources.icons8_save_32;
+            btnSaveToFile.Image = EvtenexConf.Core.Properties.Resources.icons8_save_32;
             btnSaveToFile.Location = new Point(9, 104);
             btnSaveToFile.Name = "btnSaveToFile";
             btnSaveToFile.Size = new Size(42, 42);
@@ -1323,7 +1324,7 @@ namespace AlarmaD12V7
             //
             // btnAbout
             //
-            btnAbout.Image = KalilConf.Core.Properties.Resources.icons8_info_popup_32;
+            btnAbout.Image = EvtenexConf.Core.Properties.Resources.icons8_info_popup_32;
             btnAbout.Location = new Point(9, 152);
             btnAbout.Name = "btnAbout";
             btnAbout.Size = new Size(42, 42);
@@ -1410,7 +1411,7 @@ namespace AlarmaD12V7
             //
             // buttonSettings
             //
-            buttonSettings.Image = KalilConf.Core.Properties.Resources.icons8_settings_32;
+            buttonSettings.Image = EvtenexConf.Core.Properties.Resources.icons8_settings_32;
             buttonSettings.ImageAlign = ContentAlignment.MiddleLeft;
             buttonSettings.Location = new Point(9, 6);
             buttonSettings.Name = "buttonSettings";
@@ -1423,7 +1424,7 @@ namespace AlarmaD12V7
             //
             // buttonConnect
             //
-            buttonConnect.Image = KalilConf.Core.Properties.Resources.icons8_connected_32;
+            buttonConnect.Image = EvtenexConf.Core.Properties.Resources.icons8_connected_32;
             buttonConnect.ImageAlign = ContentAlignment.MiddleLeft;
             buttonConnect.Location = new Point(9, 53);
             buttonConnect.Name = "buttonConnect";
@@ -1436,7 +1437,7 @@ namespace AlarmaD12V7
             //
             // buttonDisconnect
             //
-            buttonDisconnect.Image = KalilConf.Core.Properties.Resources.icons8_disconnected_32;
+            buttonDisconnect.Image = EvtenexConf.Core.Properties.Resources.icons8_disconnected_32;
             buttonDisconnect.ImageAlign = ContentAlignment.MiddleLeft;
             buttonDisconnect.Location = new Point(9, 100);
             buttonDisconnect.Name = "buttonDisconnect";
@@ -1480,7 +1481,7 @@ namespace AlarmaD12V7
             //
             // btnReadFromDevice
             //
-            btnReadFromDevice.Image = KalilConf.Core.Properties.Resources.icons8_import_32;
+            btnReadFromDevice.Image = EvtenexConf.Core.Properties.Resources.icons8_import_32;
             btnReadFromDevice.ImageAlign = ContentAlignment.MiddleLeft;
             btnReadFromDevice.Location = new Point(10, 20);
             btnReadFromDevice.Name = "btnReadFromDevice";
@@ -1493,7 +1494,7 @@ namespace AlarmaD12V7
             //
             // btnSendConfigToDevice
             //
-            btnSendConfigToDevice.Image = KalilConf.Core.Properties.Resources.icons8_export_32;
+            btnSendConfigToDevice.Image = EvtenexConf.Core.Properties.Resources.icons8_export_32;
             btnSendConfigToDevice.ImageAlign = ContentAlignment.MiddleLeft;
             btnSendConfigToDevice.Location = new Point(10, 66);
             btnSendConfigToDevice.Name = "btnSendConfigToDevice";
@@ -1708,7 +1709,7 @@ namespace AlarmaD12V7
         private static Label NewNote(string text, int width = 560) => new Label
         {
             Text = text, AutoSize = true, MaximumSize = new Size(width, 0),
-            Margin = new Padding(3, 8, 3, 3), ForeColor = KalilBrand.Muted
+            Margin = new Padding(3, 8, 3, 3), ForeColor = EvtenexBrand.Muted
         };
 
         private ParamEditor NewEditor(string name, ParamMeta? meta = null, string? checkText = null)
@@ -1729,7 +1730,7 @@ namespace AlarmaD12V7
             var editor = NewEditor(name);
             var label = NewLabel(ParamCatalog.Label(name));
             var unit = NewLabel(editor.Meta.Unit);
-            unit.ForeColor = KalilBrand.Muted;
+            unit.ForeColor = EvtenexBrand.Muted;
             // Los parametros que se aplican al reiniciar llevan la marca junto a la unidad.
             if (ParamCatalog.AppliesOnRestart(name))
             {
