@@ -1,4 +1,4 @@
-using JalmeZa.Core;
+using EvtenexConf.Core;
 
 namespace MultinV5.DeviceCommandsNS
 {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using JalmeZa.Core;
+using EvtenexConf.Core;
 
 namespace MultinV5.Firmware
 {

@@ -1,7 +1,8 @@
 using EvtenexConf.Core;
 using MultinV5.Firmware;
-using MultinV5.HexFileServiceNS;
+using K1W16V3.HexFileServiceNS;
 using MultinV5.Persistence;
+using SharedResources = MultinV5;
 using System.ComponentModel;
 using System.IO;
 using System.Threading.Tasks;

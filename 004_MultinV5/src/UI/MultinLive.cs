@@ -1,6 +1,6 @@
 using System;
-using JalmeZa.Core;
-using JalmeZa.Core.Live;
+using EvtenexConf.Core;
+using EvtenexConf.Core.Live;
 using MultinV5.MainViewModelNS;
 
 namespace MultinV5.UI

@@ -2,7 +2,7 @@ using System.ComponentModel;
 
 namespace MultinV5.UI
 {
-    public partial class MultinV5 : global::System.Windows.Forms.Form, global::KalilConf.Core.IConfigurationForm
+    public partial class MultinV5 : global::System.Windows.Forms.Form, global::EvtenexConf.Core.IConfigurationForm
     {
         private void InitializeComponent()
         {

@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using JalmeZa.Core;
+using EvtenexConf.Core;
 using MultinV5.Firmware;
 using MultinV5.MainViewModelNS;
 
@@ -9,9 +9,11 @@ namespace MultinV5.UI
 	{
 		/// <summary>Interface forwarder to the form's Close.</summary>
 		void IConfigurationForm.Close() => base.Close();
+#if false // built once: the fuller SaveConfigurationAsync of MultinV5.2.cs
 		/// <summary>Thin wrapper for save configuration async.</summary>
 		/// <param name="path">Input value.</param>
 		/// <returns>System.Threading.Tasks.Task.</returns>
 		private System.Threading.Tasks.Task SaveConfigurationAsync(string path) { return _viewModel.SaveConfigurationAsync(path); }
+#endif
 	}
 }

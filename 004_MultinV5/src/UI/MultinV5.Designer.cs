@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using KalilConf.Core;
+using EvtenexConf.Core;
 
 namespace MultinV5.UI
 {
@@ -250,6 +250,17 @@ namespace MultinV5.UI
             BindControl(cntrMB_OK, nameof(cntrMB_OK.Text), $"MBS_ErCount_OK");
         }
 
+        // Mono leaves a cleared binding hooked to its control and parameter, so it would keep copying values
+        // between them (e.g. into the previous channel): it is switched off before it is cleared.
+        private static void SwitchOffBindings(Control control)
+        {
+            foreach (Binding old in control.DataBindings)
+            {
+                old.ControlUpdateMode = ControlUpdateMode.Never;
+                old.DataSourceUpdateMode = DataSourceUpdateMode.Never;
+            }
+        }
+
         private void BindControl(System.Windows.Forms.Control control, string propertyName, string parameterKey, bool formattingEnabled = false, string formatString = null)
         {
             if (_viewModel == null || _viewModel.CurrentConfig == null)
@@ -259,6 +270,7 @@ namespace MultinV5.UI
             }
 
             // Limpiamos los enlaces viejos del control
+            SwitchOffBindings(control);
             control.DataBindings.Clear();
 
             var param = _viewModel.CurrentConfig.GetParameter(parameterKey);
@@ -268,7 +280,7 @@ namespace MultinV5.UI
                 control.Enabled = true;
 
                 // Si el formatString viene en null (como en los ComboBox o CheckBox), Windows Forms lo ignora y usa el enlace estándar.
-                control.DataBindings.Add(propertyName, param, "Value", formattingEnabled, DataSourceUpdateMode.OnPropertyChanged, null, formatString);
+                control.DataBindings.Add(propertyName, param, "Value", formattingEnabled, param.IsReadOnly ? DataSourceUpdateMode.Never : DataSourceUpdateMode.OnPropertyChanged, null, formatString);
             }
             else
             {
@@ -285,6 +297,7 @@ namespace MultinV5.UI
             }
 
             // Limpiamos los enlaces viejos del control
+            SwitchOffBindings(control);
             control.DataBindings.Clear();
 
             var param = _viewModel.CurrentConfig.GetParameter(parameterKey);
@@ -296,7 +309,7 @@ namespace MultinV5.UI
                     param,
                     "Value",
                     formattingEnabled,
-                    DataSourceUpdateMode.OnPropertyChanged);
+                    DataSourceUpdateMode.Never);   // shown only: Mono would write the shown text back
 
                 binding.Format += ChannelStatusBinding_Format;
 
@@ -316,6 +329,7 @@ namespace MultinV5.UI
                 return;
             }
 
+            SwitchOffBindings(control);
             control.DataBindings.Clear();
             var param = _viewModel.CurrentConfig.GetParameter(parameterKey);
 
@@ -326,7 +340,7 @@ namespace MultinV5.UI
                     param,
                     "Value",
                     formattingEnabled,
-                    DataSourceUpdateMode.OnPropertyChanged);
+                    DataSourceUpdateMode.Never);   // shown only: Mono would write the shown text back
 
                 // Enganchamos nuestra traductora
                 binding.Format += ChannelRPMStatusBinding_Format;
@@ -343,6 +357,7 @@ namespace MultinV5.UI
                 return;
             }
 
+            SwitchOffBindings(control);
             control.DataBindings.Clear();
             var param = _viewModel.CurrentConfig.GetParameter(parameterKey);
 
@@ -353,7 +368,7 @@ namespace MultinV5.UI
                     param,
                     "Value",
                     formattingEnabled,
-                    DataSourceUpdateMode.OnPropertyChanged);
+                    DataSourceUpdateMode.Never);   // shown only: Mono would write the shown text back
 
                 // Enganchamos nuestra traductora
                 binding.Format += ChannelRPMOSStatusBinding_Format;
@@ -370,6 +385,7 @@ namespace MultinV5.UI
                 return;
             }
 
+            SwitchOffBindings(control);
             control.DataBindings.Clear();
             var param = _viewModel.CurrentConfig.GetParameter(parameterKey);
 
@@ -625,6 +641,20 @@ namespace MultinV5.UI
             if (_isLoading) return; // Ignoramos eventos si estamos cargando la UI
 
             BindEngineSPControlsToChannel(cbRPMSelectedChannel.SelectedIndex, cbRPMSelectedSP.SelectedIndex);
+            UpdateLiveParameterList();
+        }
+
+        private void cbAnaSelectedChannel_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (_isLoading) return;
+            BindAnalogControlsToChannel(cbAnaSelectedChannel.SelectedIndex);
+            UpdateLiveParameterList();
+        }
+
+        private void cbDigSelectedChannel_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (_isLoading) return;
+            BindDigitalControlsToChannel(cbDigitalSelectedChannel.SelectedIndex);
             UpdateLiveParameterList();
         }
     }

@@ -4,8 +4,8 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using KalilConf.Core;
-using KalilConf.Core.Live;
+using EvtenexConf.Core;
+using EvtenexConf.Core.Live;
 using MultinV5.Firmware;
 using MultinV5.MainViewModelNS;
 using MultinV5.Persistence;
@@ -29,14 +29,14 @@ namespace MultinV5.UI
         public event EventHandler? LanguageChanged;
 
         // Live tabs are attached after InitializeComponent.
-        private KalilConf.Core.Live.LiveTabsHost? _live;
+        private EvtenexConf.Core.Live.LiveTabsHost? _live;
         private IModbusCommunicator? _communicator;
         private ISettingsService? _settingsService;
         private bool _isDirty = false;
         private string? _currentFilePath;
         private bool _isReloadingForLanguage = false;
-        private KalilConf.Core.ModuleShell _shell = null!;
-        private KalilConf.Core.HelpPanelManager _helpPanelManager = null!;
+        private EvtenexConf.Core.ModuleShell _shell = null!;
+        private EvtenexConf.Core.HelpPanelManager _helpPanelManager = null!;
 
         private ToolStripMenuItem firmwareToolStripMenuItem;
         private IContainer components;
@@ -312,7 +312,7 @@ namespace MultinV5.UI
             {
                 _currentFilePath = value;
                 lblCurrentFile.Text = string.IsNullOrEmpty(_currentFilePath)
-                    ? KalilConf.Core.ChromeText.Get("NewFile")
+                    ? EvtenexConf.Core.ChromeText.Get("NewFile")
                     : System.IO.Path.GetFileName(_currentFilePath);
             }
         }
@@ -339,26 +339,26 @@ namespace MultinV5.UI
         public MultinV5()
         {
             InitializeComponent();
-            _helpPanelManager = new KalilConf.Core.HelpPanelManager(this);
+            _helpPanelManager = new EvtenexConf.Core.HelpPanelManager(this);
             // Help must be registered after InitializeComponent so every named control already
             // exists for the recursive walk.
             RegisterHelpStrings();
             CurrentFilePath = null;
-            KalilConf.Core.KalilTheme.Apply(this);
+            EvtenexConf.Core.EvtenexTheme.Apply(this);
             InitializeComboBoxes();
             BuildFirmwareMenu();
-            btnAbout.Image = KalilConf.Core.Properties.Resources.icons8_info_popup_32;
-            btnNew.Image = KalilConf.Core.Properties.Resources.icons8_new_file_32;
-            btnSaveToFile.Image = KalilConf.Core.Properties.Resources.icons8_save_32;
-            btnLoadFromFile.Image = KalilConf.Core.Properties.Resources.icons8_opened_folder_32;
-            buttonConnect.Image = KalilConf.Core.Properties.Resources.icons8_connected_32;
-            buttonDisconnect.Image = KalilConf.Core.Properties.Resources.icons8_disconnected_32;
-            buttonSettings.Image = KalilConf.Core.Properties.Resources.icons8_settings_32;
-            btnReadFromDevice.Image = KalilConf.Core.Properties.Resources.icons8_import_32;
-            btnSendConfigToDevice.Image = KalilConf.Core.Properties.Resources.icons8_export_32;
+            btnAbout.Image = EvtenexConf.Core.Properties.Resources.icons8_info_popup_32;
+            btnNew.Image = EvtenexConf.Core.Properties.Resources.icons8_new_file_32;
+            btnSaveToFile.Image = EvtenexConf.Core.Properties.Resources.icons8_save_32;
+            btnLoadFromFile.Image = EvtenexConf.Core.Properties.Resources.icons8_opened_folder_32;
+            buttonConnect.Image = EvtenexConf.Core.Properties.Resources.icons8_connected_32;
+            buttonDisconnect.Image = EvtenexConf.Core.Properties.Resources.icons8_disconnected_32;
+            buttonSettings.Image = EvtenexConf.Core.Properties.Resources.icons8_settings_32;
+            btnReadFromDevice.Image = EvtenexConf.Core.Properties.Resources.icons8_import_32;
+            btnSendConfigToDevice.Image = EvtenexConf.Core.Properties.Resources.icons8_export_32;
 
             // Attach the Multin-specific live tabs on top of the shared host.
-            _live = KalilConf.Core.Live.LiveTabsHost.Attach(tabConfig, MultinLive.Build(() => _viewModel));
+            _live = EvtenexConf.Core.Live.LiveTabsHost.Attach(tabConfig, MultinLive.Build(() => _viewModel));
             // Runs last so the shell sees the fully built controls, including the images and the
             // live tabs attached above.
             AttachShell();
@@ -506,7 +506,7 @@ namespace MultinV5.UI
 
             // Firmware update is wired before the view model exists; the refresh callback uses a
             // null-conditional call because it may fire while _viewModel is still null.
-            _shell.EnableFirmwareUpdate(communicator, new KalilConf.Core.Firmware.FirmwareUpdateTarget
+            _shell.EnableFirmwareUpdate(communicator, new EvtenexConf.Core.Firmware.FirmwareUpdateTarget
             {
                 DeviceName = "Multin",
                 Bids = new ushort[] { 2306 },
@@ -582,7 +582,7 @@ namespace MultinV5.UI
                 MessageBox.Show(this, successMessage, title ?? Strings.CommandSentTitle,
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
             else
-                MessageBox.Show(this, KalilConf.Core.ChromeText.Get("CommandFailed"), Strings.CommandFailedTitle,
+                MessageBox.Show(this, EvtenexConf.Core.ChromeText.Get("CommandFailed"), Strings.CommandFailedTitle,
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
