@@ -589,60 +589,10 @@ public class VelraFenTests : IDisposable
         return (main, module);
     }
 
-    /// <summary>
-    /// DeviceSim playing a VelraFen, keeping the program's requests from its log, with a second Modbus connection
-    /// (unit 252, the same registers) to read and change them.
-    /// </summary>
-    sealed class Sim : IDisposable
+    /// <summary>DeviceSim playing a VelraFen, with its request log and a second connection.</summary>
+    sealed class Sim : LoggedSim
     {
-        private readonly Process _process;
-        private readonly ConcurrentQueue<string> _log = new();
-        public int Port { get; } = FreePort.Next();
-
-        public Sim(string values)
-        {
-            var exe = Path.Combine(AppContext.BaseDirectory, "DeviceSim.exe");
-            _process = Process.Start(new ProcessStartInfo("mono",
-                $"\"{exe}\" --port {Port} --bid 0xCA01 --sid 0x0002 --values \"{values}\"")
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-            })!;
-            string? line;
-            while ((line = _process.StandardOutput.ReadLine()) != null && !line.Contains("listening")) { }
-            if (line == null) throw new InvalidOperationException("DeviceSim did not start");
-            new Thread(() => { string? l; while ((l = _process.StandardOutput.ReadLine()) != null) _log.Enqueue(l); }) { IsBackground = true }.Start();
-        }
-
-        /// <summary>The program's requests (unit 1) since the last call, as "FC3 0019x4".</summary>
-        public List<string> Requests()
-        {
-            Thread.Sleep(200);
-            var list = new List<string>();
-            while (_log.TryDequeue(out var line))
-            {
-                var m = Regex.Match(line, @"unit=1 fc=(\d+) address=(\d+) count=(\d+)");
-                if (m.Success) list.Add($"FC{m.Groups[1].Value} {int.Parse(m.Groups[2].Value):X4}x{m.Groups[3].Value}");
-            }
-            return list;
-        }
-
-        private T With<T>(Func<ModbusIpMaster, T> call)
-        {
-            using var client = new TcpClient("127.0.0.1", Port);
-            using var master = ModbusIpMaster.CreateIp(client);
-            return call(master);
-        }
-
-        public ushort[] Read(ushort address, ushort count) => With(m => m.ReadHoldingRegisters(252, address, count));
-        public void Write(ushort address, params ushort[] data) => With(m => { m.WriteMultipleRegistersAsync(252, address, data).GetAwaiter().GetResult(); return 0; });
-        public bool[] Coils(ushort address, ushort count) => With(m => m.ReadCoilsAsync(252, address, count).GetAwaiter().GetResult());
-
-        public void Dispose()
-        {
-            try { _process.Kill(); _process.WaitForExit(); } catch { }
-            _process.Dispose();
-        }
+        public Sim(string values) : base("0xCA01", "0x0002", values) { }
     }
 
     /// <summary>
