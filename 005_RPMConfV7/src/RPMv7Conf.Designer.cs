@@ -968,6 +968,7 @@ namespace RPMConfV7
             // guardarToolStripMenuItem
             this.guardarToolStripMenuItem.Name = "guardarToolStripMenuItem";
             resources.ApplyResources(this.guardarToolStripMenuItem, "guardarToolStripMenuItem");
+            this.guardarToolStripMenuItem.Click += new System.EventHandler(this.saveButton_Click);
             
             // saveAsToolStripMenuItem
             this.saveAsToolStripMenuItem.Name = "saveAsToolStripMenuItem";
@@ -981,6 +982,7 @@ namespace RPMConfV7
             // salirToolStripMenuItem
             this.salirToolStripMenuItem.Name = "salirToolStripMenuItem";
             resources.ApplyResources(this.salirToolStripMenuItem, "salirToolStripMenuItem");
+            this.salirToolStripMenuItem.Click += new System.EventHandler(this.MnuFileExit_Click);
             
             // idiomaToolStripMenuItem
             this.idiomaToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
@@ -1010,14 +1012,17 @@ namespace RPMConfV7
             // conectarToolStripMenuItem
             this.conectarToolStripMenuItem.Name = "conectarToolStripMenuItem";
             resources.ApplyResources(this.conectarToolStripMenuItem, "conectarToolStripMenuItem");
+            this.conectarToolStripMenuItem.Click += new System.EventHandler(this.MnuFileConnect_Click);
             
             // desconectarToolStripMenuItem
             this.desconectarToolStripMenuItem.Name = "desconectarToolStripMenuItem";
             resources.ApplyResources(this.desconectarToolStripMenuItem, "desconectarToolStripMenuItem");
+            this.desconectarToolStripMenuItem.Click += new System.EventHandler(this.MnuFileDisConnect_Click);
             
             // ajustesToolStripMenuItem
             this.ajustesToolStripMenuItem.Name = "ajustesToolStripMenuItem";
             resources.ApplyResources(this.ajustesToolStripMenuItem, "ajustesToolStripMenuItem");
+            this.ajustesToolStripMenuItem.Click += new System.EventHandler(this.MnuFileSettings_Click);
             
             // ayudaToolStripMenuItem
             this.ayudaToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
@@ -1035,6 +1040,7 @@ namespace RPMConfV7
             // acercaDeToolStripMenuItem
             this.acercaDeToolStripMenuItem.Name = "acercaDeToolStripMenuItem";
             resources.ApplyResources(this.acercaDeToolStripMenuItem, "acercaDeToolStripMenuItem");
+            this.acercaDeToolStripMenuItem.Click += new System.EventHandler(this.btnAbout_Click);
             
             // lblCurrentFile
             resources.ApplyResources(this.lblCurrentFile, "lblCurrentFile");

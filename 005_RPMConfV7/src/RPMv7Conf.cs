@@ -852,6 +852,8 @@ namespace RPMConfV7
             try
             {
                 await _viewModel.SaveConfigurationAsync(filePath);
+                _isDirty = false;
+                this.Text = this.Text.TrimEnd('*');
                 MessageBox.Show(Strings.SaveSuccessMessage, Strings.SaveSuccessTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             catch (Exception ex)

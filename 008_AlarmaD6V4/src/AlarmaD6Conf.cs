@@ -17,7 +17,7 @@ namespace AlarmaD6V4
     [ConfigurationPlugin(new ushort[] { 0x0D06 }, VersionsMember = "KnownVersions", Glyph = DeviceGlyph.Alarma)]
     public class AlarmaD6Conf : Form, IConfigurationForm
     {
-        private const ushort BID_ALARMA_D6 = 0x0D06;
+        private const ushort BID_ALARMA_D6 = MainViewModel.BID_ALARMA_D6;
 
         private MainViewModel? _viewModel;
         private IModbusCommunicator? _communicator;
@@ -129,7 +129,7 @@ namespace AlarmaD6V4
         private async void AlarmaD6Conf_Load(object? sender, EventArgs e)
         {
             UpdateUiForConnectionStatus();
-            if (_viewModel is not { IsOnline: true }) return;
+            if (_viewModel is not { IsOnline: true } || !CheckBoard()) return;
             try
             {
                 await _viewModel.ReadStatusAsync(_viewModel.PollingToken);
@@ -166,14 +166,7 @@ namespace AlarmaD6V4
                                 ChromeText.Get("Error"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
-            // Only an Alarma d6 V4 is read; another board stays connected but untouched.
-            ushort bid = _communicator.GetBID();
-            if (bid != BID_ALARMA_D6)
-            {
-                MessageBox.Show(string.Format(Strings.WrongBoardMessage, bid),
-                                ChromeText.Get("Error"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                return;
-            }
+            if (!CheckBoard()) return;
             try
             {
                 await _viewModel.ReadStatusAsync(_viewModel.PollingToken);
@@ -182,6 +175,16 @@ namespace AlarmaD6V4
             {
                 MessageBox.Show(ex.Message, Strings.CommunicationErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
+        }
+
+        /// <summary>Only an Alarma d6 V4 is read; another board stays connected but untouched, and the user is told.</summary>
+        private bool CheckBoard()
+        {
+            ushort bid = _communicator!.GetBID();
+            if (bid == BID_ALARMA_D6) return true;
+            MessageBox.Show(string.Format(Strings.WrongBoardMessage, bid),
+                            ChromeText.Get("Error"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            return false;
         }
 
         private async void MnuFileDisConnect_Click(object? sender, EventArgs e)
@@ -238,17 +241,18 @@ namespace AlarmaD6V4
         private void UpdateUiForConnectionStatus()
         {
             if (_viewModel == null || _communicator == null) return;
-            bool online = _viewModel.IsOnline;
+            bool online = _viewModel.IsOnline, board = _viewModel.IsAlarmaD6;
             stsLabel.Text = _communicator.GetStatusString();
-            _shell.SetDevice(online, _communicator.GetSID(), _communicator.GetBID(), "Alarma d6 V4",
-                online ? FirmwareCatalog.Resolve(_communicator.GetSID()).Label : null, _communicator.GetStatusString());
+            // Another board is shown by its BID, without this module's name or firmware.
+            _shell.SetDevice(online, _communicator.GetSID(), _communicator.GetBID(), board ? "Alarma d6 V4" : null,
+                online && board ? FirmwareCatalog.Resolve(_communicator.GetSID()).Label : null, _communicator.GetStatusString());
 
             buttonConnect.Enabled = mnuConnect.Enabled = !online;
             buttonSettings.Enabled = mnuSettings.Enabled = !online;
             buttonDisconnect.Enabled = mnuDisconnect.Enabled = online;
-            cbLiveUpdate.Enabled = online;
-            // Live update cannot stay on while offline; unticking tells the model.
-            if (!online && cbLiveUpdate.Checked) cbLiveUpdate.Checked = false;
+            cbLiveUpdate.Enabled = online && board;
+            // Live update cannot stay on while offline or on another board; unticking tells the model.
+            if (!cbLiveUpdate.Enabled && cbLiveUpdate.Checked) cbLiveUpdate.Checked = false;
             UpdateBanner();
         }
 

@@ -69,7 +69,7 @@ public static class CalibrationPage
     /// <summary>Reference speed, Calibrate button and result line of pickup <paramref name="n"/> (0-based).</summary>
     private static Control PickupPanel(Options options, int n)
     {
-        var group = new GroupBox { Text = string.Format(ChromeText.Get("CalPickup"), n + 1), Width = 360, Height = 130 };
+        var group = new GroupBox { Text = string.Format(ChromeText.Get("CalPickup"), n + 1), Width = 360, Height = 160 };
         var caption = new Label { Text = ChromeText.Get("CalReference"), AutoSize = true, Location = new Point(12, 28) };
         var reference = new NumericUpDown
         {
@@ -77,7 +77,7 @@ public static class CalibrationPage
             Location = new Point(190, 24),
         };
         var start = new Button { Name = $"calStart{n + 1}", Text = ChromeText.Get("CalStart"), AutoSize = true, Location = new Point(12, 56) };
-        var result = new Label { Name = $"calResult{n + 1}", AutoSize = true, MaximumSize = new Size(336, 0), Location = new Point(12, 92), UseMnemonic = false };
+        var result = new Label { Name = $"calResult{n + 1}", Location = new Point(12, 92), Size = new Size(336, 60), UseMnemonic = false };
         start.Click += async (_, _) =>
         {
             start.Enabled = false;

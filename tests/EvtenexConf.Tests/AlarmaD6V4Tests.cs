@@ -76,6 +76,35 @@ public class AlarmaD6V4Tests : IDisposable
     }
 
     [Fact]
+    public void AnotherBoard_OpenedOrConnected_IsRefusedWithItsBid_NeitherReadNorPolled()
+    {
+        using var sim = new DeviceSim("--bid", "0x0501", "--sid", "0x0100");
+        Ui.Run(async () =>
+        {
+            LiveUpdateSetting.Enabled = true;   // live update would start by itself on the right board
+            string wrong = string.Format(S("WrongBoardMessage"), 0x0501);
+            (JalneFen.Forms.FrmMain, Form) opened;
+            using (var modal = new Modal())
+            {
+                opened = await Modules.OpenAsync(sim, "btnAlarmaD6");
+                await Ui.Until(() => modal.Shown.Count == 1);
+                Ctl<Button>(opened.Item2, "buttonDisconnect").PerformClick();
+                await Ui.Until(() => Ctl<Button>(opened.Item2, "buttonConnect").Enabled);
+                Ctl<Button>(opened.Item2, "buttonConnect").PerformClick();
+                await Ui.Until(() => modal.Shown.Count == 2);
+                Assert.All(modal.Shown, shown => Assert.Contains(wrong, shown));
+            }
+            var (main, module) = opened;
+            await Task.Delay(1500);
+            var config = (ConfigurationModel)Prop(Ui.Field<object>(module, "_viewModel"), "CurrentConfig")!;
+            Assert.All(config.Parameters, p => Assert.Null(p.Value));
+            Assert.False(Ctl<CheckBox>(module, "cbLiveUpdate").Enabled || Ctl<CheckBox>(module, "cbLiveUpdate").Checked);
+            Assert.Null(Ui.Field<string?>(module.Controls.Find("shellBadge", true).Single(), "_name"));
+            Modules.Close(main, module);
+        });
+    }
+
+    [Fact]
     public void LiveStatus_ShowsTheActiveFunctionsTiles_SamplesTrends_AndFollowsTheBoard()
     {
         using var sim = Board();

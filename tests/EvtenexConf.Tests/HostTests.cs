@@ -240,6 +240,10 @@ public class HostTests : IDisposable
 
             Ui.Field<ToolStripMenuItem>(main, "themeLightToolStripMenuItem").PerformClick();
             Assert.Equal(light, main.BackColor);
+            // Dark again re-colours the menu and status bars too.
+            Ui.Field<ToolStripMenuItem>(main, "themeDarkToolStripMenuItem").PerformClick();
+            foreach (var bar in new ToolStrip[] { main.MainMenuStrip, Ui.Field<StatusStrip>(main, "stsMain") })
+                Assert.True(((ToolStripProfessionalRenderer)bar.Renderer).ColorTable.ToolStripGradientBegin.GetBrightness() < 0.5);
             Close(main);
         });
     }

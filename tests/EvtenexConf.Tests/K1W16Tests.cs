@@ -197,6 +197,8 @@ public class K1W16Tests : IDisposable
             ushort[] channel = Registers(sim, 1000, 17);
             Assert.Equal("Stack", Encoding.ASCII.GetString(channel.Take(5).SelectMany(BitConverter.GetBytes).ToArray()).TrimEnd('\0'));
             Assert.Equal(unchecked((ushort)-5), channel[11]);
+            // Channel 3's name is shorter than the device's "Exhaust L": padded, it reads back exactly.
+            Assert.Equal("Temp 3", Encoding.ASCII.GetString(Registers(sim, 1034, 5).SelectMany(BitConverter.GetBytes).ToArray()).TrimEnd('\0'));
             Assert.Equal(new ushort[] { 72, 80 }, channel.Skip(13).Take(2));
             Assert.Equal(new ushort[] { 0 }, Registers(sim, 20, 1));
             Assert.True(Coils(sim, 0x0100, 1)[0]);   // committed to EEPROM
@@ -217,6 +219,9 @@ public class K1W16Tests : IDisposable
             await Ui.Until(() => F<Label>(module, "lbl1WValue").Text == 20.5.ToString("F2"));
             Assert.Equal(S("StatusNormal"), F<Label>(module, "lbl1WStatus").Text);
             Assert.Equal("1000", F<Label>(module, "lbl1WDSCntrOK").Text);
+            // New replaces the model: the readings follow the device right after.
+            using (new Dialogs()) Click(module, "btnNew");   // rebinds to the new model before it returns
+            await Ui.Until(() => F<Label>(module, "lbl1WValue").Text == 20.5.ToString("F2"));
             F<ComboBox>(module, "cb1WSelectedChannel").SelectedIndex = 2;
             await Ui.Until(() => F<Label>(module, "lbl1WStatus").Text == S("StatusAlarmNACK"));
             Assert.Equal(22.5.ToString("F2"), F<Label>(module, "lbl1WValue").Text);
@@ -420,8 +425,10 @@ public class K1W16Tests : IDisposable
         {
             var (main, module) = await OpenOfflineAsync();
             F<TabControl>(module, "tabConfig").SelectedIndex = 1;
+            await Task.Delay(200);   // the page switch ends its rebinding on a posted call
             var name = F<TextBox>(module, "tb1WName");
             name.Text = "Boiler";
+            Assert.EndsWith("*", module.Text);
             using (var dialogs = new Dialogs(first))
             {
                 Click(module, "btnSaveToFile");   // no file yet: Save asks for one
@@ -429,6 +436,7 @@ public class K1W16Tests : IDisposable
                 Assert.Contains(S("SaveSuccessMessage"), dialogs.Shown[0]);
             }
             Assert.Equal("boiler.cfg", F<Label>(module, "lblCurrentFile").Text);
+            Assert.DoesNotContain("*", module.Text);   // saved: no longer marked changed
             string json = File.ReadAllText(first);
             Assert.Contains("\"Version\": \"3.5\"", json);
             Assert.Contains("\"Boiler\"", json);

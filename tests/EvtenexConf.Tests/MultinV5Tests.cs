@@ -35,8 +35,9 @@ public class MultinV5Tests : IDisposable
         try { Directory.Delete(_dir, true); } catch { }
     }
 
-    static DeviceSim Sim(string sid = "0x0570", params string[] more)
-        => new(new[] { "--values", Values, "--bid", "0x0902", "--sid", sid }.Concat(more).ToArray());
+    /// <summary>The values file's Multin (its own SID and BID), or that board with another SID.</summary>
+    static DeviceSim Sim(string? sid = null, params string[] more)
+        => new(new[] { "--values", Values }.Concat(sid == null ? Array.Empty<string>() : new[] { "--sid", sid }).Concat(more).ToArray());
 
     /// <summary>Connects the program to the device and opens the Multin tile.</summary>
     static async Task<(FrmMain Main, Form Module)> OpenAsync(DeviceSim sim)
@@ -125,6 +126,7 @@ public class MultinV5Tests : IDisposable
         {
             var (main, module) = await OpenAsync(sim);
             Assert.Equal("V5.7-V5.8", Ui.Field<string>(Badge(module), "_detail"));
+            Assert.Equal((ushort)0x0902, Ui.Field<ushort>(Badge(module), "_bid"));   // the values file's own BID
             Assert.Equal("*" + V57 + S("FirmwareDetectedSuffix") + "|" + V51, FirmwareMenuText(module));
             Assert.Equal("Engine 0", F<TextBox>(module, "tbRPMName").Text);   // the firmware's defaults until a read
             Assert.Equal(38400, F<NumericUpDown>(module, "nudGralBaudRateUART2").Value);
@@ -378,6 +380,7 @@ public class MultinV5Tests : IDisposable
                 Assert.Contains(S("SaveSuccessMessage"), dialogs.Shown[0]);
             }
             Assert.Equal("genset.bin", F<Label>(module, "lblCurrentFile").Text);
+            Assert.DoesNotContain("*", module.Text);   // saved: no longer marked changed
             string json = File.ReadAllText(first);
             Assert.Contains("\"Version\": \"5.7\"", json);
             Assert.Contains("\"Genset\"", json);
@@ -525,6 +528,9 @@ public class MultinV5Tests : IDisposable
             Assert.Equal("1", F<Label>(module, "lblDigValue").Text);
             await Page(module, 0);
             await Ui.Until(() => F<TextBox>(module, "cntrMB_OK").Text == "42");
+            // New replaces the model: the readings follow the device right after.
+            using (new Dialogs()) Click(module, "btnNew");   // rebinds to the new model before it returns
+            await Ui.Until(() => F<TextBox>(module, "cntrMB_OK").Text == "42");
 
             tabs.SelectedTab = tabs.TabPages["tabLive"];
             var tiles = All(tabs.SelectedTab).Where(c => c.GetType().Name == "TileView").ToDictionary(c => c.AccessibleName);
@@ -584,7 +590,7 @@ public class MultinV5Tests : IDisposable
 
             using (var dialogs = new Dialogs())
             {
-                Click(module, "btnAbout");
+                Menu(module, "acercaDeToolStripMenuItem").PerformClick();
                 Assert.Contains(string.Format(ChromeText.Get("AboutTitle"), "Evtenex Multin V5"), dialogs.Shown.Single());
             }
             Modules.Close(main, module);

@@ -127,17 +127,18 @@ public class RpmV7Tests : IDisposable
             await Ui.Until(() => CalState(module) == ChromeText.Get("CalHint"));   // the page looks again every second
             Assert.True(C<Control>(module, "calPickups").Enabled);
 
+            // Through the Communications menu, as through the buttons.
             using var boxes = new Boxes(DialogResult.Cancel);
-            Click(module, "buttonDisconnect");
+            F<ToolStripMenuItem>(module, "desconectarToolStripMenuItem").PerformClick();
             await Ui.Until(() => F<Button>(module, "buttonConnect").Enabled);
             Assert.False(F<GroupBox>(module, "gbLiveCommands").Enabled);
             Assert.False(Ui.Field<bool>(Badge(module), "_online"));
             await Ui.Until(() => CalState(module) == ChromeText.Get("CalOffline"));
             Assert.False(C<Control>(module, "calPickups").Enabled);
-            Click(module, "buttonSettings");
+            F<ToolStripMenuItem>(module, "ajustesToolStripMenuItem").PerformClick();
             Assert.Contains("127.0.0.1", boxes.Shown.Single());
 
-            Click(module, "buttonConnect");
+            F<ToolStripMenuItem>(module, "conectarToolStripMenuItem").PerformClick();
             await Ui.Until(() => F<Button>(module, "buttonDisconnect").Enabled);
             Assert.True(F<GroupBox>(module, "gbLiveCommands").Enabled);
             await Ui.Until(() => CalState(module) == ChromeText.Get("CalHint"));
@@ -428,11 +429,12 @@ public class RpmV7Tests : IDisposable
             Assert.EndsWith("*", module.Text);
             using (var boxes = new Boxes(DialogResult.OK, first))
             {
-                Click(module, "btnSaveToFile");
+                F<ToolStripMenuItem>(module, "guardarToolStripMenuItem").PerformClick();
                 await Ui.Until(() => boxes.Shown.Count == 1);
                 Assert.Contains(S("SaveSuccessMessage"), boxes.Shown[0]);
             }
             Assert.Equal("first.json", F<Label>(module, "lblCurrentFile").Text);
+            Assert.False(module.Text.EndsWith("*"));   // saved: no longer marked changed
 
             using (var boxes = new Boxes())
             {
@@ -468,7 +470,11 @@ public class RpmV7Tests : IDisposable
             }
             Assert.Contains("\"Value\": 44", File.ReadAllText(second));
             teeth.Value = 45;
-            Modules.Close(main, module, DialogResult.Yes);   // unsaved changes: Yes saves into the current file
+            using (new Boxes(DialogResult.Yes))   // File › Exit with unsaved changes: Yes saves into the current file
+                F<ToolStripMenuItem>(module, "salirToolStripMenuItem").PerformClick();
+            Assert.True(module.IsDisposed);
+            using (new Boxes(DialogResult.Yes)) main.Close();
+            main.Dispose();
         });
         Assert.Contains("\"Value\": 45", File.ReadAllText(second));
         Assert.Contains("\"Value\": 30", File.ReadAllText(first));
@@ -487,7 +493,7 @@ public class RpmV7Tests : IDisposable
             Assert.Contains(panel.Controls.OfType<Label>(), l => l.Text == S("Help_nudGralPPV"));
             using (var boxes = new Boxes(DialogResult.OK))
             {
-                Click(module, "btnAbout");
+                F<ToolStripMenuItem>(module, "acercaDeToolStripMenuItem").PerformClick();
                 await Ui.Until(() => boxes.Shown.Count == 1);
                 Assert.Contains("Evtenex RPM V7", boxes.Shown[0]);
             }
@@ -552,6 +558,9 @@ public class RpmV7Tests : IDisposable
             Assert.Equal(string.Format(ChromeText.Get("CalDone"), 1000, 1.1), await Calibrate(1, 1100));   // erased 0xFFFF counts as 1.0000
             Assert.Equal(new ushort[] { 11000, 10000 }, Registers(sim, 70, 2));
             Assert.Equal(string.Format(ChromeText.Get("CalOutOfRange"), 1000, 5000), await Calibrate(1, 5000));
+            var verdict = C<Label>(module, "calResult1");   // the whole verdict is readable in its box
+            Assert.True(TextRenderer.MeasureText(verdict.Text, verdict.Font, new Size(verdict.Width, 0), TextFormatFlags.WordBreak).Height
+                        <= verdict.Height && verdict.Bottom <= verdict.Parent!.ClientSize.Height);
             Assert.Equal(new ushort[] { 11000 }, Registers(sim, 70, 1));
 
             ShowTab(module, "tabPageV7Analog");

@@ -66,16 +66,21 @@ public class TransportTests : IDisposable
     static string ComSettings(FrmMain main, Action<FrmSettings> edit)
     {
         Modal? boxes = null;
+        bool buttonsShown = false;
         using var timer = new System.Windows.Forms.Timer { Interval = 100 };
         timer.Tick += (_, _) =>
         {
             if (boxes != null || Application.OpenForms.OfType<FrmSettings>().FirstOrDefault() is not { } form) return;
             boxes = new Modal();
             edit(form);
+            // OK and Cancel lie inside the dialog whichever mode is chosen.
+            buttonsShown = new[] { "btnOk", "btnCancel" }.Select(name => Ui.Field<Button>(form, name))
+                .All(b => form.ClientRectangle.Contains(form.RectangleToClient(b.RectangleToScreen(b.ClientRectangle))));
             Ui.Field<Button>(form, "btnOk").PerformClick();
         };
         timer.Start();
         main.OpenSettings();
+        Assert.True(buttonsShown);
         using (boxes) return boxes?.All ?? "";
     }
 

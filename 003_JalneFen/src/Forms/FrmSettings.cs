@@ -216,6 +216,8 @@ namespace JalneFen.Forms
             pnlSerial.Visible = rbMBRTU.Checked;
             pnlTcp.Visible = rbMBTCP.Checked;
             pnlMqtt.Visible = rbMQTT.Checked;
+            // The dialog keeps a fixed size (AutoSize is off for Mono): it is fitted to the panel shown.
+            ClientSize = new Size(ClientSize.Width, tlpRoot.GetPreferredSize(new Size(ClientSize.Width, 0)).Height);
         }
 
         /// <summary>

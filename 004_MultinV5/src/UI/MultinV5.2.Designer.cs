@@ -2232,6 +2232,7 @@ namespace MultinV5.UI
             // 
             resources.ApplyResources(this.acercaDeToolStripMenuItem, "acercaDeToolStripMenuItem");
             this.acercaDeToolStripMenuItem.Name = "acercaDeToolStripMenuItem";
+            this.acercaDeToolStripMenuItem.Click += new global::System.EventHandler(this.btnAbout_Click);
             // 
             // lblCurrentFile
             // 

@@ -267,6 +267,8 @@ namespace MultinV5.UI
             {
                 // La serialización sigue siendo direccionada
                 await _viewModel.SaveConfigurationAsync(filePath);
+                _isDirty = false;
+                this.Text = this.Text.TrimEnd('*');
                 MessageBox.Show(Strings.SaveSuccessMessage, Strings.SaveSuccessTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             catch (Exception ex)

@@ -555,6 +555,7 @@ namespace MultinV5.UI
                     _isLoading = true; // Activamos la ventana de tiempo para ignorar eventos
                     // Al cargar una nueva config, siempre hay que actualizar la UI
                     BindControlsToViewModel();
+                    UpdateLiveParameterList();
 
                     _isDirty = false;
                     // Quitamos el asterisco del título

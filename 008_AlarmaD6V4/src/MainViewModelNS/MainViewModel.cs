@@ -17,6 +17,8 @@ namespace AlarmaD6V4.MainViewModelNS
     /// </summary>
     public class MainViewModel : INotifyPropertyChanged, IDisposable
     {
+        /// <summary>The only board this model reads.</summary>
+        public const ushort BID_ALARMA_D6 = 0x0D06;
         /* Function codes (Funcion_Activa) */
         public const int FUNC_GENERAL = 0;     /* Generador: RPM input and channels */
         public const int FUNC_INCENDIO = 1;    /* Incendio: fire panel and zones    */
@@ -52,6 +54,9 @@ namespace AlarmaD6V4.MainViewModelNS
             get => _isOnline;
             private set { _isOnline = value; OnPropertyChanged(nameof(IsOnline)); }
         }
+
+        /// <summary>True when the connected board is an Alarma d6 V4; another board is never read.</summary>
+        public bool IsAlarmaD6 => _communicator.GetBID() == BID_ALARMA_D6;
 
         public bool LiveUpdate
         {
@@ -124,7 +129,7 @@ namespace AlarmaD6V4.MainViewModelNS
             _isPolling = true;
             try
             {
-                while (IsOnline && LiveUpdate && _pollingCts is { IsCancellationRequested: false } cts)
+                while (IsOnline && LiveUpdate && IsAlarmaD6 && _pollingCts is { IsCancellationRequested: false } cts)
                 {
                     try
                     {

@@ -710,6 +710,7 @@ namespace K1W16V3.MainViewModelNS
                     // Trim or pad to required register length
                     if (strValue.Length > maxLen)
                         strValue = strValue.Substring(0, maxLen);
+                    strValue = strValue.PadRight(maxLen, '\0');
 
                     byte[] strBytes = Encoding.ASCII.GetBytes(strValue);
 

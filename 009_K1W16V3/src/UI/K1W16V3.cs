@@ -359,9 +359,9 @@ namespace K1W16V3.UI
             var path = CurrentFilePath;
             bool ok = _shell.SaveOnClose(ref path, p => _viewModel.SaveConfigurationAsync(p),
                                          Strings.FileFilter, Strings.SaveConfigTitle);
-            // The remembered path changes only when the save succeeded. The shell may have asked
-            // for a new path.
-            if (ok) CurrentFilePath = path;
+            // The remembered path and the clean state change only when the save succeeded. The shell
+            // may have asked for a new path.
+            if (ok) { CurrentFilePath = path; _isDirty = false; this.Text = this.Text.TrimEnd('*'); }
             return ok;
         }
 
@@ -591,6 +591,8 @@ namespace K1W16V3.UI
             try
             {
                 await _viewModel.SaveConfigurationAsync(filePath);
+                _isDirty = false;
+                this.Text = this.Text.TrimEnd('*');
                 MessageBox.Show(Strings.SaveSuccessMessage, Strings.SaveSuccessTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             catch (Exception ex)
@@ -1137,6 +1139,7 @@ namespace K1W16V3.UI
                     // events must not mark the form dirty, so the loading flag is raised first.
                     _isLoading = true;
                     BindControlsToViewModel();
+                    UpdateLiveParameterList();
                     // A freshly loaded or replaced configuration counts as unchanged, so the flag
                     // and the title asterisk are cleared after rebinding.
                     _isDirty = false;
