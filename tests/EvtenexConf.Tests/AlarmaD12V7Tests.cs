@@ -85,55 +85,6 @@ public class AlarmaD12V7Tests : IDisposable
         return (await master.ReadCoilsAsync(1, address, 1))[0];
     }
 
-    /// <summary>Answers the modal boxes: a file dialog gets <see cref="File"/> typed in, a message box the reply its text calls for.</summary>
-    sealed class Answers : IDisposable
-    {
-        private readonly System.Windows.Forms.Timer _timer = new() { Interval = 100 };
-        public List<string> Shown { get; } = new();
-        public string? File { get; set; }
-
-        public Answers(Func<string, DialogResult>? reply = null)
-        {
-            _timer.Tick += (_, _) =>
-            {
-                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                {
-                    if (form.GetType().Name == "DialogForm" && File != null)
-                    {
-                        Controls(form).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = File;
-                        Shown.Add("file " + File);
-                        ((Button)form.AcceptButton).PerformClick();
-                        continue;
-                    }
-                    string text = TextOf(form);
-                    Shown.Add(text);
-                    form.DialogResult = reply?.Invoke(text) ?? DialogResult.Yes;
-                    form.Close();
-                }
-            };
-            _timer.Start();
-        }
-
-        public string All => string.Join("\n---\n", Shown);
-
-        /// <summary>Waits until a box holding <paramref name="text"/> was answered and no modal box is open any more.</summary>
-        public Task Answered(string text, int seconds = 30)
-            => Ui.Until(() => All.Contains(text) && !Application.OpenForms.Cast<Form>().Any(f => f.Modal), seconds);
-
-        private static IEnumerable<Control> Controls(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Controls(x)));
-
-        private static string TextOf(Form form)
-        {
-            var parts = new List<string> { form.Text };
-            if (form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form) is string text)
-                parts.Add(text);
-            parts.AddRange(Controls(form).Select(c => c.Text));
-            return string.Join("\n", parts.Where(p => !string.IsNullOrEmpty(p)));
-        }
-
-        public void Dispose() => _timer.Dispose();
-    }
-
     // ---- jobs with the board ------------------------------------------------------------------
 
     [Fact]
@@ -166,7 +117,7 @@ public class AlarmaD12V7Tests : IDisposable
         Ui.Run(async () =>
         {
             var (main, module) = OpenOffline(sim.Port);
-            using var answers = new Answers();
+            using var answers = new Boxes();
             Ctl<Button>(module, "buttonConnect").PerformClick();
             await answers.Answered("BID 0x0501");
             Assert.Equal(string.Format(S("WrongBoardMessage"), (ushort)0x0501), answers.All.Split('\n')[1]);
@@ -184,7 +135,7 @@ public class AlarmaD12V7Tests : IDisposable
         {
             var (main, module) = OpenOffline(sim.Port);
             Assert.False(Ctl<Panel>(module, "pnlBanner").Visible);
-            using (var answers = new Answers(_ => DialogResult.No))
+            using (var answers = new Boxes(DialogResult.No))
             {
                 Ctl<Button>(module, "buttonConnect").PerformClick();
                 await Ui.Until(() => VmGet<bool>(module, "HasDeviceStatus"));
@@ -212,7 +163,7 @@ public class AlarmaD12V7Tests : IDisposable
         {
             var (main, module) = await Modules.OpenAsync(sim, "btnAlarmaD12");
             await Ui.Until(() => VmGet<bool>(module, "HasDeviceStatus"));
-            using (var answers = new Answers())
+            using (var answers = new Boxes())
             {
                 Ctl<Button>(module, "btnReadFromDevice").PerformClick();
                 await Idle(module);
@@ -241,7 +192,7 @@ public class AlarmaD12V7Tests : IDisposable
             Editor<NumericUpDown>(module, "MBS_Address").Value = 9;
             Editor<ComboBox>(module, "RPM_Habilitador").SelectedIndex = 1;
             Editor<NumericUpDown>(module, "SP2_Tiempo_Rele").Value = 20.0m;   // the board takes at most 10 s
-            using (var answers = new Answers(text => text.Contains(S("RestartPendingAsk")) ? DialogResult.No : DialogResult.Yes))
+            using (var answers = new Boxes { Reply = text => text.Contains(S("RestartPendingAsk")) ? DialogResult.No : DialogResult.Yes })
             {
                 Ctl<Button>(module, "btnSendConfigToDevice").PerformClick();
                 await Idle(module);
@@ -269,7 +220,7 @@ public class AlarmaD12V7Tests : IDisposable
             var (main, module) = await Modules.OpenAsync(sim, "btnAlarmaD12");
             await Ui.Until(() => Ctl<Button>(module, "btnBannerRestart").Visible);
             Assert.StartsWith("⚠  " + S("Banner_RestartPending"), Ctl<Label>(module, "lblBanner").Text);
-            using (var answers = new Answers())
+            using (var answers = new Boxes())
             {
                 Ctl<Button>(module, "btnBannerRestart").PerformClick();
                 await Idle(module);
@@ -308,7 +259,7 @@ public class AlarmaD12V7Tests : IDisposable
             await Ui.Until(() => VmGet<bool>(module, "HasDeviceStatus"));
             string file = Path.Combine(_dir, "mine.cfg");
             Editor<NumericUpDown>(module, "MBS_Address").Value = 99;
-            using (var answers = new Answers { File = file })
+            using (var answers = new Boxes(DialogResult.Yes, file))
             {
                 Ui.Field<ToolStripMenuItem>(module, "mnuFileSaveAs").PerformClick();
                 await answers.Answered(S("SaveSuccessMessage"));
@@ -333,7 +284,7 @@ public class AlarmaD12V7Tests : IDisposable
         {
             var (main, module) = await Modules.OpenAsync(sim, "btnAlarmaD12");
             await Ui.Until(() => VmGet<bool>(module, "HasDeviceStatus"));
-            using (var answers = new Answers())
+            using (var answers = new Boxes())
             {
                 Ctl<Button>(module, "btnExitConfigMode").PerformClick();
                 await answers.Answered(S("ExitConfigDone"));
@@ -383,7 +334,7 @@ public class AlarmaD12V7Tests : IDisposable
             Editor<NumericUpDown>(module, "MBS_Address").Value = 12;
             Assert.True(Dirty(module));
             Assert.EndsWith("*", module.Text);
-            using (var answers = new Answers())
+            using (var answers = new Boxes())
             {
                 Ctl<Button>(module, "btnNew").PerformClick();
                 await Ui.Until(() => Editor<NumericUpDown>(module, "MBS_Address").Value == 1);
@@ -403,7 +354,7 @@ public class AlarmaD12V7Tests : IDisposable
             var (main, module) = OpenOffline();
             string file = Path.Combine(_dir, "board.cfg");
             Editor<NumericUpDown>(module, "MBS_Address").Value = 12;
-            using (var answers = new Answers { File = file })
+            using (var answers = new Boxes(DialogResult.Yes, file))
             {
                 Ui.Field<ToolStripMenuItem>(module, "mnuFileSaveAs").PerformClick();
                 await answers.Answered(S("SaveSuccessMessage"));
@@ -415,11 +366,11 @@ public class AlarmaD12V7Tests : IDisposable
             Assert.False(Dirty(module));
 
             Editor<NumericUpDown>(module, "MBS_Address").Value = 13;
-            using (var answers = new Answers())
+            using (var answers = new Boxes())
             {
                 Ctl<Button>(module, "btnSaveToFile").PerformClick();
                 await answers.Answered(S("SaveSuccessMessage"));
-                Assert.DoesNotContain("file ", answers.All);
+                Assert.DoesNotContain(answers.Forms, f => f.Type == "DialogForm");
             }
             Assert.Equal(13, (int)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file))["Parameters"]!.Single(p => (string?)p["Name"] == "MBS_Address")["Value"]!);
             Modules.Close(main, module);
@@ -437,7 +388,7 @@ public class AlarmaD12V7Tests : IDisposable
                 "{ \"Name\": \"MBS_Address\", \"DataType\": \"byte\", \"Value\": 33 }," +
                 "{ \"Name\": \"Rol\", \"DataType\": \"byte\", \"Value\": 300 }," +
                 "{ \"Name\": \"Enlace_Reintentos\", \"DataType\": \"byte\", \"Value\": 4 } ] }");
-            using (var answers = new Answers { File = old })
+            using (var answers = new Boxes(DialogResult.Yes, old))
             {
                 Ctl<Button>(module, "btnLoadFromFile").PerformClick();
                 await answers.Answered(S("FirmwareMigratedLabel"));
@@ -453,11 +404,11 @@ public class AlarmaD12V7Tests : IDisposable
 
             string broken = Path.Combine(_dir, "broken.cfg");
             File.WriteAllText(broken, "{ not json");
-            using (var answers = new Answers { File = broken })
+            using (var answers = new Boxes(DialogResult.Yes, broken))
             {
                 Ctl<Button>(module, "btnLoadFromFile").PerformClick();
                 await answers.Answered(S("LoadErrorMessage").Split('\n')[0]);
-                Assert.Equal(2, answers.Shown.Count);
+                Assert.Equal(2, answers.Forms.Count);
             }
             Assert.Equal("old.cfg", Ctl<Label>(module, "lblCurrentFile").Text);
             Assert.Equal(33, Editor<NumericUpDown>(module, "MBS_Address").Value);
@@ -472,7 +423,7 @@ public class AlarmaD12V7Tests : IDisposable
         {
             var (main, module) = OpenOffline();
             var items = Ui.Field<ToolStripMenuItem>(module, "firmwareToolStripMenuItem").DropDownItems.Cast<ToolStripMenuItem>().ToList();
-            using (var answers = new Answers())
+            using (var answers = new Boxes())
             {
                 items.Single(i => (string)i.Tag == "7.0").PerformClick();
                 await Ui.Until(() => Dirty(module));
@@ -497,7 +448,7 @@ public class AlarmaD12V7Tests : IDisposable
             var (main, module) = OpenOffline();
             Editor<NumericUpDown>(module, "C1_Demora_Alarma").Value = 0;   // channels take 0 s, fire zones at least 0.1 s
             Assert.True(Editor<Control>(module, "LED_Prealarma").Visible);
-            using (var answers = new Answers(_ => DialogResult.No))
+            using (var answers = new Boxes(DialogResult.No))
             {
                 Editor<ComboBox>(module, "Funcion").SelectedIndex = 1;
                 await answers.Answered(S("FunctionDefaultsTitle"));
@@ -521,15 +472,15 @@ public class AlarmaD12V7Tests : IDisposable
         {
             var (main, module) = OpenOffline();
             Editor<NumericUpDown>(module, "MBS_Address").Value = 12;
-            using (var answers = new Answers(_ => DialogResult.Cancel))
+            using (var answers = new Boxes(DialogResult.Cancel))
             {
                 Ui.Field<ToolStripMenuItem>(module, "mnuFileExit").PerformClick();
                 Assert.Equal(ChromeText.Get("UnsavedChangesMessage"), answers.Shown.Single().Split('\n')[1]);
             }
             Assert.False(module.IsDisposed);
-            using (new Answers(_ => DialogResult.No)) module.Close();
+            using (new Boxes(DialogResult.No)) module.Close();
             Assert.True(module.IsDisposed);
-            using (new Modal(DialogResult.Yes)) main.Close();
+            using (new Boxes(DialogResult.Yes)) main.Close();
             main.Dispose();
         });
     }
@@ -550,7 +501,7 @@ public class AlarmaD12V7Tests : IDisposable
                 Assert.True(module.IsDisposed);
                 Assert.Equal(S("Tab_Channels", "es"), Tabs(reopened)[1]);
                 Assert.True(Ui.Field<ToolStripMenuItem>(reopened, "spanishToolStripMenuItem").Checked);
-                using (var answers = new Answers())
+                using (var answers = new Boxes())
                 {
                     // Texts shown later follow the new language too: clicked as a fresh message, as the user's click comes.
                     using (ExecutionContext.SuppressFlow())
@@ -602,7 +553,7 @@ public class AlarmaD12V7Tests : IDisposable
         Ui.Run(() =>
         {
             var (main, module) = OpenOffline();
-            using (var answers = new Answers())
+            using (var answers = new Boxes())
             {
                 Ctl<Button>(module, "btnAbout").PerformClick();
                 Assert.Contains("Contoso Alarma d12 V7", answers.All);

@@ -84,7 +84,7 @@ public class AlarmaD6V4Tests : IDisposable
             LiveUpdateSetting.Enabled = true;   // live update would start by itself on the right board
             string wrong = string.Format(S("WrongBoardMessage"), 0x0501);
             (JalneFen.Forms.FrmMain, Form) opened;
-            using (var modal = new Modal())
+            using (var modal = new Boxes(DialogResult.OK))
             {
                 opened = await Modules.OpenAsync(sim, "btnAlarmaD6");
                 await Ui.Until(() => modal.Shown.Count == 1);

@@ -147,7 +147,7 @@ public class BufferAsTests : IDisposable
             {
                 F<Button>(module, "btnSaveToFile").PerformClick();
                 await Ui.Until(() => boxes.All.Contains(S(module, "SaveSuccessMessage")));
-                Assert.DoesNotContain("DialogForm", boxes.Types);
+                Assert.DoesNotContain(boxes.Forms, f => f.Type == "DialogForm");
             }
             Assert.Equal(42, Saved(file, "T_PS"));
 
@@ -292,12 +292,12 @@ public class BufferAsTests : IDisposable
             var button = (Button)module.Controls.Find("shellFirmware", true).Single();
             Assert.True(button.Enabled);
             var badge = (DeviceBadge)module.Controls.Find("shellBadge", true).Single();
-            using (var answers = new Answers(hex))
+            using (var answers = new Boxes(DialogResult.Yes, hex))
             {
                 button.PerformClick();
-                await Ui.Until(() => answers.Shown.Count == 3, 90);
-                Assert.Contains(string.Format(ChromeText.Get("FwConfirm"), "Buffer AutoSense", "bufferas.hex"), answers.Shown[1]);
-                Assert.Contains(string.Format(ChromeText.Get("FwDone"), "SID 0x0101"), answers.Shown[2]);
+                await Ui.Until(() => answers.Forms.Count == 3, 90);
+                Assert.Contains(string.Format(ChromeText.Get("FwConfirm"), "Buffer AutoSense", "bufferas.hex"), answers.Shown[0]);
+                Assert.Contains(string.Format(ChromeText.Get("FwDone"), "SID 0x0101"), answers.Shown[1]);
             }
             // One 128-byte block of the PIC18F66K40, the rest of it erased.
             Assert.Equal(Enumerable.Range(1, 16).Select(i => (byte)i).Concat(Enumerable.Repeat((byte)0xFF, 112)), File.ReadAllBytes(flash));
@@ -589,46 +589,5 @@ public class BufferAsTests : IDisposable
     sealed class Sim : LoggedSim
     {
         public Sim(string values, params string[] args) : base("0x0601", "0x0100", values, args) { }
-    }
-
-    /// <summary>
-    /// Answers the modal boxes and dialogs that open on the UI thread, keeping their texts and types; a file dialog
-    /// gets <see cref="File"/> typed into its name box and is accepted.
-    /// </summary>
-    sealed class Boxes : IDisposable
-    {
-        private readonly System.Windows.Forms.Timer _timer = new() { Interval = 100 };
-        public List<string> Shown { get; } = new();
-        public List<string> Types { get; } = new();
-        public string? File { get; set; }
-        public string All => string.Join("\n---\n", Shown);
-
-        public Boxes(DialogResult answer, string? file = null)
-        {
-            File = file;
-            _timer.Tick += (_, _) =>
-            {
-                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                {
-                    Types.Add(form.GetType().Name);
-                    var controls = Descendants(form).ToList();
-                    if (form.GetType().Name == "DialogForm" && File != null)
-                    {
-                        // Mono's file dialog: type the name into the "File name" box and press Open or Save.
-                        controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).ElementAt(1).Text = File;
-                        controls.OfType<Button>().First(b => b.Text is "Open" or "Save" or "&Open" or "&Save").PerformClick();
-                        continue;
-                    }
-                    // Mono draws a message box's text itself: it is kept in a private field.
-                    var text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form) as string;
-                    Shown.Add(form.Text + "\n" + (text ?? string.Join("\n", controls.Select(c => c.Text).Where(t => t.Length > 0))));
-                    form.DialogResult = answer;
-                    form.Close();
-                }
-            };
-            _timer.Start();
-        }
-
-        public void Dispose() => _timer.Dispose();
     }
 }

@@ -1,5 +1,4 @@
 using System.Net.Sockets;
-using System.Reflection;
 using EvtenexConf.Core;
 using EvtenexConf.Core.Firmware;
 using JalneFen;
@@ -52,15 +51,15 @@ public class FirmwareUpdateTests : IDisposable
             Assert.True(button.Enabled);
             Assert.Equal(ChromeText.Get("FwMenu"), form.HelpMenu.DropDownItems.Cast<ToolStripItem>().Last().Text);
 
-            using (var answers = new Answers(hex))
+            using (var answers = new Boxes(DialogResult.Yes, hex))
             {
                 button.PerformClick();
                 await Ui.Until(() => flashed, 60);
-                Assert.Equal(3, answers.Shown.Count);
-                Assert.Equal("file dialog", answers.Shown[0]);
-                Assert.Contains(string.Format(ChromeText.Get("FwConfirm"), "K1W16", "k1w16-v3.5.hex"), answers.Shown[1]);
-                Assert.Contains(string.Format(ChromeText.Get("FwSkipped"), "0x300000–0x300001"), answers.Shown[1]);
-                Assert.Contains(string.Format(ChromeText.Get("FwDone"), "SID 0x0350"), answers.Shown[2]);
+                Assert.Equal(3, answers.Forms.Count);
+                Assert.Equal("DialogForm", answers.Forms[0].Type);
+                Assert.Contains(string.Format(ChromeText.Get("FwConfirm"), "K1W16", "k1w16-v3.5.hex"), answers.Shown[0]);
+                Assert.Contains(string.Format(ChromeText.Get("FwSkipped"), "0x300000–0x300001"), answers.Shown[0]);
+                Assert.Contains(string.Format(ChromeText.Get("FwDone"), "SID 0x0350"), answers.Shown[1]);
             }
             Assert.True(link.GetConnectionStatus());
             Assert.Equal(0x0350, link.GetSID());
@@ -97,7 +96,7 @@ public class FirmwareUpdateTests : IDisposable
             Assert.Equal("The connected board (BID 0x1201) is not a Multin.", wrongBoard);
             Assert.False(button().Enabled);
             Assert.Equal(wrongBoard, form.Tips(button()));
-            using (var answers = new Answers(hex))
+            using (var answers = new Boxes(DialogResult.Yes, hex))
             {
                 Ui.Call(form.Shell, "FirmwareCommand_Click", button(), EventArgs.Empty);
                 Assert.Equal(new[] { wrongBoard }, answers.Shown.Select(s => s.Split('\n').Last()));
@@ -106,12 +105,12 @@ public class FirmwareUpdateTests : IDisposable
             // The K1W16 firmware, but line 2 of the file has a wrong checksum.
             form.Shell.EnableFirmwareUpdate(link, K1W16, null);
             Assert.True(button().Enabled);
-            using (var answers = new Answers(hex))
+            using (var answers = new Boxes(DialogResult.Yes, hex))
             {
                 button().PerformClick();
-                await Ui.Until(() => answers.Shown.Count == 2);
+                await Ui.Until(() => answers.Forms.Count == 2);
                 string invalid = string.Format(ChromeText.Get("HexInvalid"), 2, ChromeText.Get("HexReasonChecksum"));
-                Assert.Contains(string.Format(ChromeText.Get("FwFailed"), invalid), answers.Shown[1]);
+                Assert.Contains(string.Format(ChromeText.Get("FwFailed"), invalid), answers.Shown[0]);
             }
 
             // Nothing reached the device: still the application, the bootloader entry register untouched.
@@ -147,7 +146,7 @@ public class FirmwareUpdateTests : IDisposable
                 Assert.False(item.Enabled);
                 Assert.Equal(ChromeText.Get(reason), form.Tips(button));
                 Assert.Equal(ChromeText.Get(reason), item.ToolTipText);
-                using var answers = new Answers(null);
+                using var answers = new Boxes();
                 Ui.Call(form.Shell, "FirmwareCommand_Click", item, EventArgs.Empty);
                 Assert.Equal(new[] { ChromeText.Get(reason) }, answers.Shown.Select(s => s.Split('\n').Last()));
             }
@@ -224,50 +223,4 @@ sealed class ShellForm : Form
 
     /// <summary>The tooltip the shell gave <paramref name="control"/>.</summary>
     public string Tips(Control control) => Ui.Field<ToolTip>(Shell, "_tips").GetToolTip(control);
-}
-
-/// <summary>
-/// Answers the updater's dialogs: picks <c>file</c> in the file dialog, says Yes/OK to message boxes (keeping their
-/// texts) and leaves the progress window alone.
-/// </summary>
-sealed class Answers : IDisposable
-{
-    private readonly System.Windows.Forms.Timer _timer = new() { Interval = 100 };
-    public List<string> Shown { get; } = new();
-
-    public Answers(string? file)
-    {
-        _timer.Tick += (_, _) =>
-        {
-            foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Name != "firmwareProgress").ToList())
-            {
-                var controls = All(form).ToList();
-                if (form.GetType().Name == "DialogForm" && file != null)
-                {
-                    // Mono's file dialog: type the name into the "File name" box and press Open.
-                    controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).ElementAt(1).Text = file;
-                    Shown.Add("file dialog");
-                    controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
-                    continue;
-                }
-                // Mono draws a message box's text itself: it is kept in a private field.
-                var text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form) as string;
-                Shown.Add(form.Text + "\n" + (text ?? string.Join("\n", controls.Select(c => c.Text))));
-                form.DialogResult = DialogResult.Yes;
-                form.Close();
-            }
-        };
-        _timer.Start();
-    }
-
-    static IEnumerable<Control> All(Control c)
-    {
-        foreach (Control child in c.Controls)
-        {
-            yield return child;
-            foreach (var below in All(child)) yield return below;
-        }
-    }
-
-    public void Dispose() => _timer.Dispose();
 }

@@ -84,42 +84,59 @@ static class Ui
 }
 
 /// <summary>
-/// Answers the modal boxes (message boxes and dialogs) that open on the UI thread while it is in
-/// use, keeping the texts each one showed.
+/// Answers the modal boxes and dialogs that open on the UI thread, keeping each one's type, owner and title in
+/// <see cref="Forms"/> and the "title\ntext" of each box in <see cref="Shown"/>: Mono's file dialog gets <see cref="File"/>
+/// typed into its name box and is accepted, any other form is answered with <see cref="Reply"/> to its text, or else
+/// <see cref="Answer"/>, at each tick until it has gone. A firmware update's progress window is left alone.
 /// </summary>
-sealed class Modal : IDisposable
+sealed class Boxes : IDisposable
 {
     private readonly System.Windows.Forms.Timer _timer = new() { Interval = 100 };
+    private readonly HashSet<Form> _seen = new();
     public List<string> Shown { get; } = new();
+    public List<(string Type, Form? Owner, string Title)> Forms { get; } = new();
     public DialogResult Answer { get; set; }
+    public string? File { get; set; }
+    public Func<string, DialogResult>? Reply { get; set; }
+    public string All => string.Join("\n---\n", Shown);
 
-    public Modal(DialogResult answer = DialogResult.OK)
+    public Boxes(DialogResult answer = DialogResult.Yes, string? file = null)
     {
         Answer = answer;
+        File = file;
         _timer.Tick += (_, _) =>
         {
-            foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+            var open = Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Name != "firmwareProgress").ToList();
+            _seen.IntersectWith(open);
+            foreach (var form in open)
             {
-                Shown.Add(TextOf(form));
-                form.DialogResult = Answer;
+                bool first = _seen.Add(form);
+                if (first) Forms.Add((form.GetType().Name, form.Owner, form.Text));
+                var controls = Descendants(form).ToList();
+                if (form.GetType().Name == "DialogForm" && File != null)
+                {
+                    // Mono's file dialog: type the name into the "File name" box and press Open or Save.
+                    controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).ElementAt(1).Text = File;
+                    controls.OfType<Button>().First(b => b.Text is "Open" or "Save" or "&Open" or "&Save").PerformClick();
+                    continue;
+                }
+                // Mono draws a message box's text itself: it is kept in a private field.
+                var text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form) as string;
+                text = form.Text + "\n" + (text ?? string.Join("\n", controls.Select(c => c.Text).Where(t => t.Length > 0)));
+                if (first) Shown.Add(text);
+                form.DialogResult = Reply?.Invoke(text) ?? Answer;
                 form.Close();
             }
         };
         _timer.Start();
     }
 
-    public string All => string.Join("\n---\n", Shown);
+    /// <summary>Waits until a box holding <paramref name="text"/> was answered and no modal box is open any more.</summary>
+    public Task Answered(string text, int seconds = 30)
+        => Ui.Until(() => All.Contains(text) && !Application.OpenForms.Cast<Form>().Any(f => f.Modal), seconds);
 
-    private static string TextOf(Form form)
-    {
-        var parts = new List<string> { form.Text };
-        // Mono draws a message box's text itself: it is kept in a private field.
-        if (form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form) is string text)
-            parts.Add(text);
-        void Walk(Control c) { foreach (Control child in c.Controls) { parts.Add(child.Text); Walk(child); } }
-        Walk(form);
-        return string.Join("\n", parts.Where(p => !string.IsNullOrEmpty(p)));
-    }
+    private static IEnumerable<Control> Descendants(Control c)
+        => c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Descendants(child)));
 
     public void Dispose() => _timer.Dispose();
 }
@@ -147,8 +164,8 @@ static class Modules
     /// <summary>Closes the module and the main window, answering their questions.</summary>
     public static void Close(JalneFen.Forms.FrmMain main, Form module, DialogResult answer = DialogResult.No)
     {
-        using (new Modal(answer)) module.Close();
-        using (new Modal(DialogResult.Yes)) main.Close();
+        using (new Boxes(answer)) module.Close();
+        using (new Boxes(DialogResult.Yes)) main.Close();
         main.Dispose();
     }
 }

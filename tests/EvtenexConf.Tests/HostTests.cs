@@ -35,7 +35,7 @@ public class HostTests : IDisposable
 
     static void Close(FrmMain main)
     {
-        using (new Modal(DialogResult.Yes)) main.Close();
+        using (new Boxes(DialogResult.Yes)) main.Close();
         main.Dispose();
     }
 
@@ -47,7 +47,7 @@ public class HostTests : IDisposable
             using var splash = SplashForm.Begin();
             var main = new FrmMain();
             splash.Finish();
-            using (new Modal()) main.Show();
+            using (new Boxes(DialogResult.OK)) main.Show();
             var tiles = Tiles(main);
             Assert.Equal(new[] { "Multin", "K1W16", "RPM V5 / V6", "RPM V7", "VDCMon", "VelraFen", "Buffer AutoSense",
                                  "Alarma d12 V7", "Alarma d6 V4", "BID 0x7A01", "BID 0x7A03" }, tiles.Select(t => t.Text));
@@ -64,7 +64,7 @@ public class HostTests : IDisposable
         Ui.Run(() =>
         {
             var main = new FrmMain();
-            using (var modal = new Modal())
+            using (var modal = new Boxes(DialogResult.OK))
             {
                 main.Show();
                 Application.DoEvents();
@@ -95,7 +95,7 @@ public class HostTests : IDisposable
             Ui.Field<TextBox>(form, "tbIP").Text = "127.0.0.2";
             Ui.Field<TextBox>(form, "tbPort").Text = "1502";
             Ui.Field<Button>(form, "btnRefresh").PerformClick();
-            using (var modal = new Modal())
+            using (var modal = new Boxes(DialogResult.OK))
             {
                 Ui.Field<TextBox>(form, "tbPluginFilePath").Text = PluginFolder;
                 Ui.Field<Button>(form, "btnPluginPathSelect").PerformClick();
@@ -111,7 +111,7 @@ public class HostTests : IDisposable
             form = OpenSettings();
             Assert.Equal("1502", Ui.Field<TextBox>(form, "tbPort").Text);
             Ui.Field<TextBox>(form, "tbPort").Text = "0";
-            using (var modal = new Modal())
+            using (var modal = new Boxes(DialogResult.OK))
             {
                 Ui.Field<Button>(form, "btnOk").PerformClick();
                 Application.DoEvents();
@@ -133,7 +133,7 @@ public class HostTests : IDisposable
             string Refused(Action edit)
             {
                 edit();
-                using var modal = new Modal();
+                using var modal = new Boxes(DialogResult.OK);
                 Ui.Field<Button>(form, "btnOk").PerformClick();
                 Application.DoEvents();
                 return modal.All;
@@ -166,7 +166,7 @@ public class HostTests : IDisposable
         Ui.Run(async () =>
         {
             var main = new FrmMain();
-            using (new Modal()) main.Show();
+            using (new Boxes(DialogResult.OK)) main.Show();
             var badge = Ui.Field<DeviceBadge>(main, "badge");
             var status = Ui.Field<ToolStripStatusLabel>(main, "stsLabel");
 
@@ -190,7 +190,7 @@ public class HostTests : IDisposable
             Assert.False(link.GetConnectionStatus());
 
             sim.Dispose();
-            using (var modal = new Modal())
+            using (var modal = new Boxes(DialogResult.OK))
             {
                 Ui.Field<Button>(main, "buttonConnect").PerformClick();
                 await Ui.Until(() => modal.Shown.Count > 0);
@@ -207,7 +207,7 @@ public class HostTests : IDisposable
         Ui.Run(() =>
         {
             var main = new FrmMain();
-            using (new Modal()) main.Show();
+            using (new Boxes(DialogResult.OK)) main.Show();
             Ui.Field<ToolStripMenuItem>(main, "spansihToolStripMenuItem").PerformClick();
             Assert.Equal("es-UY", Settings.Default.UserLanguage);
             Assert.Equal("Archivo", Ui.Field<ToolStripMenuItem>(main, "mnuFile").Text);
@@ -230,7 +230,7 @@ public class HostTests : IDisposable
         Ui.Run(() =>
         {
             var main = new FrmMain();
-            using (new Modal()) main.Show();
+            using (new Boxes(DialogResult.OK)) main.Show();
             var light = main.BackColor;
             Ui.Field<ToolStripMenuItem>(main, "themeDarkToolStripMenuItem").PerformClick();
             Assert.True(main.BackColor.GetBrightness() < light.GetBrightness());
@@ -254,8 +254,8 @@ public class HostTests : IDisposable
         Ui.Run(() =>
         {
             var main = new FrmMain();
-            using (new Modal()) main.Show();
-            using (var modal = new Modal())
+            using (new Boxes(DialogResult.OK)) main.Show();
+            using (var modal = new Boxes(DialogResult.OK))
             {
                 Ui.Field<ToolStripMenuItem>(main, "aboutToolStripMenuItem").PerformClick();
                 Assert.Contains("JalneFen", modal.All);
@@ -272,12 +272,12 @@ public class HostTests : IDisposable
         Ui.Run(async () =>
         {
             var main = new FrmMain();
-            using (new Modal()) main.Show();
+            using (new Boxes(DialogResult.OK)) main.Show();
             var item = Ui.Field<ToolStripMenuItem>(main, "updateToolStripMenuItem");
             async Task<string> Check(string version)
             {
                 File.WriteAllText(source, version);
-                using var modal = new Modal();
+                using var modal = new Boxes(DialogResult.OK);
                 item.PerformClick();
                 await Ui.Until(() => modal.Shown.Count > 0 && item.Enabled);
                 return modal.All;
@@ -294,19 +294,19 @@ public class HostTests : IDisposable
         Ui.Run(() =>
         {
             var main = new FrmMain();
-            using (new Modal()) main.Show();
-            using (var modal = new Modal(DialogResult.No))
+            using (new Boxes(DialogResult.OK)) main.Show();
+            using (var modal = new Boxes(DialogResult.No))
             {
                 Ui.Field<ToolStripMenuItem>(main, "mnuFileExit").PerformClick();
                 Assert.Contains(Strings.ExitPromptMessage, modal.All);
             }
             Assert.True(main.Visible);
-            using (new Modal(DialogResult.Yes)) Ui.Field<ToolStripMenuItem>(main, "mnuFileExit").PerformClick();
+            using (new Boxes(DialogResult.Yes)) Ui.Field<ToolStripMenuItem>(main, "mnuFileExit").PerformClick();
             Assert.True(main.IsDisposed || !main.Visible);
 
             var log = Path.Combine(AppContext.BaseDirectory, "kalilconf-error.log");
             File.Delete(log);
-            using (var modal = new Modal())
+            using (var modal = new Boxes(DialogResult.OK))
             {
                 typeof(FrmMain).Assembly.GetType("JalneFen.Forms.Program")!
                     .GetMethod("ReportUnhandled", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)!

@@ -120,7 +120,7 @@ public class K1W16Tests : IDisposable
             Assert.True(F<GroupBox>(module, "gbLiveCommands").Enabled);
             Assert.False(F<Button>(module, "buttonSettings").Enabled);
 
-            using var dialogs = new Dialogs(answer: DialogResult.Cancel);
+            using var dialogs = new Boxes(DialogResult.Cancel);
             Click(module, "buttonDisconnect");
             await Ui.Until(() => F<Button>(module, "buttonConnect").Enabled);
             Assert.False(F<GroupBox>(module, "gbLiveCommands").Enabled);
@@ -152,7 +152,7 @@ public class K1W16Tests : IDisposable
         Ui.Run(async () =>
         {
             var (main, module) = await OpenAsync(sim);
-            using var dialogs = new Dialogs();
+            using var dialogs = new Boxes();
             Click(module, "btnReadFromDevice");
             await Ui.Until(() => dialogs.Shown.Count == 2);
             Assert.Contains(S("ReadConfirmMessage"), dialogs.Shown[0]);
@@ -187,7 +187,7 @@ public class K1W16Tests : IDisposable
             F<NumericUpDown>(module, "nud1WHighAlarmLevel").Value = 80;
             F<NumericUpDown>(module, "nud1WOffset").Value = -0.5m;
             Assert.EndsWith("*", module.Text);
-            using var dialogs = new Dialogs();
+            using var dialogs = new Boxes();
             Click(module, "btnSendConfigToDevice");
             await Ui.Until(() => dialogs.Shown.Count == 2);
             Assert.Contains(S("WriteConfirmMessage"), dialogs.Shown[0]);
@@ -220,7 +220,7 @@ public class K1W16Tests : IDisposable
             Assert.Equal(S("StatusNormal"), F<Label>(module, "lbl1WStatus").Text);
             Assert.Equal("1000", F<Label>(module, "lbl1WDSCntrOK").Text);
             // New replaces the model: the readings follow the device right after.
-            using (new Dialogs()) Click(module, "btnNew");   // rebinds to the new model before it returns
+            using (new Boxes()) Click(module, "btnNew");   // rebinds to the new model before it returns
             await Ui.Until(() => F<Label>(module, "lbl1WValue").Text == 20.5.ToString("F2"));
             F<ComboBox>(module, "cb1WSelectedChannel").SelectedIndex = 2;
             await Ui.Until(() => F<Label>(module, "lbl1WStatus").Text == S("StatusAlarmNACK"));
@@ -248,7 +248,7 @@ public class K1W16Tests : IDisposable
         Ui.Run(async () =>
         {
             var (main, module) = await OpenAsync(sim);
-            using var dialogs = new Dialogs();
+            using var dialogs = new Boxes();
             foreach (var (button, coil, confirm, done) in new[]
             {
                 ("btnDeviceForceDefaults", 0x0101, "ReadDefaultsConfirmMessage", "ReadDefaultsSuccess"),
@@ -292,7 +292,7 @@ public class K1W16Tests : IDisposable
         Ui.Run(async () =>
         {
             var (main, module) = await OpenAsync(sim);
-            using var dialogs = new Dialogs(file);
+            using var dialogs = new Boxes(DialogResult.Yes, file);
             Click(module, "btnBackupEEPROMToHex");
             await Ui.Until(() => dialogs.Shown.Count == 1, 60);
             Assert.Contains(S("EepromBackupSuccessMessage"), dialogs.Shown[0]);
@@ -323,7 +323,7 @@ public class K1W16Tests : IDisposable
         Ui.Run(async () =>
         {
             var (main, module) = await OpenAsync(sim);
-            using (var dialogs = new Dialogs(good))
+            using (var dialogs = new Boxes(DialogResult.Yes, good))
             {
                 Click(module, "btnRestoreEEPROMFromHex");
                 await Ui.Until(() => dialogs.Shown.Count == 1);
@@ -333,7 +333,7 @@ public class K1W16Tests : IDisposable
             Assert.Equal(new ushort[] { 0x0201, 0x0403, 0x0605, 0x0807, 0 }, Registers(sim, 608, 5));
             Assert.Equal(new ushort[] { 0x0102 }, Registers(sim, 103, 1));   // untouched
 
-            using (var dialogs = new Dialogs(bad))
+            using (var dialogs = new Boxes(DialogResult.Yes, bad))
             {
                 Click(module, "btnRestoreEEPROMFromHex");
                 await Ui.Until(() => dialogs.Shown.Count == 1);
@@ -357,7 +357,7 @@ public class K1W16Tests : IDisposable
             var (main, module) = await OpenAsync(sim);
             var button = (Button)module.Controls.Find("shellFirmware", true).Single();
             Assert.True(button.Enabled);
-            using (var dialogs = new Dialogs(hex))
+            using (var dialogs = new Boxes(DialogResult.Yes, hex))
             {
                 button.PerformClick();
                 await Ui.Until(() => dialogs.Shown.Count == 2, 60);
@@ -385,7 +385,7 @@ public class K1W16Tests : IDisposable
             Ui.Run(async () =>
             {
                 var (main, module) = await OpenAsync(sim);
-                using (var dialogs = new Dialogs(bad))
+                using (var dialogs = new Boxes(DialogResult.Yes, bad))
                 {
                     ((Button)module.Controls.Find("shellFirmware", true).Single()).PerformClick();
                     await Ui.Until(() => dialogs.Shown.Count == 1);
@@ -406,7 +406,7 @@ public class K1W16Tests : IDisposable
                 string wrongBoard = string.Format(ChromeText.Get("FwWrongBoard"), 0x1202, "K1W16");
                 Assert.False(button.Enabled);
                 Assert.Equal(wrongBoard, Ui.Field<ToolStripMenuItem>(Ui.Field<ModuleShell>(module, "_shell"), "_firmwareItem").ToolTipText);
-                using (var dialogs = new Dialogs())
+                using (var dialogs = new Boxes())
                 {
                     Ui.Call(Ui.Field<ModuleShell>(module, "_shell"), "FirmwareCommand_Click", button, EventArgs.Empty);
                     await Ui.Until(() => dialogs.Shown.Count == 1);
@@ -429,7 +429,7 @@ public class K1W16Tests : IDisposable
             var name = F<TextBox>(module, "tb1WName");
             name.Text = "Boiler";
             Assert.EndsWith("*", module.Text);
-            using (var dialogs = new Dialogs(first))
+            using (var dialogs = new Boxes(DialogResult.Yes, first))
             {
                 Click(module, "btnSaveToFile");   // no file yet: Save asks for one
                 await Ui.Until(() => dialogs.Shown.Count == 1);
@@ -441,7 +441,7 @@ public class K1W16Tests : IDisposable
             Assert.Contains("\"Version\": \"3.5\"", json);
             Assert.Contains("\"Boiler\"", json);
 
-            using (var dialogs = new Dialogs())
+            using (var dialogs = new Boxes())
             {
                 Click(module, "btnNew");
                 await Task.Delay(200);
@@ -451,7 +451,7 @@ public class K1W16Tests : IDisposable
             Assert.Equal("Temp 1", name.Text);
             Assert.Equal(ChromeText.Get("NewFile"), F<Label>(module, "lblCurrentFile").Text);
 
-            using (var dialogs = new Dialogs(first))
+            using (var dialogs = new Boxes(DialogResult.Yes, first))
             {
                 Click(module, "btnLoadFromFile");
                 await Ui.Until(() => dialogs.Shown.Count == 1);
@@ -461,7 +461,7 @@ public class K1W16Tests : IDisposable
             Assert.Equal("Boiler", name.Text);
             Assert.DoesNotContain("*", module.Text);
 
-            using (var dialogs = new Dialogs(second))
+            using (var dialogs = new Boxes(DialogResult.Yes, second))
             {
                 Menu(module, "saveAsToolStripMenuItem").PerformClick();
                 await Ui.Until(() => dialogs.Shown.Count == 1);
@@ -481,20 +481,20 @@ public class K1W16Tests : IDisposable
             var (main, module) = await OpenOfflineAsync();
             F<NumericUpDown>(module, "nudGralMBAddress").Value = 7;
             Assert.EndsWith("*", module.Text);
-            using (var dialogs = new Dialogs(answer: DialogResult.Cancel))
+            using (var dialogs = new Boxes(DialogResult.Cancel))
             {
                 Menu(module, "salirToolStripMenuItem").PerformClick();
                 Assert.Contains(ChromeText.Get("UnsavedChangesMessage"), dialogs.Shown.Single());
             }
             Assert.False(module.IsDisposed);
-            using (var dialogs = new Dialogs(file))
+            using (var dialogs = new Boxes(DialogResult.Yes, file))
             {
                 module.Close();
                 Assert.True(module.IsDisposed);
             }
             Assert.Contains("\"MBS_Address\"", File.ReadAllText(file));
             Assert.Contains("\"Value\": 7", File.ReadAllText(file));
-            using (new Modal(DialogResult.Yes)) main.Close();
+            using (new Boxes(DialogResult.Yes)) main.Close();
             main.Dispose();
         });
     }
@@ -512,7 +512,7 @@ public class K1W16Tests : IDisposable
             F<TextBox>(module, "tb1WName").Text = "Boiler";
             await (Task)Ui.Call(module, "SaveAsAsync", file)!;
 
-            using (var dialogs = new Dialogs())
+            using (var dialogs = new Boxes())
             {
                 Menu(module, "firmwareToolStripMenuItem").DropDownItems[1].PerformClick();
                 await Task.Delay(200);
@@ -524,7 +524,7 @@ public class K1W16Tests : IDisposable
             Assert.Equal("Boiler", F<TextBox>(module, "tb1WName").Text);
             Assert.EndsWith("*", module.Text);
 
-            using (var dialogs = new Dialogs(file))
+            using (var dialogs = new Boxes(DialogResult.Yes, file))
             {
                 Click(module, "btnLoadFromFile");
                 await Ui.Until(() => dialogs.Shown.Count == 2);
@@ -548,7 +548,7 @@ public class K1W16Tests : IDisposable
             Assert.True(Menu(spanish, "spanishToolStripMenuItem").Checked);
             Assert.Equal("Canal", F<Label>(spanish, "label31").Text);
             Assert.Equal("Analógicas", F<TabPage>(spanish, "tabPageAnalog").Text);
-            using (var dialogs = new Dialogs(answer: DialogResult.No))
+            using (var dialogs = new Boxes(DialogResult.No))
             {
                 Ui.FromLoop(spanish, () => Click(spanish, "btnNew"));
                 await Ui.Until(() => dialogs.Shown.Count > 0);
@@ -578,7 +578,7 @@ public class K1W16Tests : IDisposable
                 .Invoke(F<NumericUpDown>(module, "nudGralMBAddress"), new object[] { EventArgs.Empty });
             Assert.Contains(S("Help_nudGralMBAddress"), All(panel).Select(c => c.Text));
 
-            using (var dialogs = new Dialogs())
+            using (var dialogs = new Boxes())
             {
                 Click(module, "btnAbout");
                 Menu(module, "acercaDeToolStripMenuItem").PerformClick();
@@ -650,44 +650,4 @@ public class K1W16Tests : IDisposable
         public SyncProgress(List<int> values) => _values = values;
         public void Report(int value) => _values.Add(value);
     }
-}
-
-/// <summary>
-/// Answers the modal boxes that open on the UI thread, keeping "title\ntext" of each: Mono's file dialogs get
-/// <see cref="File"/> typed in and accepted, the others close with <see cref="Answer"/>.
-/// </summary>
-sealed class Dialogs : IDisposable
-{
-    private readonly System.Windows.Forms.Timer _timer = new() { Interval = 100 };
-    public List<string> Shown { get; } = new();
-    public string? File { get; }
-    public DialogResult Answer { get; }
-
-    public Dialogs(string? file = null, DialogResult answer = DialogResult.Yes)
-    {
-        File = file;
-        Answer = answer;
-        _timer.Tick += (_, _) =>
-        {
-            foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Name != "firmwareProgress").ToList())
-            {
-                var controls = Below(form).ToList();
-                if (form.GetType().Name == "DialogForm" && File != null)
-                {
-                    controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).ElementAt(1).Text = File;
-                    controls.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
-                    continue;
-                }
-                var text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form) as string;
-                Shown.Add(form.Text + "\n" + (text ?? string.Join("\n", controls.Select(c => c.Text).Where(t => t.Length > 0))));
-                form.DialogResult = Answer;
-                form.Close();
-            }
-        };
-        _timer.Start();
-    }
-
-    private static IEnumerable<Control> Below(Control c) => c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Below(child)));
-
-    public void Dispose() => _timer.Dispose();
 }

@@ -87,10 +87,10 @@ public class LegacyAcdcTests : IDisposable
             var main = Start(sim.Port);
             var module = Open(main);
             var settings = F<ToolStripMenuItem>(module, "ajustesToolStripMenuItem");
-            using (var dialogs = new Dialogs(DialogResult.Cancel))
+            using (var dialogs = new Boxes(DialogResult.Cancel))
             {
                 settings.PerformClick();
-                Assert.Equal(new[] { ("FrmSettings", (Form?)main) }, dialogs.Shown.Select(d => (d.Type, d.Owner)));
+                Assert.Equal(new[] { ("FrmSettings", (Form?)main) }, dialogs.Forms.Select(d => (d.Type, d.Owner)));
             }
 
             F<ToolStripMenuItem>(module, "conectarToolStripMenuItem").PerformClick();
@@ -127,12 +127,12 @@ public class LegacyAcdcTests : IDisposable
         Ui.Run(async () =>
         {
             var (main, module) = await OpenConnected(sim);
-            using var dialogs = new Dialogs(DialogResult.OK);
+            using var dialogs = new Boxes(DialogResult.OK);
             F<Button>(module, "btnInterrogate").PerformClick();
             Assert.Equal(string.Format(S("ReadingBoard"), 1), Status(module));
             Assert.True(F<ProgressBar>(module, "progressBar1").Visible);
             await Ui.Until(() => Status(module) == string.Format(S("ReadDone"), 3, 4), 60);
-            Assert.Empty(dialogs.Shown);
+            Assert.Empty(dialogs.Forms);
             Assert.False(F<ProgressBar>(module, "progressBar1").Visible);
             Assert.True(F<Button>(module, "btnInterrogate").Enabled);
 
@@ -234,9 +234,9 @@ public class LegacyAcdcTests : IDisposable
 
             foreach (var wrong in new[] { "0", "248", "+5", "x" })
             {
-                using var dialogs = new Dialogs(DialogResult.OK);
+                using var dialogs = new Boxes(DialogResult.OK);
                 EndEdit(module, 1, wrong);
-                Assert.Equal(S("InvalidAddress"), Assert.Single(dialogs.Shown).Text);
+                Assert.Equal(S("InvalidAddress"), Text(Assert.Single(dialogs.Shown)));
                 Assert.Equal("7", boards.Rows[1].Cells["colBoardAddress"].Value);
             }
             Assert.Equal(7, (int)Saved()[1]["Address"]!);
@@ -313,19 +313,19 @@ public class LegacyAcdcTests : IDisposable
             var module = Open(main);
             var boards = F<DataGridView>(module, "dgvBoards");
             var open = F<ToolStripMenuItem>(module, "abrirToolStripMenuItem");
-            using (var dialogs = new Dialogs(DialogResult.Yes, broken))
+            using (var dialogs = new Boxes(DialogResult.Yes, broken))
             {
                 open.PerformClick();
-                Assert.Equal(S("OpenSystemConfirm"), dialogs.Shown[1].Text);
-                Assert.StartsWith(string.Format(S("FileError"), ""), dialogs.Shown[2].Text);
+                Assert.Equal(S("OpenSystemConfirm"), Text(dialogs.Shown[0]));
+                Assert.StartsWith(string.Format(S("FileError"), ""), Text(dialogs.Shown[1]));
             }
             Assert.Equal(new[] { "1", "2", "3", "4" }, Column(boards, "colBoardAddress"));
 
-            using (new Dialogs(DialogResult.No, file))
+            using (new Boxes(DialogResult.No, file))
                 open.PerformClick();
             Assert.Equal("2", Column(boards, "colBoardAddress")[1]);
 
-            using (new Dialogs(DialogResult.Yes, file))
+            using (new Boxes(DialogResult.Yes, file))
                 open.PerformClick();
             Assert.Equal(new[] { "1", "12", "3", "4" }, Column(boards, "colBoardAddress"));
             Select(boards, 1);
@@ -344,10 +344,10 @@ public class LegacyAcdcTests : IDisposable
             var main = Start();
             var module = Open(main);
             EndEdit(module, 2, "30");
-            using (var dialogs = new Dialogs(DialogResult.OK, copy))
+            using (var dialogs = new Boxes(DialogResult.OK, copy))
             {
                 F<ToolStripMenuItem>(module, "guardarToolStripMenuItem").PerformClick();
-                Assert.Equal(S("SaveSystemTitle"), dialogs.Shown[0].Text.Split('\n')[0]);
+                Assert.Equal(S("SaveSystemTitle"), dialogs.Forms[0].Title);
             }
             var boards = (JArray)JObject.Parse(File.ReadAllText(copy))["Boards"]!;
             Assert.Equal(new[] { 1, 2, 30, 4 }, boards.Select(b => (int)b["Address"]!));
@@ -396,13 +396,13 @@ public class LegacyAcdcTests : IDisposable
         {
             var main = Start();
             var module = Open(main);
-            using (var dialogs = new Dialogs(DialogResult.OK))
+            using (var dialogs = new Boxes(DialogResult.OK))
             {
                 F<ToolStripMenuItem>(module, "acercaDeToolStripMenuItem").PerformClick();
                 var about = Assert.Single(dialogs.Shown);
-                Assert.Same(module, about.Owner);
-                Assert.Contains(S("AboutName"), about.Text);
-                Assert.Contains(S("AboutDetail"), about.Text);
+                Assert.Same(module, dialogs.Forms[0].Owner);
+                Assert.Contains(S("AboutName"), about);
+                Assert.Contains(S("AboutDetail"), about);
             }
             Modules.Close(main, module);
         });
@@ -442,11 +442,11 @@ public class LegacyAcdcTests : IDisposable
             var module = Open(main);
             F<ToolStripMenuItem>(module, "conectarToolStripMenuItem").PerformClick();
             await Ui.Until(() => F<Button>(module, "btnInterrogate").Enabled);
-            using (var dialogs = new Dialogs(DialogResult.OK))
+            using (var dialogs = new Boxes(DialogResult.OK))
             {
                 F<Button>(module, "btnInterrogate").PerformClick();
                 F<Button>(module, "btnRefreshState").PerformClick();
-                Assert.Equal(new[] { S("MqttUnsupported"), S("MqttUnsupported") }, dialogs.Shown.Select(d => d.Text));
+                Assert.Equal(new[] { S("MqttUnsupported"), S("MqttUnsupported") }, dialogs.Shown.Select(Text));
             }
             Assert.All(Column(F<DataGridView>(module, "dgvBoards"), "colBoardStatus"), s => Assert.Equal(S("StatusNotRead"), s));
             F<ToolStripMenuItem>(module, "desconectarToolStripMenuItem").PerformClick();
@@ -634,48 +634,9 @@ public class LegacyAcdcTests : IDisposable
     static IEnumerable<int> Where(List<object> channels, string flag)
         => channels.Where(c => (bool)P(c, flag)).Select(c => (int)P(c, "Index"));
 
+    /// <summary>A box's text from <see cref="Boxes.Shown"/>, without its title.</summary>
+    static string Text(string box) => box.Substring(box.IndexOf('\n') + 1);
+
     static bool[] Outputs(object board)
         => new[] { (bool)P(board, "AlarmRelayOn"), (bool)P(board, "ShutdownOutputOn"), (bool)P(board, "SpeedReductionOutputOn") };
-
-    /// <summary>
-    /// Answers the modal forms that open on the UI thread, keeping each one's type, owner and texts: Mono's file
-    /// dialog gets <c>file</c> typed into its name box and its Open/Save pressed, any other form gets the answer.
-    /// </summary>
-    sealed class Dialogs : IDisposable
-    {
-        private readonly System.Windows.Forms.Timer _timer = new() { Interval = 100 };
-        private readonly HashSet<Form> _answered = new();
-        public List<(string Type, Form? Owner, string Text)> Shown { get; } = new();
-
-        public Dialogs(DialogResult answer, string? file = null)
-        {
-            _timer.Tick += (_, _) =>
-            {
-                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                {
-                    var controls = Descendants(form).ToList();
-                    // Mono draws a message box's text itself: it is kept in a private field.
-                    var text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form) as string;
-                    // A form is listed once, and answered again at each tick until it has gone.
-                    if (_answered.Add(form))
-                        Shown.Add((form.GetType().Name, form.Owner, text ?? string.Join("\n", new[] { form.Text }.Concat(controls.Select(c => c.Text)).Where(t => t.Length > 0))));
-                    var open = controls.OfType<Button>().FirstOrDefault(b => b.Text.TrimStart('&') is "Open" or "Save");
-                    if (file != null && open != null)
-                    {
-                        controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-                        open.PerformClick();
-                        continue;
-                    }
-                    form.DialogResult = answer;
-                    form.Close();
-                }
-            };
-            _timer.Start();
-        }
-
-        static IEnumerable<Control> Descendants(Control c)
-            => c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Descendants(child)));
-
-        public void Dispose() => _timer.Dispose();
-    }
 }

@@ -132,7 +132,7 @@ public class MultinV5Tests : IDisposable
             Assert.Equal(38400, F<NumericUpDown>(module, "nudGralBaudRateUART2").Value);
             Assert.True(F<GroupBox>(module, "gbLiveCommands").Enabled);
 
-            using var dialogs = new Dialogs(answer: DialogResult.Cancel);
+            using var dialogs = new Boxes(DialogResult.Cancel);
             Click(module, "buttonDisconnect");
             await Ui.Until(() => F<Button>(module, "buttonConnect").Enabled);
             Assert.False(F<GroupBox>(module, "gbLiveCommands").Enabled);
@@ -169,7 +169,7 @@ public class MultinV5Tests : IDisposable
         Ui.Run(async () =>
         {
             var (main, module) = await OpenAsync(sim);
-            using var dialogs = new Dialogs();
+            using var dialogs = new Boxes();
             Click(module, "btnReadFromDevice");
             await Ui.Until(() => dialogs.Shown.Count == 2, 60);
             Assert.Contains(S("ReadConfirmMessage"), dialogs.Shown[0]);
@@ -214,7 +214,7 @@ public class MultinV5Tests : IDisposable
             F<ComboBox>(module, "cbAnaSelectedChannel").SelectedIndex = 1;
             F<NumericUpDown>(module, "nudAnaHighAlarm").Value = 80.5m;
             F<NumericUpDown>(module, "nudAnaLowAlarmSP0").Value = -12.5m;
-            using var dialogs = new Dialogs();
+            using var dialogs = new Boxes();
             Click(module, "btnSendConfigToDevice");
             await Ui.Until(() => dialogs.Shown.Count == 2, 60);
             Assert.Contains(S("WriteConfirmMessage"), dialogs.Shown[0]);
@@ -238,7 +238,7 @@ public class MultinV5Tests : IDisposable
         {
             var (main, module) = await OpenAsync(sim);
             Assert.Equal("V5.1-V5.6", Ui.Field<string>(Badge(module), "_detail"));
-            using var dialogs = new Dialogs();
+            using var dialogs = new Boxes();
             Menu(module, "firmwareToolStripMenuItem").DropDownItems[0].PerformClick();   // target V5.7
             await Ui.Until(() => dialogs.Shown.Count == 2);
             Assert.Contains(string.Format(S("FirmwareSwitchConfirmMessage"), "V5.7-V5.8"), dialogs.Shown[0]);
@@ -274,7 +274,7 @@ public class MultinV5Tests : IDisposable
         Ui.Run(async () =>
         {
             var (main, module) = await OpenAsync(sim);
-            using var dialogs = new Dialogs();
+            using var dialogs = new Boxes();
             foreach (var (button, coil, confirm, done) in new[]
             {
                 ("btnDeviceForceDefaults", 257, "ReadDefaultsConfirmMessage", "ReadDefaultsSuccess"),
@@ -318,7 +318,7 @@ public class MultinV5Tests : IDisposable
         Ui.Run(async () =>
         {
             var (main, module) = await OpenAsync(sim);
-            using var dialogs = new Dialogs(file);
+            using var dialogs = new Boxes(DialogResult.Yes, file);
             Click(module, "btnBackupEEPROMToHex");
             await Ui.Until(() => dialogs.Shown.Count == 1, 90);
             Assert.Contains(S("EepromBackupSuccessMessage"), dialogs.Shown[0]);
@@ -343,7 +343,7 @@ public class MultinV5Tests : IDisposable
         Ui.Run(async () =>
         {
             var (main, module) = await OpenAsync(sim);
-            using (var dialogs = new Dialogs(good))
+            using (var dialogs = new Boxes(DialogResult.Yes, good))
             {
                 Click(module, "btnRestoreEEPROMFromHex");
                 await Ui.Until(() => dialogs.Shown.Count == 1);
@@ -352,7 +352,7 @@ public class MultinV5Tests : IDisposable
             // Records are packed from HR3500 in file order.
             Assert.Equal(new ushort[] { 0xA1A0, 0xA3A2, 0xA5A4, 0xA7A6, 0xA9A8, 0xABAA, 0xADAC, 0xAFAE, 0x0201, 0x0403, 0 }, Registers(sim, 3500, 11));
 
-            using (var dialogs = new Dialogs(bad))
+            using (var dialogs = new Boxes(DialogResult.Yes, bad))
             {
                 Click(module, "btnRestoreEEPROMFromHex");
                 await Ui.Until(() => dialogs.Shown.Count == 1);
@@ -373,7 +373,7 @@ public class MultinV5Tests : IDisposable
             await Page(module, 1);
             var name = F<TextBox>(module, "tbRPMName");
             name.Text = "Genset";
-            using (var dialogs = new Dialogs(first))
+            using (var dialogs = new Boxes(DialogResult.Yes, first))
             {
                 Click(module, "btnSaveToFile");   // no file yet: Save asks for one
                 await Ui.Until(() => dialogs.Shown.Count == 1);
@@ -385,7 +385,7 @@ public class MultinV5Tests : IDisposable
             Assert.Contains("\"Version\": \"5.7\"", json);
             Assert.Contains("\"Genset\"", json);
 
-            using (var dialogs = new Dialogs())
+            using (var dialogs = new Boxes())
             {
                 Click(module, "btnNew");
                 await Task.Delay(200);
@@ -395,7 +395,7 @@ public class MultinV5Tests : IDisposable
             Assert.Equal("Engine 0", name.Text);
             Assert.Equal(ChromeText.Get("NewFile"), F<Label>(module, "lblCurrentFile").Text);
 
-            using (var dialogs = new Dialogs(first))
+            using (var dialogs = new Boxes(DialogResult.Yes, first))
             {
                 Click(module, "btnLoadFromFile");
                 await Ui.Until(() => dialogs.Shown.Count == 1);
@@ -405,7 +405,7 @@ public class MultinV5Tests : IDisposable
             Assert.Equal("Genset", name.Text);
             Assert.DoesNotContain("*", module.Text);
 
-            using (var dialogs = new Dialogs(second))
+            using (var dialogs = new Boxes(DialogResult.Yes, second))
             {
                 Menu(module, "saveAsToolStripMenuItem").PerformClick();
                 await Ui.Until(() => dialogs.Shown.Count == 1);
@@ -426,18 +426,18 @@ public class MultinV5Tests : IDisposable
             await Page(module, 2);
             F<ComboBox>(module, "cbDigContactType").SelectedIndex = 1;
             Assert.EndsWith("*", module.Text);
-            using (var dialogs = new Dialogs(answer: DialogResult.Cancel))
+            using (var dialogs = new Boxes(DialogResult.Cancel))
             {
                 Menu(module, "salirToolStripMenuItem").PerformClick();
                 Assert.Contains(ChromeText.Get("UnsavedChangesMessage"), dialogs.Shown.Single());
             }
             Assert.False(module.IsDisposed);
-            using (new Dialogs(file)) module.Close();
+            using (new Boxes(DialogResult.Yes, file)) module.Close();
             Assert.True(module.IsDisposed);
             string json = File.ReadAllText(file);
             Assert.Contains("\"Name\": \"DI_Ch0_Type\"", json);
             Assert.Matches("\"Name\": \"DI_Ch0_Type\",[^}]*\"Value\": 1", json);
-            using (new Modal(DialogResult.Yes)) main.Close();
+            using (new Boxes(DialogResult.Yes)) main.Close();
             main.Dispose();
         });
     }
@@ -452,9 +452,9 @@ public class MultinV5Tests : IDisposable
             Assert.Equal("*" + V57 + "|" + V51, FirmwareMenuText(module));
             await Page(module, 1);
             F<TextBox>(module, "tbRPMName").Text = "Genset";
-            using (new Dialogs()) await (Task)Ui.Call(module, "SaveConfigurationAsync", file)!;   // the 5.7 file, as Save writes it
+            using (new Boxes()) await (Task)Ui.Call(module, "SaveConfigurationAsync", file)!;   // the 5.7 file, as Save writes it
 
-            using (var dialogs = new Dialogs())
+            using (var dialogs = new Boxes())
             {
                 Menu(module, "firmwareToolStripMenuItem").DropDownItems[1].PerformClick();
                 await Ui.Until(() => dialogs.Shown.Count == 2);
@@ -466,7 +466,7 @@ public class MultinV5Tests : IDisposable
             Assert.Equal("Genset", F<TextBox>(module, "tbRPMName").Text);
             Assert.EndsWith("*", module.Text);
 
-            using (var dialogs = new Dialogs(file))
+            using (var dialogs = new Boxes(DialogResult.Yes, file))
             {
                 Click(module, "btnLoadFromFile");
                 await Ui.Until(() => dialogs.Shown.Count == 2);
@@ -489,7 +489,7 @@ public class MultinV5Tests : IDisposable
             var (main, module) = await OpenAsync(sim);
             var button = (Button)module.Controls.Find("shellFirmware", true).Single();
             Assert.True(button.Enabled);
-            using (var dialogs = new Dialogs(hex))
+            using (var dialogs = new Boxes(DialogResult.Yes, hex))
             {
                 button.PerformClick();
                 await Ui.Until(() => dialogs.Shown.Count == 2, 60);
@@ -529,7 +529,7 @@ public class MultinV5Tests : IDisposable
             await Page(module, 0);
             await Ui.Until(() => F<TextBox>(module, "cntrMB_OK").Text == "42");
             // New replaces the model: the readings follow the device right after.
-            using (new Dialogs()) Click(module, "btnNew");   // rebinds to the new model before it returns
+            using (new Boxes()) Click(module, "btnNew");   // rebinds to the new model before it returns
             await Ui.Until(() => F<TextBox>(module, "cntrMB_OK").Text == "42");
 
             tabs.SelectedTab = tabs.TabPages["tabLive"];
@@ -558,7 +558,7 @@ public class MultinV5Tests : IDisposable
             Assert.Equal("Entradas analógicas", F<TabPage>(spanish, "tabPageAnalog").Text);
             Assert.Equal("Motor 1", F<ComboBox>(spanish, "cbRPMSelectedChannel").Items[1]);
             Assert.Equal("NO USADO", F<ComboBox>(spanish, "cbRPMAlarmRelay").Text);
-            using (var dialogs = new Dialogs(answer: DialogResult.No))
+            using (var dialogs = new Boxes(DialogResult.No))
             {
                 Click(spanish, "btnNew");
                 Assert.Contains("Esta acción restablecerá todos los campos", dialogs.Shown.Single());
@@ -588,7 +588,7 @@ public class MultinV5Tests : IDisposable
                 .Invoke(F<NumericUpDown>(module, "nudAnaADCUp"), new object[] { EventArgs.Empty });
             Assert.Contains(S("Help_nudAnaADCUp"), All(panel).Select(c => c.Text));
 
-            using (var dialogs = new Dialogs())
+            using (var dialogs = new Boxes())
             {
                 Menu(module, "acercaDeToolStripMenuItem").PerformClick();
                 Assert.Contains(string.Format(ChromeText.Get("AboutTitle"), "Evtenex Multin V5"), dialogs.Shown.Single());
@@ -605,7 +605,7 @@ public class MultinV5Tests : IDisposable
         Ui.Run(async () =>
         {
             var (main, module) = await OpenOfflineAsync();
-            using var dialogs = new Dialogs();
+            using var dialogs = new Boxes();
             Ui.Call(module, "btnReadFromDevice_Click", null, EventArgs.Empty);
             Ui.Call(module, "btnWriteAllToDevice", null, EventArgs.Empty);
             Ui.Call(module, "btnDeviceForceDefaults_Click", null, EventArgs.Empty);
@@ -628,7 +628,7 @@ public class MultinV5Tests : IDisposable
             foreach (int version in new[] { 0, 1 })
             {
                 if (version == 1)
-                    using (new Dialogs()) { Menu(module, "firmwareToolStripMenuItem").DropDownItems[1].PerformClick(); await Task.Delay(300); }
+                    using (new Boxes()) { Menu(module, "firmwareToolStripMenuItem").DropDownItems[1].PerformClick(); await Task.Delay(300); }
                 foreach (var page in pages)
                 {
                     tabs.SelectedTab = page;
@@ -666,43 +666,5 @@ public class MultinV5Tests : IDisposable
         Assert.Equal("{0},{1}", Holes(english["FirmwareMismatchWriteMessage"]));
         foreach (var key in new[] { "OfflineReadError", "OfflineWriteError", "OfflineCommandError" })
             Assert.Equal("", Holes(english[key]));
-    }
-
-    /// <summary>
-    /// Answers the modal boxes that open on the UI thread, keeping "title\ntext" of each: Mono's file dialogs get
-    /// <see cref="File"/> typed in and accepted, the others close with <see cref="Answer"/>.
-    /// </summary>
-    sealed class Dialogs : IDisposable
-    {
-        private readonly System.Windows.Forms.Timer _timer = new() { Interval = 100 };
-        public List<string> Shown { get; } = new();
-        public string? File { get; }
-        public DialogResult Answer { get; set; }
-
-        public Dialogs(string? file = null, DialogResult answer = DialogResult.Yes)
-        {
-            File = file;
-            Answer = answer;
-            _timer.Tick += (_, _) =>
-            {
-                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Name != "firmwareProgress").ToList())
-                {
-                    var controls = All(form).ToList();
-                    if (form.GetType().Name == "DialogForm" && File != null)
-                    {
-                        controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).ElementAt(1).Text = File;
-                        controls.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
-                        continue;
-                    }
-                    var text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form) as string;
-                    Shown.Add(form.Text + "\n" + (text ?? string.Join("\n", controls.Select(c => c.Text).Where(t => t.Length > 0))));
-                    form.DialogResult = Answer;
-                    form.Close();
-                }
-            };
-            _timer.Start();
-        }
-
-        public void Dispose() => _timer.Dispose();
     }
 }

@@ -575,40 +575,4 @@ public class RpmV7Tests : IDisposable
     }
 
     static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(All(child)));
-
-    /// <summary>
-    /// Answers the modal boxes on the UI thread, keeping "title\ntext" of each: Mono's file dialogs get the next of
-    /// <paramref name="files"/> typed in and accepted, the others close with the answer.
-    /// </summary>
-    sealed class Boxes : IDisposable
-    {
-        private readonly System.Windows.Forms.Timer _timer = new() { Interval = 100 };
-        private readonly Queue<string> _files;
-        public List<string> Shown { get; } = new();
-
-        public Boxes(DialogResult answer = DialogResult.Yes, params string[] files)
-        {
-            _files = new Queue<string>(files);
-            _timer.Tick += (_, _) =>
-            {
-                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Name != "firmwareProgress").ToList())
-                {
-                    var controls = All(form).ToList();
-                    if (form.GetType().Name == "DialogForm" && _files.Count > 0)
-                    {
-                        controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).ElementAt(1).Text = _files.Dequeue();
-                        controls.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
-                        continue;
-                    }
-                    var text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form) as string;
-                    Shown.Add(form.Text + "\n" + (text ?? string.Join("\n", controls.Select(c => c.Text).Where(t => t.Length > 0))));
-                    form.DialogResult = answer;
-                    form.Close();
-                }
-            };
-            _timer.Start();
-        }
-
-        public void Dispose() => _timer.Dispose();
-    }
 }

@@ -48,13 +48,13 @@ public class TransportTests : IDisposable
     static FrmMain Open()
     {
         var main = new FrmMain();
-        using (new Modal()) main.Show();
+        using (new Boxes(DialogResult.OK)) main.Show();
         return main;
     }
 
     static void Close(FrmMain main)
     {
-        using (new Modal(DialogResult.Yes)) main.Close();
+        using (new Boxes(DialogResult.Yes)) main.Close();
         main.Dispose();
     }
 
@@ -65,13 +65,13 @@ public class TransportTests : IDisposable
     /// <summary>Com. settings from the main window: edits the dialog, presses OK; returns the boxes shown meanwhile.</summary>
     static string ComSettings(FrmMain main, Action<FrmSettings> edit)
     {
-        Modal? boxes = null;
+        Boxes? boxes = null;
         bool buttonsShown = false;
         using var timer = new System.Windows.Forms.Timer { Interval = 100 };
         timer.Tick += (_, _) =>
         {
             if (boxes != null || Application.OpenForms.OfType<FrmSettings>().FirstOrDefault() is not { } form) return;
-            boxes = new Modal();
+            boxes = new Boxes(DialogResult.OK);
             edit(form);
             // OK and Cancel lie inside the dialog whichever mode is chosen.
             buttonsShown = new[] { "btnOk", "btnCancel" }.Select(name => Ui.Field<Button>(form, name))
@@ -102,7 +102,7 @@ public class TransportTests : IDisposable
 
     static async Task<string> FailToConnect(FrmMain main)
     {
-        using var modal = new Modal();
+        using var modal = new Boxes(DialogResult.OK);
         Ui.Field<Button>(main, "buttonConnect").PerformClick();
         await Ui.Until(() => modal.Shown.Count > 0 && Ui.Field<Button>(main, "buttonConnect").Enabled);
         return modal.All;
@@ -227,7 +227,7 @@ public class TransportTests : IDisposable
             var modbus = Assert.IsType<ModbusCommunicationService>(Communicator(main));
 
             var tile = Ui.Field<List<DeviceTile>>(main, "_tiles").Single(t => t.Text == "BID 0x7A01");
-            using (new Modal()) Ui.Call(main, "DeviceButton_Click", tile, EventArgs.Empty);
+            using (new Boxes(DialogResult.OK)) Ui.Call(main, "DeviceButton_Click", tile, EventArgs.Empty);
             var module = (Form)Ui.Field<IConfigurationForm>(main, "_activeConfigForm");
             Assert.True(module.Visible);
             Assert.Same(modbus, module.GetType().GetProperty("Communicator")!.GetValue(module));

@@ -594,45 +594,4 @@ public class VelraFenTests : IDisposable
     {
         public Sim(string values) : base("0xCA01", "0x0002", values) { }
     }
-
-    /// <summary>
-    /// Answers the modal boxes and dialogs that open on the UI thread, keeping their texts, types and owners; a file
-    /// dialog gets <paramref name="file"/> typed into its name box and is accepted.
-    /// </summary>
-    sealed class Boxes : IDisposable
-    {
-        private readonly System.Windows.Forms.Timer _timer = new() { Interval = 100 };
-        public List<string> Shown { get; } = new();
-        public List<(string Type, Form? Owner)> Forms { get; } = new();
-        public DialogResult Answer { get; set; }
-        public string All => string.Join("\n---\n", Shown);
-
-        public Boxes(DialogResult answer, string? file = null)
-        {
-            Answer = answer;
-            _timer.Tick += (_, _) =>
-            {
-                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                {
-                    Forms.Add((form.GetType().Name, form.Owner));
-                    var controls = Descendants(form).ToList();
-                    if (form.GetType().Name == "DialogForm" && file != null)
-                    {
-                        // Mono's file dialog: type the name into the "File name" box and press Open or Save.
-                        controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).ElementAt(1).Text = file;
-                        controls.OfType<Button>().First(b => b.Text is "Open" or "Save" or "&Open" or "&Save").PerformClick();
-                        continue;
-                    }
-                    // Mono draws a message box's text itself: it is kept in a private field.
-                    var text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(form) as string;
-                    Shown.Add(form.Text + "\n" + (text ?? string.Join("\n", controls.Select(c => c.Text).Where(t => t.Length > 0))));
-                    form.DialogResult = Answer;
-                    form.Close();
-                }
-            };
-            _timer.Start();
-        }
-
-        public void Dispose() => _timer.Dispose();
-    }
 }
