@@ -106,7 +106,8 @@ sealed class Boxes : IDisposable
         File = file;
         _timer.Tick += (_, _) =>
         {
-            var open = Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Name != "firmwareProgress").ToList();
+            // A box that has closed can linger in OpenForms on Mono, hidden: only shown ones are answered.
+            var open = Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && f.Name != "firmwareProgress").ToList();
             _seen.IntersectWith(open);
             foreach (var form in open)
             {
