@@ -572,15 +572,7 @@ public class BufferAsTests : IDisposable
     /// <summary>Starts the program, connects it to <paramref name="sim"/> and clicks the Buffer AutoSense tile.</summary>
     static async Task<(FrmMain Main, Form Module)> Open(Sim sim)
     {
-        Settings.Default.Reset();
-        Settings.Default.IPPort = sim.Port;
-        var main = new FrmMain();
-        main.Show();
-        Ui.Field<Button>(main, "buttonConnect").PerformClick();
-        await Ui.Until(() => Ui.Field<Button>(main, "buttonDisconnect").Enabled);
-        var tile = Ui.Field<List<DeviceTile>>(main, "_tiles").Single(t => t.Name == "btnBufferAS");
-        Ui.Call(main, "DeviceButton_Click", tile, EventArgs.Empty);
-        var module = Active(main);
+        var (main, module) = await Modules.OpenAsync(sim.Port, "btnBufferAS");
         await Ui.Until(() => !Ui.Field<bool>(module, "_isLoading"));
         return (main, module);
     }

@@ -149,17 +149,36 @@ static class Modules
     /// Starts the program's main window over the built Plugins folder, connects it to the device
     /// and clicks the device's tile; returns the main window and the module it opened.
     /// </summary>
-    public static async Task<(JalneFen.Forms.FrmMain Main, Form Module)> OpenAsync(DeviceSim sim, string tileName)
+    public static Task<(JalneFen.Forms.FrmMain Main, Form Module)> OpenAsync(DeviceSim sim, string tileName) => OpenAsync(sim.Port, tileName);
+
+    /// <summary>As above, for the device stand-in listening on <paramref name="port"/>.</summary>
+    public static async Task<(JalneFen.Forms.FrmMain Main, Form Module)> OpenAsync(int port, string tileName)
     {
         JalneFen.Properties.Settings.Default.Reset();
-        JalneFen.Properties.Settings.Default.IPPort = sim.Port;
+        JalneFen.Properties.Settings.Default.IPPort = port;
         var main = new JalneFen.Forms.FrmMain();
         main.Show();
         Ui.Field<Button>(main, "buttonConnect").PerformClick();
         await Ui.Until(() => Ui.Field<Button>(main, "buttonDisconnect").Enabled);
+        return (main, ClickTile(main, tileName));
+    }
+
+    /// <summary>Starts the program's main window without connecting and clicks the device's tile; waits for the module's first (posted) binding.</summary>
+    public static async Task<(JalneFen.Forms.FrmMain Main, Form Module)> OpenOfflineAsync(string tileName)
+    {
+        JalneFen.Properties.Settings.Default.Reset();
+        var main = new JalneFen.Forms.FrmMain();
+        main.Show();
+        var module = ClickTile(main, tileName);
+        await Task.Delay(300);
+        return (main, module);
+    }
+
+    private static Form ClickTile(JalneFen.Forms.FrmMain main, string tileName)
+    {
         var tile = Ui.Field<List<EvtenexConf.Core.DeviceTile>>(main, "_tiles").Single(t => t.Name == tileName);
         Ui.Call(main, "DeviceButton_Click", tile, EventArgs.Empty);
-        return (main, (Form)Ui.Field<EvtenexConf.Core.IConfigurationForm>(main, "_activeConfigForm"));
+        return (Form)Ui.Field<EvtenexConf.Core.IConfigurationForm>(main, "_activeConfigForm");
     }
 
     /// <summary>Closes the module and the main window, answering their questions.</summary>

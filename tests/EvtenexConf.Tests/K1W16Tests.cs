@@ -45,16 +45,7 @@ public class K1W16Tests : IDisposable
     }
 
     /// <summary>Opens the K1W16 tile with no device connected.</summary>
-    static async Task<(FrmMain Main, Form Module)> OpenOfflineAsync()
-    {
-        Settings.Default.Reset();
-        var main = new FrmMain();
-        main.Show();
-        var tile = Ui.Field<List<DeviceTile>>(main, "_tiles").Single(t => t.Name == "btnK1W16");
-        Ui.Call(main, "DeviceButton_Click", tile, EventArgs.Empty);
-        await Task.Delay(200);
-        return (main, (Form)Ui.Field<IConfigurationForm>(main, "_activeConfigForm"));
-    }
+    static Task<(FrmMain Main, Form Module)> OpenOfflineAsync() => Modules.OpenOfflineAsync("btnK1W16");
 
     static T F<T>(Form module, string name) => Ui.Field<T>(module, name);
     static void Click(Form module, string button) => F<Button>(module, button).PerformClick();

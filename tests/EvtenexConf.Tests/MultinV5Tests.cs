@@ -49,16 +49,7 @@ public class MultinV5Tests : IDisposable
     }
 
     /// <summary>Opens the Multin tile with no device connected.</summary>
-    static async Task<(FrmMain Main, Form Module)> OpenOfflineAsync()
-    {
-        Settings.Default.Reset();
-        var main = new FrmMain();
-        main.Show();
-        var tile = Ui.Field<List<DeviceTile>>(main, "_tiles").Single(t => t.Name == "btnMultin");
-        Ui.Call(main, "DeviceButton_Click", tile, EventArgs.Empty);
-        await Task.Delay(300);
-        return (main, (Form)Ui.Field<IConfigurationForm>(main, "_activeConfigForm"));
-    }
+    static Task<(FrmMain Main, Form Module)> OpenOfflineAsync() => Modules.OpenOfflineAsync("btnMultin");
 
     static T F<T>(Form module, string name) => Ui.Field<T>(module, name);
 

@@ -44,15 +44,7 @@ public class RpmV7Tests : IDisposable
     }
 
     /// <summary>Opens the RPM V7 tile with no device connected.</summary>
-    static async Task<(FrmMain Main, Form Module)> OpenOfflineAsync()
-    {
-        Settings.Default.Reset();
-        var main = new FrmMain();
-        main.Show();
-        Ui.Call(main, "DeviceButton_Click", Ui.Field<List<DeviceTile>>(main, "_tiles").Single(t => t.Name == "btnRPMV7"), EventArgs.Empty);
-        await Task.Delay(300);
-        return (main, (Form)Ui.Field<IConfigurationForm>(main, "_activeConfigForm"));
-    }
+    static Task<(FrmMain Main, Form Module)> OpenOfflineAsync() => Modules.OpenOfflineAsync("btnRPMV7");
 
     static T F<T>(Form module, string name) => Ui.Field<T>(module, name);
     static T C<T>(Control root, string name) where T : Control => (T)root.Controls.Find(name, true).Single();
