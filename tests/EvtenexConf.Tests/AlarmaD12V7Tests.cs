@@ -475,7 +475,7 @@ public class AlarmaD12V7Tests : IDisposable
             using (var answers = new Boxes(DialogResult.Cancel))
             {
                 Ui.Field<ToolStripMenuItem>(module, "mnuFileExit").PerformClick();
-                Assert.Equal(ChromeText.Get("UnsavedChangesMessage"), answers.Shown.Single().Split('\n')[1]);
+                Assert.Equal(ChromeText.Get("UnsavedChangesMessage"), Assert.Single(answers.Shown).Split('\n')[1]);
             }
             Assert.False(module.IsDisposed);
             using (new Boxes(DialogResult.No)) module.Close();

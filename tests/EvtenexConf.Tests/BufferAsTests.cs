@@ -156,8 +156,8 @@ public class BufferAsTests : IDisposable
             using (var boxes = new Boxes(DialogResult.Cancel))
             {
                 using (ExecutionContext.SuppressFlow()) module.BeginInvoke(new Action(module.Close));
-                await Ui.Until(() => boxes.Shown.Count > 0);
-                Assert.Contains(ChromeText.Get("UnsavedChangesMessage"), boxes.All);
+                // Answered: the close's prompt has returned, so a second close below is not taken inside the first.
+                await boxes.Answered(ChromeText.Get("UnsavedChangesMessage"));
             }
             Assert.False(module.IsDisposed);
             Modules.Close(main, module, DialogResult.Yes);

@@ -91,6 +91,8 @@ static class Ui
 /// </summary>
 sealed class Boxes : IDisposable
 {
+    // Only the newest answerer answers: one still open around a nested one would otherwise race it for the box.
+    private static readonly List<Boxes> Live = new();
     private readonly System.Windows.Forms.Timer _timer = new() { Interval = 100 };
     private readonly HashSet<Form> _seen = new();
     public List<string> Shown { get; } = new();
@@ -106,6 +108,7 @@ sealed class Boxes : IDisposable
         File = file;
         _timer.Tick += (_, _) =>
         {
+            if (Live[Live.Count - 1] != this) return;
             // A box that has closed can linger in OpenForms on Mono, hidden: only shown ones are answered.
             var open = Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && f.Name != "firmwareProgress").ToList();
             _seen.IntersectWith(open);
@@ -129,6 +132,7 @@ sealed class Boxes : IDisposable
                 form.Close();
             }
         };
+        Live.Add(this);
         _timer.Start();
     }
 
@@ -139,7 +143,7 @@ sealed class Boxes : IDisposable
     private static IEnumerable<Control> Descendants(Control c)
         => c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Descendants(child)));
 
-    public void Dispose() => _timer.Dispose();
+    public void Dispose() { Live.Remove(this); _timer.Dispose(); }
 }
 
 /// <summary>A device module opened as a user opens it in the program.</summary>
@@ -186,6 +190,8 @@ static class Modules
     {
         using (new Boxes(answer)) module.Close();
         using (new Boxes(DialogResult.Yes)) main.Close();
+        // A module left open would keep answering the program's events in later tests.
+        Xunit.Assert.True(module.IsDisposed && main.IsDisposed, "the module or the main window did not close");
         main.Dispose();
     }
 }

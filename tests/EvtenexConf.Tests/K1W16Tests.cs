@@ -117,7 +117,7 @@ public class K1W16Tests : IDisposable
             Assert.False(F<GroupBox>(module, "gbLiveCommands").Enabled);
             Assert.False(Ui.Field<bool>(Badge(module), "_online"));
             Click(module, "buttonSettings");
-            Assert.Contains("127.0.0.1", dialogs.Shown.Single());
+            Assert.Contains("127.0.0.1", Assert.Single(dialogs.Shown));
 
             Click(module, "buttonConnect");
             await Ui.Until(() => F<Button>(module, "buttonDisconnect").Enabled);
@@ -267,7 +267,7 @@ public class K1W16Tests : IDisposable
             F<CheckBox>(module, "cbLiveUpdate").Checked = true;
             Click(module, "btnDeviceReset");
             await Ui.Until(() => Ui.Field<bool>(Badge(module), "_busy"));
-            Assert.Contains(S("ResetDeviceConfirmMessage"), dialogs.Shown.Single());
+            Assert.Contains(S("ResetDeviceConfirmMessage"), Assert.Single(dialogs.Shown));
             Assert.Equal(ChromeText.Get("Restarting"), Ui.Field<string>(Badge(module), "_busyText"));
             Assert.False(F<CheckBox>(module, "cbLiveUpdate").Checked);
             Assert.Equal(new ushort[] { 0xDEAD }, Registers(sim, 0x0032, 1));
@@ -475,7 +475,7 @@ public class K1W16Tests : IDisposable
             using (var dialogs = new Boxes(DialogResult.Cancel))
             {
                 Menu(module, "salirToolStripMenuItem").PerformClick();
-                Assert.Contains(ChromeText.Get("UnsavedChangesMessage"), dialogs.Shown.Single());
+                Assert.Contains(ChromeText.Get("UnsavedChangesMessage"), Assert.Single(dialogs.Shown));
             }
             Assert.False(module.IsDisposed);
             using (var dialogs = new Boxes(DialogResult.Yes, file))
@@ -542,8 +542,8 @@ public class K1W16Tests : IDisposable
             using (var dialogs = new Boxes(DialogResult.No))
             {
                 Ui.FromLoop(spanish, () => Click(spanish, "btnNew"));
-                await Ui.Until(() => dialogs.Shown.Count > 0);
-                Assert.Contains("¿Reemplazar la configuración actual por los valores de fábrica?", dialogs.Shown.Single());
+                await dialogs.Answered("¿Reemplazar la configuración actual por los valores de fábrica?");
+                Assert.Single(dialogs.Shown);
             }
 
             Menu(spanish, "englishToolStripMenuItem").PerformClick();

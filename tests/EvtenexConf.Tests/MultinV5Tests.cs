@@ -129,7 +129,7 @@ public class MultinV5Tests : IDisposable
             Assert.False(F<GroupBox>(module, "gbLiveCommands").Enabled);
             Assert.False(Ui.Field<bool>(Badge(module), "_online"));
             Click(module, "buttonSettings");
-            Assert.Contains("127.0.0.1", dialogs.Shown.Single());
+            Assert.Contains("127.0.0.1", Assert.Single(dialogs.Shown));
 
             // Connect asks to read the device; Yes shows its settings.
             dialogs.Answer = DialogResult.Yes;
@@ -243,7 +243,7 @@ public class MultinV5Tests : IDisposable
             Click(module, "btnSendConfigToDevice");
             await Ui.Until(() => dialogs.Shown.Count == 1);
             await Task.Delay(300);
-            Assert.Contains(question, dialogs.Shown.Single());
+            Assert.Contains(question, Assert.Single(dialogs.Shown));
             Assert.Equal("Main engine", Ascii(Registers(sim, 33, 8)));
 
             dialogs.Shown.Clear();
@@ -293,7 +293,7 @@ public class MultinV5Tests : IDisposable
             F<CheckBox>(module, "cbLiveUpdate").Checked = true;
             Click(module, "btnDeviceReset");
             await Ui.Until(() => Ui.Field<bool>(Badge(module), "_busy"));
-            Assert.Contains(S("ResetDeviceConfirmMessage"), dialogs.Shown.Single());
+            Assert.Contains(S("ResetDeviceConfirmMessage"), Assert.Single(dialogs.Shown));
             Assert.Equal(ChromeText.Get("Restarting"), Ui.Field<string>(Badge(module), "_busyText"));
             Assert.False(F<CheckBox>(module, "cbLiveUpdate").Checked);
             Assert.Equal(new ushort[] { 0xDEAD }, Registers(sim, 8, 1));
@@ -420,7 +420,7 @@ public class MultinV5Tests : IDisposable
             using (var dialogs = new Boxes(DialogResult.Cancel))
             {
                 Menu(module, "salirToolStripMenuItem").PerformClick();
-                Assert.Contains(ChromeText.Get("UnsavedChangesMessage"), dialogs.Shown.Single());
+                Assert.Contains(ChromeText.Get("UnsavedChangesMessage"), Assert.Single(dialogs.Shown));
             }
             Assert.False(module.IsDisposed);
             using (new Boxes(DialogResult.Yes, file)) module.Close();
@@ -552,7 +552,7 @@ public class MultinV5Tests : IDisposable
             using (var dialogs = new Boxes(DialogResult.No))
             {
                 Click(spanish, "btnNew");
-                Assert.Contains("Esta acción restablecerá todos los campos", dialogs.Shown.Single());
+                Assert.Contains("Esta acción restablecerá todos los campos", Assert.Single(dialogs.Shown));
             }
 
             Menu(spanish, "englishToolStripMenuItem").PerformClick();
@@ -582,7 +582,7 @@ public class MultinV5Tests : IDisposable
             using (var dialogs = new Boxes())
             {
                 Menu(module, "acercaDeToolStripMenuItem").PerformClick();
-                Assert.Contains(string.Format(ChromeText.Get("AboutTitle"), "Evtenex Multin V5"), dialogs.Shown.Single());
+                Assert.Contains(string.Format(ChromeText.Get("AboutTitle"), "Evtenex Multin V5"), Assert.Single(dialogs.Shown));
             }
             Modules.Close(main, module);
         });

@@ -128,7 +128,7 @@ public class RpmV7Tests : IDisposable
             await Ui.Until(() => CalState(module) == ChromeText.Get("CalOffline"));
             Assert.False(C<Control>(module, "calPickups").Enabled);
             F<ToolStripMenuItem>(module, "ajustesToolStripMenuItem").PerformClick();
-            Assert.Contains("127.0.0.1", boxes.Shown.Single());
+            Assert.Contains("127.0.0.1", Assert.Single(boxes.Shown));
 
             F<ToolStripMenuItem>(module, "conectarToolStripMenuItem").PerformClick();
             await Ui.Until(() => F<Button>(module, "buttonDisconnect").Enabled);
@@ -149,7 +149,7 @@ public class RpmV7Tests : IDisposable
             {
                 Click(module, "btnReadFromDevice");
                 await Ui.Until(() => F<NumericUpDown>(module, "nudGralPPV").Value == 48);
-                Assert.Contains(S("ReadConfirmMessage"), boxes.Shown.Single());
+                Assert.Contains(S("ReadConfirmMessage"), Assert.Single(boxes.Shown));
             }
             Assert.Equal(1, F<ComboBox>(module, "cbGralModo").SelectedIndex);
             Assert.Equal(5, F<NumericUpDown>(module, "nudGralMBAddress").Value);
@@ -222,7 +222,7 @@ public class RpmV7Tests : IDisposable
             {
                 Click(module, "btnDeviceReset");
                 await Ui.Until(() => !F<GroupBox>(module, "gbLiveCommands").Enabled);
-                Assert.Contains(S("ResetDeviceConfirmMessage"), boxes.Shown.Single());
+                Assert.Contains(S("ResetDeviceConfirmMessage"), Assert.Single(boxes.Shown));
                 Assert.Equal(ChromeText.Get("Restarting"), Ui.Field<string>(Badge(module), "_busyText"));
                 await Ui.Until(() => F<GroupBox>(module, "gbLiveCommands").Enabled, 15);
             }

@@ -398,8 +398,7 @@ public class VdcMonTests : IDisposable
             using (var boxes = new Boxes(DialogResult.Cancel))
             {
                 Ui.FromLoop(spanish, spanish.Close);
-                await Ui.Until(() => boxes.Shown.Count > 0);
-                Assert.Contains(Es(() => ChromeText.Get("UnsavedChangesMessage")), boxes.All);
+                await boxes.Answered(Es(() => ChromeText.Get("UnsavedChangesMessage")));
             }
             Assert.False(spanish.IsDisposed);
 

@@ -351,8 +351,7 @@ public class VelraFenTests : IDisposable
             {
                 using (ExecutionContext.SuppressFlow())
                     spanish.BeginInvoke(new Action(() => F<Button>(spanish, "btnReadFromDevice").PerformClick()));
-                await Ui.Until(() => boxes.Shown.Count > 0);
-                Assert.Contains(S(spanish, "ReadConfirmMessage", "es-UY"), boxes.All);
+                await boxes.Answered(S(spanish, "ReadConfirmMessage", "es-UY"));
             }
 
             using (new Boxes(DialogResult.No)) F<ToolStripMenuItem>(spanish, "englishToolStripMenuItem").PerformClick();
