@@ -109,7 +109,7 @@ sealed class Boxes : IDisposable
         _timer.Tick += (_, _) =>
         {
             if (Live[Live.Count - 1] != this) return;
-            // A box that has closed can linger in OpenForms on Mono, hidden: only shown ones are answered.
+            // A modal form is answered once it is on screen (Visible).
             var open = Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && f.Name != "firmwareProgress").ToList();
             _seen.IntersectWith(open);
             foreach (var form in open)
