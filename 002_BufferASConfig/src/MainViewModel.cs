@@ -405,8 +405,8 @@ namespace BufferASConfig
                     parametersProcessed++;
                 }
 
-                // A block can be empty when its first parameter encodes to no registers; j then
-                // stays at i and the outer loop does not advance.
+                // A block is empty when its parameters encode to no registers; nothing is written
+                // for it.
                 if (block.Any())
                 {
                     await _communicator.SafeMBM_WriteMultipleRegistersAsync(startAddress, block.ToArray(), token);

@@ -292,7 +292,17 @@ namespace AlarmaD12V7.MainViewModelNS
             FirmwareSID = _communicator.GetSID();
             // The target follows the device only until SelectFirmwareVersion sets
             // _targetChosenByUser; after that the mismatch warning covers the difference.
-            if (!_targetChosenByUser) _targetId = FirmwareCatalog.Resolve(FirmwareSID).Id;  // target follows the device
+            if (!_targetChosenByUser)
+            {
+                var detectedId = FirmwareCatalog.Resolve(FirmwareSID).Id;  // target follows the device
+                if (detectedId != _targetId)
+                {
+                    var model = CreateModelForId(detectedId);
+                    LastMigration = CurrentConfig != null ? ConfigMigrationService.Migrate(CurrentConfig, model) : new MigrationResult();
+                    _targetId = detectedId;
+                    CurrentConfig = model;
+                }
+            }
             OnPropertyChanged(nameof(TargetVersion));
             OnPropertyChanged(nameof(IsTargetMismatch));
         }
@@ -549,15 +559,15 @@ namespace AlarmaD12V7.MainViewModelNS
 
             var report = new WriteReport();
             var paramsToWrite = CurrentConfig!.Parameters
-                .Where(p => !p.IsReadOnly)
+                .Where(p => !p.IsReadOnly && GetParameterData(p).Length == p.GetRegisterCount())
                 .OrderBy(p => p.ModbusHoldingRegisterAddress)
                 .ToList();
 
             foreach (var block in ContiguousBlocks(paramsToWrite))
             {
                 token.ThrowIfCancellationRequested();
-                // Types without an encoding contribute no registers, so the block data can be
-                // shorter than its register count.
+                // Types without an encoding are left out above, so the block data matches its
+                // register count.
                 var data = block.SelectMany(GetParameterData).ToArray();
                 try
                 {
