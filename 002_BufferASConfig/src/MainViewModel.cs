@@ -395,7 +395,7 @@ namespace BufferASConfig
                     // Same grouping rule as the read path; the parameter's data is built before
                     // the check, so a parameter that breaks the block is encoded again as the
                     // first of the next block.
-                    if (param.ModbusHoldingRegisterAddress != expectedAddress || (totalRegisters + paramData.Length) > 60)
+                    if (j > i && (param.ModbusHoldingRegisterAddress != expectedAddress || (totalRegisters + paramData.Length) > 60))
                     {
                         break;
                     }
