@@ -294,9 +294,16 @@ namespace MultinV5.MainViewModelNS
             FirmwareSID = _communicator.GetSID();
             if (!_targetChosenByUser)
             {
-                // Unlike RefreshDetectedFirmware, this only changes the target id and does not
-                // rebuild or migrate CurrentConfig.
-                _targetId = FirmwareCatalog.Resolve(FirmwareSID).Id;
+                // Like RefreshDetectedFirmware, a version change rebuilds and migrates CurrentConfig.
+                string deviceId = FirmwareCatalog.Resolve(FirmwareSID).Id;
+                if (deviceId != _targetId)
+                {
+                    var newModel = CreateModelForId(deviceId);
+                    if (CurrentConfig != null)
+                        LastMigration = ConfigMigrationService.Migrate(CurrentConfig, newModel);
+                    _targetId = deviceId;
+                    CurrentConfig = newModel;
+                }
             }
             OnPropertyChanged(nameof(TargetVersion));
             OnPropertyChanged(nameof(IsTargetMismatch));
@@ -598,7 +605,7 @@ namespace MultinV5.MainViewModelNS
                     
                     // A parameter starting a block always matches its own address, so each loop
                     // iteration advances by at least one.
-                    if (param.ModbusHoldingRegisterAddress != expectedAddress || currentBlockSize + paramData.Length > 100)
+                    if (param.ModbusHoldingRegisterAddress != expectedAddress || (currentBlockSize > 0 && currentBlockSize + paramData.Length > 100))
                     {
                         break; 
                     }
