@@ -285,10 +285,10 @@ namespace MultinV5.UI
             openDialog.CheckFileExists = true;
             if (openDialog.ShowDialog() == DialogResult.OK)
             {
-                CurrentFilePath = openDialog.FileName;
                 try
                 {
-                    await _viewModel.LoadConfigurationAsync(CurrentFilePath);
+                    await _viewModel.LoadConfigurationAsync(openDialog.FileName);
+                    CurrentFilePath = openDialog.FileName;
                     MessageBox.Show(Strings.LoadSuccessMessage, Strings.SaveSuccessTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
 
                     // Multin parameters vary by firmware: a file saved on another
