@@ -268,11 +268,19 @@ public class MainViewModel : INotifyPropertyChanged, IDisposable
         await _communicator.ConnectAsync();
 
         FirmwareSID = _communicator.GetSID();
-        // As in RefreshDetectedFirmware, a user-selected target survives a connect. Only the
-        // target id changes here; CurrentConfig is not rebuilt for the new version.
+        // As in RefreshDetectedFirmware, a user-selected target survives a connect. Otherwise the
+        // current values are migrated into a model for the device's version.
         if (!_targetChosenByUser)
         {
-            _targetId = FirmwareCatalog.Resolve(FirmwareSID).Id;
+            var detectedId = FirmwareCatalog.Resolve(FirmwareSID).Id;
+            if (detectedId != _targetId)
+            {
+                var newModel = CreateModelForId(detectedId);
+                if (CurrentConfig != null)
+                    LastMigration = ConfigMigrationService.Migrate(CurrentConfig, newModel);
+                _targetId = detectedId;
+                CurrentConfig = newModel;
+            }
         }
 
         OnPropertyChanged(nameof(TargetVersion));
@@ -569,6 +577,11 @@ public class MainViewModel : INotifyPropertyChanged, IDisposable
                 return new ushort[] { Convert.ToUInt16(param.Value) };
             case "short":
                 return new ushort[] { unchecked((ushort)Convert.ToInt16(param.Value)) };
+            case "sbyte":
+                return new ushort[] { unchecked((ushort)(short)Convert.ToSByte(param.Value)) };
+            case "uint":
+                uint uintVal = Convert.ToUInt32(param.Value);
+                return new ushort[] { (ushort)(uintVal & 0xFFFF), (ushort)(uintVal >> 16) };
             case "float":
                 uint floatVal = BitConverter.ToUInt32(BitConverter.GetBytes(Convert.ToSingle(param.Value)), 0);
                 // Low word first, matching the order ParseParameterValue expects when reading the
@@ -724,10 +737,9 @@ public class MainViewModel : INotifyPropertyChanged, IDisposable
             if (offset >= 0 && offset < 1024)
             {
                 ushort modbusAddr = (ushort)(100 + (offset / 2));
-                // Integer division drops a trailing odd byte, and BlockCopy is then asked for
-                // data.Length bytes, so a record with an odd length does not fit the register
-                // array.
-                ushort[] regsToWrite = new ushort[data.Length / 2];
+                // The register count is rounded up, so a trailing odd byte fills the low half of
+                // the last register and its high half stays zero.
+                ushort[] regsToWrite = new ushort[(data.Length + 1) / 2];
                 Buffer.BlockCopy(data, 0, regsToWrite, 0, data.Length);
 
                 await _communicator.SafeMBM_WriteMultipleRegistersAsync(modbusAddr, regsToWrite, token);
