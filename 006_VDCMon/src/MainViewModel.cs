@@ -475,6 +475,7 @@ namespace VDCMon
             // running stops and does not restart the timer.
             _pollingCts?.Cancel();
             _pollingCts?.Dispose();
+            _pollingCts = null;
             _statusPollingTimer?.Stop();
             _statusPollingTimer?.Dispose();
             if (_communicator != null)
