@@ -876,13 +876,12 @@ namespace VDCMon
                 if (dlg.ShowDialog() != DialogResult.OK)
                     return;
 
-                // Set before loading, so a failed load still shows the chosen file as the current
-                // one.
-                CurrentFilePath = dlg.FileName;
-
                 try
                 {
-                    await _viewModel.LoadConfigurationAsync(CurrentFilePath);
+                    await _viewModel.LoadConfigurationAsync(dlg.FileName);
+                    // Set only after loading, so a failed load keeps the previous file as the
+                    // current one.
+                    CurrentFilePath = dlg.FileName;
                     MessageBox.Show(Strings.LoadSuccessMessage, Strings.SaveSuccessTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
                 catch (Exception ex)
