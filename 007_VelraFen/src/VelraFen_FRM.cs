@@ -670,11 +670,11 @@ namespace VelraFen
             openDialog.CheckFileExists = true;
             if (openDialog.ShowDialog() == DialogResult.OK)
             {
-                // The path is set before the load is tried, so it remains even if the load throws.
-                CurrentFilePath = openDialog.FileName;
                 try
                 {
-                    await _viewModel.LoadConfigurationAsync(CurrentFilePath);
+                    await _viewModel.LoadConfigurationAsync(openDialog.FileName);
+                    // The path is set only after the load succeeds, so a failed load keeps the previous path.
+                    CurrentFilePath = openDialog.FileName;
                     MessageBox.Show(Strings.LoadSuccessMessage, Strings.SaveSuccessTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
                 catch (Exception ex)
