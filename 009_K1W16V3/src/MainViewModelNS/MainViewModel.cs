@@ -312,10 +312,19 @@ namespace K1W16V3.MainViewModelNS
             FirmwareSID = _communicator.GetSID();
             if (!_targetChosenByUser)
             {
-                // Unlike RefreshDetectedFirmware, this only moves the target id. CurrentConfig is
-                // not migrated here, so the model can lag behind TargetVersion until the next
-                // refresh or reset.
-                _targetId = FirmwareCatalog.Resolve(FirmwareSID).Id;
+                // As in RefreshDetectedFirmware, CurrentConfig is migrated whenever the target id
+                // moves, so the model stays in step with TargetVersion.
+                string detected = FirmwareCatalog.Resolve(FirmwareSID).Id;
+                if (detected != _targetId)
+                {
+                    ConfigurationModel target = CreateModelForId(detected);
+                    if (CurrentConfig != null)
+                    {
+                        LastMigration = ConfigMigrationService.Migrate(CurrentConfig, target);
+                    }
+                    _targetId = detected;
+                    CurrentConfig = target;
+                }
             }
             OnPropertyChanged(nameof(TargetVersion));
             OnPropertyChanged(nameof(IsTargetMismatch));
@@ -630,7 +639,7 @@ namespace K1W16V3.MainViewModelNS
 
                     // Break block if registers are not contiguous or if block is too large (100 register limit)
                     if (nextBlock.ModbusHoldingRegisterAddress != expectedAddress ||
-                        totalRegistersInBlock + nextData.Length > 100)
+                        (j > i && totalRegistersInBlock + nextData.Length > 100))
                     {
                         break;
                     }
@@ -874,12 +883,12 @@ namespace K1W16V3.MainViewModelNS
             {
                 int byteOffset = physicalAddress - 0x1E000; // 122880
                 // Records outside the 1024-byte window at 0x1E000 are ignored. An odd byte count
-                // is not covered by the word array.
+                // leaves the last word padded with a zero byte.
                 if (byteOffset >= 0 && byteOffset < 1024)
                 {
                     ushort eepromWordAddress = (ushort)(100 + (byteOffset / 2));
 
-                    ushort[] words = new ushort[data.Length / 2];
+                    ushort[] words = new ushort[(data.Length + 1) / 2];
                     Buffer.BlockCopy(data, 0, words, 0, data.Length);
 
                     await _communicator.SafeMBM_WriteMultipleRegistersAsync(eepromWordAddress, words, token);
