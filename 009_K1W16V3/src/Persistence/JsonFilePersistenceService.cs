@@ -38,9 +38,17 @@ namespace K1W16V3.Persistence
 
             string jsonString = await File.ReadAllTextAsync(filePath);
 
+            ConfigurationModel? model;
+            try
+            {
 #pragma warning disable IL2026, IL3050
-            var model = JsonSerializer.Deserialize<ConfigurationModel>(jsonString);
+                model = JsonSerializer.Deserialize<ConfigurationModel>(jsonString);
 #pragma warning restore IL2026, IL3050
+            }
+            catch (JsonException)
+            {
+                return null;
+            }
 
             // A file that parses to null, or has no parameter list, is treated the same as a
             // missing file.
