@@ -503,6 +503,7 @@ namespace BufferASConfig
             // detached so late status events do not reach a disposed object.
             _pollingCts?.Cancel();
             _pollingCts?.Dispose();
+            _pollingCts = null;
 
             _statusPollingTimer?.Stop();
             _statusPollingTimer?.Dispose();

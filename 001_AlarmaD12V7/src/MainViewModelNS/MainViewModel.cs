@@ -702,6 +702,7 @@ namespace AlarmaD12V7.MainViewModelNS
             // next token check.
             _pollingCts?.Cancel();
             _pollingCts?.Dispose();
+            _pollingCts = null;
             _statusPollingTimer?.Stop();
             _statusPollingTimer?.Dispose();
             _keepAliveTimer?.Stop();

@@ -719,6 +719,7 @@ namespace MultinV5.MainViewModelNS
         {
             _pollingCts?.Cancel();
             _pollingCts?.Dispose();
+            _pollingCts = null;
             _statusPollingTimer?.Stop();
             _statusPollingTimer?.Dispose();
             

@@ -657,6 +657,7 @@ public class MainViewModel : INotifyPropertyChanged, IDisposable
     {
         _pollingCts?.Cancel();
         _pollingCts?.Dispose();
+        _pollingCts = null;
         _statusPollingTimer?.Stop();
         _statusPollingTimer?.Dispose();
 

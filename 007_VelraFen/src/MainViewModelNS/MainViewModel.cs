@@ -469,6 +469,7 @@ namespace VelraFen.MainViewModelNS
 		{
 			_pollingCts?.Cancel();
 			_pollingCts?.Dispose();
+			_pollingCts = null;
 			_statusPollingTimer?.Stop();
 			_statusPollingTimer?.Dispose();
 

@@ -781,6 +781,7 @@ namespace K1W16V3.MainViewModelNS
         {
             _pollingCts?.Cancel();
             _pollingCts?.Dispose();
+            _pollingCts = null;
             _statusPollingTimer?.Stop();
             _statusPollingTimer?.Dispose();
 
