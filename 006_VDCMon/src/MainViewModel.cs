@@ -362,7 +362,7 @@ namespace VDCMon
                     // GetParameterData runs before the adjacency check. A parameter whose data is
                     // empty adds no registers, so a later parameter at the same address can join
                     // the block.
-                    if (nextParam.ModbusHoldingRegisterAddress == expectedNextAddress && (registersInBlock + nextData.Length) <= 100)
+                    if (nextParam.ModbusHoldingRegisterAddress == expectedNextAddress && (j == i || (registersInBlock + nextData.Length) <= 100))
                     {
                         blockData.AddRange(nextData);
                         registersInBlock += (ushort)nextData.Length;

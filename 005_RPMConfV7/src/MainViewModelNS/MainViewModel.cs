@@ -541,7 +541,7 @@ public class MainViewModel : INotifyPropertyChanged, IDisposable
                 // block is encoded again when it starts the next block. A parameter whose type
                 // encodes to no registers is still accepted and advances j, so it never stalls the
                 // loop.
-                if (curr.ModbusHoldingRegisterAddress == expectedAddr && (totalRegistersWritten + currData.Length) <= 100)
+                if (curr.ModbusHoldingRegisterAddress == expectedAddr && (j == i || (totalRegistersWritten + currData.Length) <= 100))
                 {
                     combinedData.AddRange(currData);
                     totalRegistersWritten += (ushort)currData.Length;
