@@ -814,9 +814,8 @@ namespace MultinV5.MainViewModelNS
                     if (cappedLength <= 0) return;
 
                     ushort modbusAddress = (ushort)(3500 + (byteOffset / 2));
-                    // An odd byte count loses its last byte, since only whole registers are
-                    // written.
-                    var registerData = new ushort[cappedLength / 2];
+                    // An odd byte count leaves the last register's high byte zero.
+                    var registerData = new ushort[(cappedLength + 1) / 2];
                     Buffer.BlockCopy(data, 0, registerData, 0, cappedLength);
 
                     await _communicator.SafeMBM_WriteMultipleRegistersAsync(modbusAddress, registerData, token);
