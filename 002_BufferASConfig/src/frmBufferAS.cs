@@ -701,13 +701,12 @@ public class frmBufferAS : Form, IConfigurationForm
 
             if (openDialog.ShowDialog() == DialogResult.OK)
             {
-                // The path is set before loading. If loading fails, the label shows a file whose
-                // contents were not loaded.
-                CurrentFilePath = openDialog.FileName;
-
                 try
                 {
-                    await _viewModel!.LoadConfigurationAsync(CurrentFilePath);
+                    await _viewModel!.LoadConfigurationAsync(openDialog.FileName);
+                    // Set only after loading, so a failed load keeps the previous file as the
+                    // current one.
+                    CurrentFilePath = openDialog.FileName;
                     MessageBox.Show(Strings.LoadSuccessMessage, Strings.SaveSuccessTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
                 catch (Exception ex)

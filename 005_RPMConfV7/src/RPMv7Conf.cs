@@ -871,10 +871,10 @@ namespace RPMConfV7
 
             if (openDialog.ShowDialog() == DialogResult.OK)
             {
-                CurrentFilePath = openDialog.FileName; // Guardar la ruta y actualizar UI
                 try
                 {
-                    await _viewModel.LoadConfigurationAsync(CurrentFilePath);
+                    await _viewModel.LoadConfigurationAsync(openDialog.FileName);
+                    CurrentFilePath = openDialog.FileName; // Guardar la ruta y actualizar UI
                     MessageBox.Show(Strings.LoadSuccessMessage, Strings.SaveSuccessTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     // Informar si el archivo era de otra versión y se migró, o si hubo pérdidas.
                     if (_viewModel.LastMigration is EvtenexConf.Core.MigrationResult mig)

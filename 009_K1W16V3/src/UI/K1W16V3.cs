@@ -606,11 +606,11 @@ namespace K1W16V3.UI
             var openDialog = new OpenFileDialog { Filter = Strings.FileFilter, Title = Strings.OpenConfigTitle, CheckFileExists = true };
             if (openDialog.ShowDialog() == DialogResult.OK)
             {
-                // The path is set before the load, so it stays set even if the load fails.
-                this.CurrentFilePath = openDialog.FileName;
                 try
                 {
-                    await _viewModel.LoadConfigurationAsync(this.CurrentFilePath);
+                    await _viewModel.LoadConfigurationAsync(openDialog.FileName);
+                    // The path is set after the load, so a failed load keeps the previous one.
+                    this.CurrentFilePath = openDialog.FileName;
                     MessageBox.Show(Strings.LoadSuccessMessage, Strings.SaveSuccessTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
 
                     // Migration left an account behind: say so rather than loading it silently.
