@@ -34,7 +34,7 @@ public sealed class FirmwareVersionInfo
 
 /// <summary>
 /// The firmware versions a module knows, read from the maps embedded in its assembly (one resource per version,
-/// line format of core-api B.10), and the factory of their default models.
+/// one tab-separated line per parameter), and the factory of their default models.
 /// </summary>
 public class FirmwareMapCatalog
 {

@@ -57,7 +57,7 @@ public sealed class ModuleShell
     private ushort _bid;
     private Panel _header = null!;
     private ToolTip _tips = null!;
-    // Firmware update (E.4): what EnableFirmwareUpdate was given, and its header button and Help-menu item.
+    // Firmware update: what EnableFirmwareUpdate was given, and its header button and Help-menu item.
     private (IModbusCommunicator Communicator, FirmwareUpdateTarget Target, Action? OnFlashed)? _firmware;
     private Button? _firmwareButton;
     private ToolStripMenuItem? _firmwareItem;

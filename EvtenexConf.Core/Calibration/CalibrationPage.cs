@@ -1,4 +1,4 @@
-// Calibration of the speed pickups (core-api F.1; G.3 settled the plainest way its one caller, RPM V7, implies).
+// Calibration of the speed pickups, in the plainest way its one caller, RPM V7, implies.
 // The device derives each pickup's speed from its pulses, its teeth (RPM V7: Dientes, Dientes_P2) and the measuring
 // mode (frequency or period). A constant error in that speed (gear, pickup) is corrected by a factor per pickup that
 // the device keeps itself, outside the configuration. With the machine at a steady speed read on a reference

@@ -1,4 +1,4 @@
-// Bootloader protocol (the core's variant of core-api.md E.5; to be confirmed against the real bootloader, G.1).
+// Bootloader protocol (to be confirmed against the real bootloader).
 // Entry: the application gets FC6 EntryRegister <- EntryValue through the module's communicator (it may reset
 // before it answers). The bootloader then answers Modbus (RTU on the serial port, or TCP through the gateway)
 // at the same unit address, with these holding registers:
@@ -20,7 +20,7 @@ using Modbus.Device;
 
 namespace EvtenexConf.Core.Firmware;
 
-/// <summary>The firmware update that <see cref="ModuleShell.EnableFirmwareUpdate"/> starts (core-api.md E.4).</summary>
+/// <summary>The firmware update that <see cref="ModuleShell.EnableFirmwareUpdate"/> starts.</summary>
 internal sealed class FirmwareUpdater
 {
     /// <summary>Program-flash range [Start, End) and erase/write block size per microcontroller.</summary>
@@ -159,7 +159,7 @@ internal sealed class FirmwareUpdater
         return image;
     }
 
-    /// <summary>Steps 5-9 of E.4 behind the progress dialog; returns the SID the application reports afterwards.</summary>
+    /// <summary>The bootloader session behind the progress dialog; returns the SID the application reports afterwards.</summary>
     private async Task<ushort> FlashAsync(SortedDictionary<int, byte[]> image, int blockSize, ProgressDialog progress)
     {
         progress.Report(ChromeText.Get("FwEntering"), 0);

@@ -10,7 +10,7 @@ namespace DeviceSim;
 
 /// <summary>
 /// Subscribes &lt;path&gt;request and answers each request on &lt;path&gt;response from one unit's banks,
-/// through the same <see cref="Slave"/> handler as the Modbus front ends (stubs.md §3.4).
+/// through the same <see cref="Slave"/> handler as the Modbus front ends.
 /// </summary>
 public static class MqttGateway
 {

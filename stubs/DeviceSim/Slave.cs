@@ -3,7 +3,7 @@ using Newtonsoft.Json.Linq;
 
 namespace DeviceSim;
 
-/// <summary>One unit's four banks and its test knobs (values file §3.2).</summary>
+/// <summary>One unit's four banks and its test knobs (from the values file).</summary>
 public sealed class Unit
 {
     public ushort[] Holding = new ushort[65536];
@@ -78,7 +78,7 @@ public sealed class Slave
     private readonly object _lock = new();
     private readonly Dictionary<byte, Unit> _units;
 
-    // Bootloader (stubs.md §3.5; protocol at the top of EvtenexConf.Core/Firmware/FirmwareUpdater.cs).
+    // Bootloader (protocol at the top of EvtenexConf.Core/Firmware/FirmwareUpdater.cs).
     /// <summary>FC6 of 0x55 to this holding register enters the bootloader.</summary>
     public int BootEntry = 11;
     /// <summary>Erase/write block size in bytes (HR2 of the bootloader).</summary>

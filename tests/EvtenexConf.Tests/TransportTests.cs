@@ -16,7 +16,7 @@ using Xunit;
 namespace EvtenexConf.Tests;
 
 /// <summary>
-/// The program's other two transports (issue 3): the MQTT gateway through a mosquitto broker and Modbus RTU
+/// The program's other two transports: the MQTT gateway through a mosquitto broker and Modbus RTU
 /// on a socat pty pair, chosen in Com. settings; and the rules they rest on.
 /// </summary>
 public class TransportTests : IDisposable

@@ -42,7 +42,7 @@ namespace BufferASConfig.Persistence {
             return CreateDefaultConfiguration();
         }
 
-        // Register map shared with stubs/DeviceSim/bufferas.json (spec 002 §4): HR0/HR1 (SID/BID, and HR0 the
+        // Register map shared with stubs/DeviceSim/bufferas.json: HR0/HR1 (SID/BID, and HR0 the
         // EEPROM-save command) and HR11 (bootloader entry) are left free. Read and written as 0x10..0x21 (18
         // registers) and 0x22..0x53 (the sentence list, 100 ASCII bytes low byte first).
         private static ConfigurationModel CreateDefaultConfiguration() {
