@@ -130,7 +130,7 @@ public class AlarmaD12V7Tests : IDisposable
     [Fact]
     public void Connect_AsksToReadAndShowsTheStatus_ThenDisconnectGoesOffline()
     {
-        using var sim = Board();
+        using var sim = Board("0x0700");
         Ui.Run(async () =>
         {
             var (main, module) = OpenOffline(sim.Port);
@@ -145,6 +145,7 @@ public class AlarmaD12V7Tests : IDisposable
             Assert.True(Ctl<Panel>(module, "pnlBanner").Visible);
             Assert.True(Ctl<GroupBox>(module, "gbOnlineCommands").Enabled);
             Assert.Equal(1, Editor<NumericUpDown>(module, "MBS_Address").Value);   // "No" keeps the file's values
+            Assert.Equal("7.0", VmGet<ConfigurationModel>(module, "CurrentConfig").Version);   // the model follows the board's firmware
 
             Ctl<Button>(module, "buttonDisconnect").PerformClick();
             await Ui.Until(() => Ctl<Button>(module, "buttonConnect").Enabled);

@@ -449,6 +449,7 @@ public class BufferAsTests : IDisposable
                 F<Button>(module, "btnLoadFromFile").PerformClick();
                 await Ui.Until(() => boxes.All.Contains(Prefix(S(module, "LoadErrorMessage"))));
                 Assert.Equal(321m, F<NumericUpDown>(module, "T_PCO").Value);
+                Assert.Equal(ChromeText.Get("NewFile"), F<Label>(module, "lblCurrentFile").Text);   // Save cannot overwrite it
                 boxes.Shown.Clear();
                 boxes.File = null;
                 await (Task)Ui.Call(module, "SaveConfigurationAsync", Path.Combine(_dir, "missing", "x.cfg"))!;

@@ -307,6 +307,7 @@ public class K1W16Tests : IDisposable
             Record(4, 0, 0x00, 0x01),
             Record(0, 0xE010, data),                 // EEPROM bytes 16-31: HR108-115
             Record(0, 0xE3F8, 1, 2, 3, 4, 5, 6, 7, 8), // bytes 1016-1023: HR608-611
+            Record(0, 0xE030, 1, 2, 3),              // bytes 48-50: HR124-125, an odd count
             Record(4, 0, 0x00, 0x00),
             Record(0, 0xE020, data),                 // 0x0E020: outside the window, left out
             Record(1, 0));
@@ -322,6 +323,7 @@ public class K1W16Tests : IDisposable
             }
             Assert.Equal(new ushort[] { 0xA1A0, 0xA3A2, 0xA5A4, 0xA7A6, 0xA9A8, 0xABAA, 0xADAC, 0xAFAE, 0 }, Registers(sim, 108, 9));
             Assert.Equal(new ushort[] { 0x0201, 0x0403, 0x0605, 0x0807, 0 }, Registers(sim, 608, 5));
+            Assert.Equal(new ushort[] { 0x0201, 0x0003 }, Registers(sim, 124, 2));
             Assert.Equal(new ushort[] { 0x0102 }, Registers(sim, 103, 1));   // untouched
 
             using (var dialogs = new Boxes(DialogResult.Yes, bad))

@@ -329,7 +329,7 @@ public class MultinV5Tests : IDisposable
     {
         using var sim = Sim();
         byte[] data = Enumerable.Range(0, 16).Select(i => (byte)(0xA0 + i)).ToArray();
-        string good = Write("eeprom.hex", Record(4, 0, 0x00, 0x01), Record(0, 0xE000, data), Record(0, 0xE010, 1, 2, 3, 4), Record(1, 0));
+        string good = Write("eeprom.hex", Record(4, 0, 0x00, 0x01), Record(0, 0xE000, data), Record(0, 0xE010, 1, 2, 3, 4), Record(0, 0xE014, 5, 6, 7), Record(1, 0));
         string bad = Write("bad.hex", Record(4, 0, 0x00, 0x01), Record(0, 0xE000, 1, 2).Substring(0, 13) + "00", Record(1, 0));
         Ui.Run(async () =>
         {
@@ -340,8 +340,8 @@ public class MultinV5Tests : IDisposable
                 await Ui.Until(() => dialogs.Shown.Count == 1);
                 Assert.Contains(S("EepromRestoreSuccessMessage"), dialogs.Shown[0]);
             }
-            // Records are packed from HR3500 in file order.
-            Assert.Equal(new ushort[] { 0xA1A0, 0xA3A2, 0xA5A4, 0xA7A6, 0xA9A8, 0xABAA, 0xADAC, 0xAFAE, 0x0201, 0x0403, 0 }, Registers(sim, 3500, 11));
+            // Records are packed from HR3500 in file order; the odd last byte fills a register's low half.
+            Assert.Equal(new ushort[] { 0xA1A0, 0xA3A2, 0xA5A4, 0xA7A6, 0xA9A8, 0xABAA, 0xADAC, 0xAFAE, 0x0201, 0x0403, 0x0605, 0x0007, 0 }, Registers(sim, 3500, 13));
 
             using (var dialogs = new Boxes(DialogResult.Yes, bad))
             {
@@ -403,6 +403,16 @@ public class MultinV5Tests : IDisposable
             }
             Assert.Equal("copy.bin", F<Label>(module, "lblCurrentFile").Text);
             Assert.Equal(json, File.ReadAllText(second));
+
+            // A file that does not load leaves the open file current, so Save cannot overwrite it.
+            string broken = Path.Combine(_dir, "broken.bin");
+            File.WriteAllText(broken, "{ not json");
+            using (var dialogs = new Boxes(DialogResult.OK, broken))
+            {
+                Click(module, "btnLoadFromFile");
+                await dialogs.Answered(S("LoadErrorMessage").Split('{')[0]);
+            }
+            Assert.Equal("copy.bin", F<Label>(module, "lblCurrentFile").Text);
             Modules.Close(main, module);
         });
     }

@@ -240,6 +240,7 @@ public class RpmV7Tests : IDisposable
         string restore = Write("restore.hex",
             Record(4, 0, 0x00, 0x01),
             Record(0, 0xE010, data),                  // EEPROM bytes 16-31: HR108-115
+            Record(0, 0xE030, 1, 2, 3),               // bytes 48-50: HR124-125, an odd count
             Record(4, 0, 0x00, 0x00),
             Record(0, 0xE020, data),                  // 0x0E020: outside the window, left out
             Record(1, 0));
@@ -260,6 +261,7 @@ public class RpmV7Tests : IDisposable
                 Assert.Contains(S("EepromRestoreSuccessMessage"), boxes.Shown[0]);
             }
             Assert.Equal(new ushort[] { 0xB1B0, 0xB3B2, 0xB5B4, 0xB7B6, 0xB9B8, 0xBBBA, 0xBDBC, 0xBFBE, 0 }, Registers(sim, 108, 9));
+            Assert.Equal(new ushort[] { 0x0201, 0x0003 }, Registers(sim, 124, 2));
             using (var boxes = new Boxes(DialogResult.OK, bad))
             {
                 Click(module, "btnRestoreEEPROMFromHex");
@@ -444,6 +446,16 @@ public class RpmV7Tests : IDisposable
                 Assert.Contains(S("LoadSuccessMessage"), boxes.Shown[0]);
             }
             await Ui.Until(() => teeth.Value == 30);
+
+            // A file that does not load leaves the open file current, so Save cannot overwrite it.
+            string broken = Path.Combine(_dir, "broken.json");
+            File.WriteAllText(broken, "{ not json");
+            using (var boxes = new Boxes(DialogResult.OK, broken))
+            {
+                Click(module, "btnLoadFromFile");
+                await boxes.Answered(S("LoadErrorMessage").Split('{')[0]);
+            }
+            Assert.Equal("first.json", F<Label>(module, "lblCurrentFile").Text);
 
             // A file of firmware 7.0 is adapted to the 7.1 being edited, and says so.
             using (var boxes = new Boxes(DialogResult.OK, old))

@@ -342,6 +342,16 @@ public class VdcMonTests : IDisposable
             Assert.Equal("first.cfg", fileName.Text);
             Assert.False(module.Text.EndsWith("*"));
 
+            // A file that does not load leaves the open file current, so Save cannot overwrite it.
+            string broken = Path.Combine(_dir, "broken.cfg");
+            File.WriteAllText(broken, "{ not json");
+            using (var boxes = new Boxes(DialogResult.OK, broken))
+            {
+                F<Button>(module, "btnLoadFromFile").PerformClick();
+                await boxes.Answered(Prefix(S(module, "LoadErrorMessage")));
+            }
+            Assert.Equal("first.cfg", fileName.Text);
+
             // Closing with unsaved changes asks; Cancel keeps the module, Yes saves into the open file.
             high.Value = 30m;
             using (var boxes = new Boxes(DialogResult.Cancel))
