@@ -9,7 +9,7 @@ namespace MultinV5.UI
 	{
 		/// <summary>Interface forwarder to the form's Close.</summary>
 		void IConfigurationForm.Close() => base.Close();
-#if false // built once: the fuller SaveConfigurationAsync of MultinV5.2.cs
+#if false // built once: the fuller SaveConfigurationAsync of MultinV5.Handlers.cs
 		/// <summary>Thin wrapper for save configuration async.</summary>
 		/// <param name="path">Input value.</param>
 		/// <returns>System.Threading.Tasks.Task.</returns>
