@@ -1,4 +1,5 @@
 using EvtenexConf.Core;
+using MultinV5.DeviceCommandsNS;
 using MultinV5.Firmware;
 using K1W16V3.HexFileServiceNS;
 using MultinV5.Persistence;
@@ -732,31 +733,31 @@ namespace MultinV5.MainViewModelNS
         public async Task<bool> SaveConfigurationToDeviceEepromAsync(CancellationToken token)
         {
             if (!IsOnline) throw new InvalidOperationException(SharedResources.Strings.OfflineCommandError);
-            return await _communicator!.SafeMBM_WriteSingleCoilAsync(256, true, token);
+            return await _communicator!.SafeMBM_WriteSingleCoilAsync(DeviceCommands.SAVE_TO_EEPROM_COIL, true, token);
         }
 
         public async Task<bool> ReadConfigurationDefaultsAsync(CancellationToken token)
         {
             if (!IsOnline) throw new InvalidOperationException(SharedResources.Strings.OfflineCommandError);
-            return await _communicator!.SafeMBM_WriteSingleCoilAsync(257, true, token);
+            return await _communicator!.SafeMBM_WriteSingleCoilAsync(DeviceCommands.READ_FIRMWARE_DEFAULTS_COIL, true, token);
         }
 
         public async Task<bool> ReadConfigurationEEPROMAsync(CancellationToken token)
         {
             if (!IsOnline) throw new InvalidOperationException(SharedResources.Strings.OfflineCommandError);
-            return await _communicator!.SafeMBM_WriteSingleCoilAsync(258, true, token);
+            return await _communicator!.SafeMBM_WriteSingleCoilAsync(DeviceCommands.READ_CONFIG_FROM_EEPROM_COIL, true, token);
         }
 
         public async Task<bool> ResetDeviceAsync(CancellationToken token)
         {
             if (!IsOnline) throw new InvalidOperationException(SharedResources.Strings.OfflineCommandError);
-            return await _communicator!.SafeMBM_WriteSingleRegisterAsync(8, 0xDEAD, token);
+            return await _communicator!.SafeMBM_WriteSingleRegisterAsync(DeviceCommands.RESET_DEVICE_REGISTER, DeviceCommands.RESET_DEVICE_VALUE, token);
         }
 
         public async Task<bool> ACKDeviceAsync(CancellationToken token)
         {
             if (!IsOnline) throw new InvalidOperationException(SharedResources.Strings.OfflineCommandError);
-            return await _communicator!.SafeMBM_WriteSingleCoilAsync(255, true, token);
+            return await _communicator!.SafeMBM_WriteSingleCoilAsync(DeviceCommands.ACK_ALARMS_COIL, true, token);
         }
 
         public async Task BackupEepromToHexAsync(string filePath, IProgress<int>? progress, CancellationToken token)
@@ -768,25 +769,25 @@ namespace MultinV5.MainViewModelNS
                 {
                     // Each memory byte pair maps to one register from 3500 up, e.g. byte offset 32
                     // reads register 3516.
-                    ushort modbusAddress = (ushort)(3500 + (byteOffset / 2));
+                    ushort modbusAddress = (ushort)(DeviceCommands.EEPROM_MODBUS_BASE_ADDRESS + (byteOffset / 2));
                     ushort registerCount = 8; // 16 bytes = 8 registers
                     ushort[]? registers = await _communicator!.SafeMBM_ReadHoldingRegistersAsync(modbusAddress, registerCount, token);
                     if (registers == null) return null;
 
-                    var byteArray = new byte[16];
+                    var byteArray = new byte[DeviceCommands.EEPROM_BLOCK_SIZE];
                     // Copies registers in host byte order, low byte first on little-endian
                     // machines, matching the restore path.
-                    Buffer.BlockCopy(registers, 0, byteArray, 0, 16);
+                    Buffer.BlockCopy(registers, 0, byteArray, 0, DeviceCommands.EEPROM_BLOCK_SIZE);
 
                     // 1024 bytes total EEPROM
                     progress?.Report((
-                    byteOffset + 16) * 100 / 1024);
+                    byteOffset + DeviceCommands.EEPROM_BLOCK_SIZE) * 100 / DeviceCommands.EEPROM_TOTAL_BYTES);
                     await Task.Delay(50); // Small delay between reads to give device breathing room
                     return byteArray;
                 },
-                totalSize: 1024,
-                recordSize: 16,
-                baseAddress: 0x1E000
+                totalSize: DeviceCommands.EEPROM_TOTAL_BYTES,
+                recordSize: DeviceCommands.EEPROM_BLOCK_SIZE,
+                baseAddress: DeviceCommands.EEPROM_START_ADDRESS
             );
 
             File.WriteAllText(filePath, hexContent);
@@ -808,12 +809,12 @@ namespace MultinV5.MainViewModelNS
                     int byteOffset = nextByteOffset;
                     nextByteOffset += data.Length;
 
-                    if (byteOffset >= 1024) return;           // ignore foreign blocks
+                    if (byteOffset >= DeviceCommands.EEPROM_TOTAL_BYTES) return;           // ignore foreign blocks
                     // Data past 1024 bytes is cut off, e.g. 16 bytes at offset 1016 writes only 8.
-                    int cappedLength = Math.Min(data.Length, 1024 - byteOffset);
+                    int cappedLength = Math.Min(data.Length, DeviceCommands.EEPROM_TOTAL_BYTES - byteOffset);
                     if (cappedLength <= 0) return;
 
-                    ushort modbusAddress = (ushort)(3500 + (byteOffset / 2));
+                    ushort modbusAddress = (ushort)(DeviceCommands.EEPROM_MODBUS_BASE_ADDRESS + (byteOffset / 2));
                     // An odd byte count leaves the last register's high byte zero.
                     var registerData = new ushort[(cappedLength + 1) / 2];
                     Buffer.BlockCopy(data, 0, registerData, 0, cappedLength);
