@@ -8,6 +8,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using AlarmaD12V7.DeviceCommandsNS;
 using AlarmaD12V7.Firmware;
 using AlarmaD12V7.MainViewModelNS;
 using AlarmaD12V7.Persistence;
@@ -16,7 +17,7 @@ using EvtenexConf.Core.Live;
 
 namespace AlarmaD12V7
 {
-    [ConfigurationPlugin(new ushort[] { 0x0D01 }, VersionsMember = "KnownVersions", Glyph = DeviceGlyph.Alarma)]
+    [ConfigurationPlugin(new ushort[] { DeviceCommands.BID_ALARMA_D12 }, VersionsMember = "KnownVersions", Glyph = DeviceGlyph.Alarma)]
     public class AlarmaD12Conf : Form, IConfigurationForm
     {
         private MainViewModel? _viewModel;
@@ -34,7 +35,7 @@ namespace AlarmaD12V7
         private ParamEditor? _functionEditor;
 
         public static ushort[] KnownVersions() => FirmwareCatalog.AllKnownSids().ToArray();
-        public ushort[] SupportedDeviceTypes => new ushort[] { 0x0D01 };
+        public ushort[] SupportedDeviceTypes => new ushort[] { DeviceCommands.BID_ALARMA_D12 };
         public ushort[] SupportedVersions => KnownVersions();
         public event EventHandler? LanguageChanged;
 
@@ -78,7 +79,7 @@ namespace AlarmaD12V7
         private readonly List<(TabPage Page, int[] Functions)> _configPages =
             new List<(TabPage, int[])>();
         private readonly ParamEditor[,] _channelGrid =
-            new ParamEditor[13, ParamCatalog.ChannelFields.Length];
+            new ParamEditor[ParamCatalog.NUM_CHANNELS + 1, ParamCatalog.ChannelFields.Length];
         private readonly ParamEditor[,] _zoneGrid = new ParamEditor[13, 4];
         private readonly Dictionary<string, ParamEditor> _rpmEditors =
             new Dictionary<string, ParamEditor>();
@@ -259,7 +260,7 @@ namespace AlarmaD12V7
             ushort bid = _communicator.GetBID();
             // Only board 0x0D01, the same type registered for the plugin, is accepted. Any other
             // board stays connected, but nothing is read from it.
-            if (bid != 0x0D01)
+            if (bid != DeviceCommands.BID_ALARMA_D12)
             {
                 MessageBox.Show(string.Format(Strings.WrongBoardMessage, bid),
                                 ChromeText.Get("Error"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -459,7 +460,7 @@ namespace AlarmaD12V7
             // RPM_Habilitador, and each channel's Habilitador and Nivel. Names that are not in the
             // config are skipped.
             var watched = new List<string> { "Funcion", "RPM_Habilitador" };
-            for (int n = 1; n <= 12; n++)
+            for (int n = 1; n <= ParamCatalog.NUM_CHANNELS; n++)
             {
                 watched.Add(ParamCatalog.ChannelParam(n, "Habilitador"));
                 watched.Add(ParamCatalog.ChannelParam(n, "Nivel"));
@@ -563,7 +564,7 @@ namespace AlarmaD12V7
             // Bit 15 of the device warnings means the device is asking for a restart. For example,
             // warnings 0x8000 shows the button and 0x7FFF hides it. The same bit is tested after a
             // write.
-            btnBannerRestart.Visible = (warnings & (1 << 15)) != 0;
+            btnBannerRestart.Visible = (warnings & DeviceCommands.ERR_RESTART_PENDING) != 0;
         }
 
         private void UpdateUiForConnectionStatus()
@@ -742,7 +743,7 @@ namespace AlarmaD12V7
             if (report.Rejected.Count > 0) ShowRejected(report);
             // The status read just after the write supplies the restart-pending bit. The success
             // message is shown only when no restart is pending and nothing was rejected.
-            if ((_viewModel.DeviceWarnings & (1 << 15)) != 0)
+            if ((_viewModel.DeviceWarnings & DeviceCommands.ERR_RESTART_PENDING) != 0)
             {
                 if (MessageBox.Show(Strings.RestartPendingAsk, Strings.WriteToDeviceTitle,
                                     MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
@@ -1642,12 +1643,12 @@ namespace AlarmaD12V7
             // The int array lists the values of Funcion for which the page is shown.
             // ApplyFunctionLayout adds and removes pages using this list, and its order sets the
             // tab order.
-            _configPages.Add((BuildGeneralPage(), new[] { 0, 1, 2 }));
-            _configPages.Add((BuildChannelsPage(), new[] { 0 }));
-            _configPages.Add((BuildRpmPage(), new[] { 0 }));
-            _configPages.Add((BuildFirePage(), new[] { 1 }));
-            _configPages.Add((BuildRepeaterPage(), new[] { 2 }));
-            _configPages.Add((BuildLedMapPage(), new[] { 2 }));
+            _configPages.Add((BuildGeneralPage(), new[] { DeviceCommands.FUNC_GENERAL, DeviceCommands.FUNC_INCENDIO, DeviceCommands.FUNC_REPETIDOR }));
+            _configPages.Add((BuildChannelsPage(), new[] { DeviceCommands.FUNC_GENERAL }));
+            _configPages.Add((BuildRpmPage(), new[] { DeviceCommands.FUNC_GENERAL }));
+            _configPages.Add((BuildFirePage(), new[] { DeviceCommands.FUNC_INCENDIO }));
+            _configPages.Add((BuildRepeaterPage(), new[] { DeviceCommands.FUNC_REPETIDOR }));
+            _configPages.Add((BuildLedMapPage(), new[] { DeviceCommands.FUNC_REPETIDOR }));
             foreach (var page in _configPages) tabConfig.TabPages.Add(page.Page);
         }
 
@@ -1791,7 +1792,7 @@ namespace AlarmaD12V7
             }
             // Channels are numbered from 1 to 12 and used directly as the array row. That is why
             // _channelGrid and _zoneGrid are sized 13.
-            for (int n = 1; n <= 12; n++)
+            for (int n = 1; n <= ParamCatalog.NUM_CHANNELS; n++)
             {
                 grid.Controls.Add(NewLabel(string.Format(S("Live_Channel"), n)));
                 for (int f = 0; f < fields.Length; f++)
@@ -1865,12 +1866,12 @@ namespace AlarmaD12V7
             var group = NewGroup(flow, "Grp_LedMap", 4, "Note_LedMap");
             // Una fila por LED, una columna por fuente.
             group.Controls.Add(NewLabel(ParamCatalog.Label("C1_LED"), bold: true));
-            for (int src = 1; src <= 3; src++)
+            for (int src = 1; src <= ParamCatalog.SOURCES_PER_LED; src++)
                 group.Controls.Add(NewLabel(string.Format(S("Col_Source"), src), bold: true));
-            for (int led = 1; led <= 12; led++)
+            for (int led = 1; led <= ParamCatalog.NUM_LEDS; led++)
             {
                 group.Controls.Add(NewLabel(string.Format(S("Opt_Led"), led)));
-                for (int src = 1; src <= 3; src++)
+                for (int src = 1; src <= ParamCatalog.SOURCES_PER_LED; src++)
                     group.Controls.Add(NewEditor(ParamCatalog.LedMapParam(led, src)).Control);
             }
             return page;
@@ -1971,7 +1972,7 @@ namespace AlarmaD12V7
             // nothing until a config exists.
             if (_viewModel?.CurrentConfig == null) return;
             long rpmEnabled = RawValue("RPM_Habilitador");
-            for (int n = 1; n <= 12; n++)
+            for (int n = 1; n <= ParamCatalog.NUM_CHANNELS; n++)
             {
                 // Channel 12 is locked whenever RPM is enabled, because the RPM input takes over
                 // that channel. A channel that is switched off (Habilitador 0) locks every field

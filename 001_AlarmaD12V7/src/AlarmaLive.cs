@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using EvtenexConf.Core;
 using EvtenexConf.Core.Live;
+using AlarmaD12V7.DeviceCommandsNS;
 
 namespace AlarmaD12V7
 {
@@ -55,11 +56,11 @@ namespace AlarmaD12V7
         public static string? WarningsText(int errors, bool includeRestart = true)
         {
             var p = new System.Collections.Generic.List<string>();
-            if ((errors & 0x8000) != 0 && includeRestart) p.Add(S("Banner_RestartPending"));
-            if ((errors & 0x8) != 0) p.Add(S("Banner_Addresses"));
-            if ((errors & 0x4) != 0) p.Add(S("Banner_Supplies"));
-            if ((errors & 0x2) != 0) p.Add(S("Banner_Sanitized"));
-            if ((errors & 0x1) != 0) p.Add(S("Banner_Factory"));
+            if ((errors & DeviceCommands.ERR_RESTART_PENDING) != 0 && includeRestart) p.Add(S("Banner_RestartPending"));
+            if ((errors & DeviceCommands.ERR_ADDRESSES) != 0) p.Add(S("Banner_Addresses"));
+            if ((errors & DeviceCommands.ERR_SUPPLIES) != 0) p.Add(S("Banner_Supplies"));
+            if ((errors & DeviceCommands.ERR_SANITIZED) != 0) p.Add(S("Banner_Sanitized"));
+            if ((errors & DeviceCommands.ERR_FACTORY) != 0) p.Add(S("Banner_Factory"));
             return p.Count == 0 ? null : string.Join(" ", p);
         }
 
@@ -70,11 +71,11 @@ namespace AlarmaD12V7
         private static System.Collections.Generic.List<string> WarningsShort(int errors)
         {
             var p = new System.Collections.Generic.List<string>();
-            if ((errors & 0x8000) != 0) p.Add(S("Warn_RestartPending"));
-            if ((errors & 0x8) != 0) p.Add(S("Warn_Addresses"));
-            if ((errors & 0x4) != 0) p.Add(S("Warn_Supplies"));
-            if ((errors & 0x2) != 0) p.Add(S("Warn_Sanitized"));
-            if ((errors & 0x1) != 0) p.Add(S("Warn_Factory"));
+            if ((errors & DeviceCommands.ERR_RESTART_PENDING) != 0) p.Add(S("Warn_RestartPending"));
+            if ((errors & DeviceCommands.ERR_ADDRESSES) != 0) p.Add(S("Warn_Addresses"));
+            if ((errors & DeviceCommands.ERR_SUPPLIES) != 0) p.Add(S("Warn_Supplies"));
+            if ((errors & DeviceCommands.ERR_SANITIZED) != 0) p.Add(S("Warn_Sanitized"));
+            if ((errors & DeviceCommands.ERR_FACTORY) != 0) p.Add(S("Warn_Factory"));
             return p;
         }
 
@@ -118,7 +119,7 @@ namespace AlarmaD12V7
                 Severity = () => LiveSeverity.Normal });
             board.Tiles.Add(new LiveTile { Title = () => S("Live_Warnings"), Value = () => I("Config_Errores") is int v ? WarningsShort(v).FirstOrDefault() ?? S("Live_NoWarnings") : null,
                 Detail = () => I("Config_Errores") is int v && WarningsShort(v).Count > 1 ? string.Join(" · ", WarningsShort(v).Skip(1)) : null,
-                Severity = () => I("Config_Errores") is int v && (v & ~0x1) != 0 ? LiveSeverity.Warn : LiveSeverity.Normal });
+                Severity = () => I("Config_Errores") is int v && (v & ~DeviceCommands.ERR_FACTORY) != 0 ? LiveSeverity.Warn : LiveSeverity.Normal });
             board.Tiles.Add(new LiveTile { Title = () => S("Live_Link"), Value = () => I("Falla_Enlace") is int v ? (v == 0 ? S("Live_LinkOk") : S("Live_LinkFault")) : null,
                 Detail = () => I("Modo_Configuracion") is int c && c != 0 ? S("Live_ConfigMode") : null,
                 Severity = () => I("Falla_Enlace") is int v && v != 0 ? LiveSeverity.Alarm : (I("Modo_Configuracion") is int c && c != 0 ? LiveSeverity.Warn : LiveSeverity.Normal),
@@ -211,7 +212,7 @@ namespace AlarmaD12V7
             def.Sections.Add(eng);
 
             var ch = new LiveSection { Title = S("Live_Channels"), Style = LiveTileStyle.Compact };
-            for (int n = 1; n <= 12; n++)
+            for (int n = 1; n <= ParamCatalog.NUM_CHANNELS; n++)
             {
                 int i = n;
                 ch.Tiles.Add(new LiveTile { Title = () => string.Format(S("Live_Channel"), i),
@@ -314,7 +315,7 @@ namespace AlarmaD12V7
             def.Signals.Add(new TrendSignal { Key = "Alarma_General", Group = S("Live_Panel"), Name = () => S("Live_GeneralAlarm"), Kind = TrendKind.Bit,
                 Read = () => Active() == (int)RemoteFunction.FireFighting ? LiveValues.Num(vm()?.CurrentConfig, "Alarma_General") : null, Text = OnOff });
 
-            for (int n = 1; n <= 12; n++)
+            for (int n = 1; n <= ParamCatalog.NUM_CHANNELS; n++)
             {
                 int ch = n;
                 def.Signals.Add(new TrendSignal { Key = $"C{ch}_Estado", Group = S("Live_Channels"), Name = () => string.Format(S("Live_Channel"), ch), Kind = TrendKind.State,

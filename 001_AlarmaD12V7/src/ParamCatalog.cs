@@ -192,9 +192,9 @@ internal static class ParamCatalog
 	/// <summary>Which parameters apply depends on <c>Funcion</c>.</summary>
 	public static bool AppliesTo(string name, int function) => name switch
 	{
-		"Rol" or "ACK_Desde_Remoto" or "ACK_Hacia_Remoto" => function != 2,
-		"Rele_Alim_Sensores" or "Rele_Alarma_General" => function == 1,
-		"LED_Prealarma" or "LED_Fijo_Motor_Detenido" => function == 0,
+		"Rol" or "ACK_Desde_Remoto" or "ACK_Hacia_Remoto" => function != DeviceCommands.FUNC_REPETIDOR,
+		"Rele_Alim_Sensores" or "Rele_Alarma_General" => function == DeviceCommands.FUNC_INCENDIO,
+		"LED_Prealarma" or "LED_Fijo_Motor_Detenido" => function == DeviceCommands.FUNC_GENERAL,
 		_ => true,
 	};
 
@@ -203,14 +203,14 @@ internal static class ParamCatalog
 	{
 		// Function 0 is treated as "generator" here. Functions 1 and 2 share the non-generator
 		// defaults.
-		var generator = function == 0;
+		var generator = function == DeviceCommands.FUNC_GENERAL;
 		yield return ("Enlace_Direccion", generator ? 0x34 : 2);
 		yield return ("Fuente1_Monitoreo", generator ? 0 : 1);
 		yield return ("Fuente2_Monitoreo", generator ? 0 : 1);
-		yield return ("Fuente_V_Max", function == 2 ? 35 : 32);
-		yield return ("ACK_Hacia_Remoto", function == 1 ? 1 : 0);
+		yield return ("Fuente_V_Max", function == DeviceCommands.FUNC_REPETIDOR ? 35 : 32);
+		yield return ("ACK_Hacia_Remoto", function == DeviceCommands.FUNC_INCENDIO ? 1 : 0);
 		for (var k = 1; k <= NUM_CHANNELS; k++)
-			yield return (ChannelParam(k, "Demora_Alarma"), function == 1 ? 20 : 50);
+			yield return (ChannelParam(k, "Demora_Alarma"), function == DeviceCommands.FUNC_INCENDIO ? 20 : 50);
 	}
 
 	public static long? Raw(object? value)

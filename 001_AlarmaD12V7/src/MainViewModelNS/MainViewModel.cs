@@ -452,7 +452,7 @@ namespace AlarmaD12V7.MainViewModelNS
         /// The configuration parameters of each channel are not re-read.</summary>
         private IEnumerable<Parameter> ChannelStatusParameters()
         {
-            for (var channel = 0; channel < 12; channel++)
+            for (var channel = 0; channel < ParamCatalog.NUM_CHANNELS; channel++)
             {
                 // Channel n starts at 1700 + 100*n, so channel 3 reads status registers 2017 to
                 // 2021.
