@@ -957,20 +957,20 @@ public class frmBufferAS : Form, IConfigurationForm
     private void UpdateUiForConnectionStatus()
     {
         // Online state comes only from the view model. Without one, the form shows offline.
-        bool isUsbConnected = _viewModel?.IsOnline ?? false;
+        bool isOnline = _viewModel?.IsOnline ?? false;
 
         stsLabel.Text = _communicator?.GetStatusString() ?? "--";
         UpdateDeviceBadge();
 
-        buttonConnect.Enabled = !isUsbConnected;
-        buttonSettings.Enabled = !isUsbConnected;
-        buttonDisconnect.Enabled = isUsbConnected;
+        buttonConnect.Enabled = !isOnline;
+        buttonSettings.Enabled = !isOnline;
+        buttonDisconnect.Enabled = isOnline;
 
-        mnuFileConnect.Enabled = !isUsbConnected;
-        mnuFileSettings.Enabled = !isUsbConnected;
-        mnuFileDisConnect.Enabled = isUsbConnected;
+        mnuFileConnect.Enabled = !isOnline;
+        mnuFileSettings.Enabled = !isOnline;
+        mnuFileDisConnect.Enabled = isOnline;
 
-        _shell!.SetCommandsEnabled(isUsbConnected);
+        _shell!.SetCommandsEnabled(isOnline);
     }
 
     private IContainer? components;

@@ -118,7 +118,7 @@ namespace JalneFen
                 if (form is null) return null;
 
                 var deviceTypes = form.SupportedDeviceTypes?.ToArray() ?? Array.Empty<ushort>();
-                var info = new PluginInfo
+                return new PluginInfo
                 {
                     FormType = formType,
                     DeviceTypes = deviceTypes,
@@ -127,7 +127,6 @@ namespace JalneFen
                         ? DeviceGlyphs.ForBoard(deviceTypes[0])
                         : DeviceGlyph.Sieg,
                 };
-                return info;
             }
             catch { return null; }
             finally { (form as IDisposable)?.Dispose(); }

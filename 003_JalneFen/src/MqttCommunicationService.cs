@@ -213,8 +213,7 @@ namespace JalneFen
                 // The timeout counts only from after the publish completes; a caller token that is
                 // cancelled earlier also ends the wait, through the linked source.
                 cts.CancelAfter(RequestTimeoutMs);
-                var response = await tcs.Task.WaitAsync(cts.Token).ConfigureAwait(false);
-                return response;
+                return await tcs.Task.WaitAsync(cts.Token).ConfigureAwait(false);
             }
             finally
             {

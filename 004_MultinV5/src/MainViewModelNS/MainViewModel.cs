@@ -649,8 +649,7 @@ namespace MultinV5.MainViewModelNS
                 case "byte":
                     return new ushort[] { Convert.ToByte(param.Value) };
                 case "sbyte":
-                    var z = Convert.ToSByte(param.Value);
-                    return new ushort[] { (ushort)z };
+                    return new ushort[] { (ushort)Convert.ToSByte(param.Value) };
                 case "ushort":
                     return new ushort[] { Convert.ToUInt16(param.Value) };
                 case "short":
@@ -669,10 +668,10 @@ namespace MultinV5.MainViewModelNS
                     // MaxLength is a byte count despite the name; the string is zero-padded to it,
                     // and an odd length gains one more zero byte. E.g. MaxLength 5 gives 6 bytes,
                     // 3 registers.
-                    int maxRegisters = param.MaxLength ?? strValue.Length;
+                    int maxBytes = param.MaxLength ?? strValue.Length;
 
-                    if (strValue.Length > maxRegisters) strValue = strValue.Substring(0, maxRegisters);
-                    byte[] bytes = new byte[maxRegisters];
+                    if (strValue.Length > maxBytes) strValue = strValue.Substring(0, maxBytes);
+                    byte[] bytes = new byte[maxBytes];
                     // Non-ASCII characters are encoded as '?' by the ASCII encoding.
                     System.Text.Encoding.ASCII.GetBytes(strValue, 0, strValue.Length, bytes, 0);
 
