@@ -1070,7 +1070,7 @@ namespace RPMConfV7
             this.Controls.Add(this.menuStrip1);
             this.MainMenuStrip = this.menuStrip1;
             this.Name = "RPMv7Conf";
-            this.Load += new System.EventHandler(this.RPMv5Conf_Load);
+            this.Load += new System.EventHandler(this.RPMv7Conf_Load);
             this.stsMain.ResumeLayout(false);
             this.stsMain.PerformLayout();
             this.tabPageRelays.ResumeLayout(false);

@@ -186,7 +186,7 @@ namespace RPMConfV7
             UpdateDeviceBadge();
         }
 
-        private async void RPMv5Conf_Load(object sender, EventArgs e)
+        private async void RPMv7Conf_Load(object sender, EventArgs e)
         {
             try
             {
@@ -587,15 +587,15 @@ namespace RPMConfV7
             BindParam(nudR2Ton, "Value", "R2_T_On");
             BindParam(nudR3Ton, "Value", "R3_T_On");
 
-            var statRb = MakeBinding("Text", "LiveStatus_r0");
+            var statR0 = MakeBinding("Text", "LiveStatus_r0");
             var statR1 = MakeBinding("Text", "LiveStatus_r1");
             var statR2 = MakeBinding("Text", "LiveStatus_r2");
             var statR3 = MakeBinding("Text", "LiveStatus_r3");
-            if (statRb != null) statRb.Format += RelayStatusBinding_Format;
+            if (statR0 != null) statR0.Format += RelayStatusBinding_Format;
             if (statR1 != null) statR1.Format += RelayStatusBinding_Format;
             if (statR2 != null) statR2.Format += RelayStatusBinding_Format;
             if (statR3 != null) statR3.Format += RelayStatusBinding_Format;
-            AddBinding(lblR0Status, statRb);
+            AddBinding(lblR0Status, statR0);
             AddBinding(lblR1Status, statR1);
             AddBinding(lblR2Status, statR2);
             AddBinding(lblR3Status, statR3);

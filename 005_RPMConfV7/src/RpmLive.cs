@@ -194,24 +194,23 @@ internal static class RpmLive
         var analog = new LiveSection { Title = S("V7_Live_Analog"), Style = LiveTileStyle.Status };
         foreach (var letter in new[] { "A", "B" })
         {
-            string cCapture = letter;
             // Scales DAC counts to volts as counts × 10 / 1024, so 512 counts gives 5.00 V and
             // 1023 gives about 9.99 V; a missing count yields null and the tile and trend show no
             // value.
-            double? CountsOrNull() => Num("DAC_" + cCapture + "_Cuentas") is double v ? v * 10.0 / 1024.0 : null;
+            double? VoltsOrNull() => Num("DAC_" + letter + "_Cuentas") is double v ? v * 10.0 / 1024.0 : null;
             analog.Tiles.Add(new LiveTile
             {
-                Title = () => string.Format(S("V7_Live_Output"), cCapture),
-                Value = () => LiveValues.Fmt(CountsOrNull(), 2, "V"),
-                Detail = () => Num("DAC_" + cCapture + "_Cuentas") is double c ? $"{c:0} / 1023" : null,
-                Severity = () => Num("DAC_" + cCapture + "_Fuente") is double f && f == 0 ? LiveSeverity.Off : LiveSeverity.Normal,
-                Enabled = () => !(Num("DAC_" + cCapture + "_Fuente") is double f && f == 0),
+                Title = () => string.Format(S("V7_Live_Output"), letter),
+                Value = () => LiveValues.Fmt(VoltsOrNull(), 2, "V"),
+                Detail = () => Num("DAC_" + letter + "_Cuentas") is double c ? $"{c:0} / 1023" : null,
+                Severity = () => Num("DAC_" + letter + "_Fuente") is double f && f == 0 ? LiveSeverity.Off : LiveSeverity.Normal,
+                Enabled = () => !(Num("DAC_" + letter + "_Fuente") is double f && f == 0),
             });
             d.Signals.Add(new TrendSignal
             {
-                Key = "DAC_" + cCapture, Group = S("V7_Live_Analog"),
-                Name = () => string.Format(S("V7_Live_Output"), cCapture),
-                Unit = "V", Decimals = 2, Read = CountsOrNull,
+                Key = "DAC_" + letter, Group = S("V7_Live_Analog"),
+                Name = () => string.Format(S("V7_Live_Output"), letter),
+                Unit = "V", Decimals = 2, Read = VoltsOrNull,
             });
         }
         d.Sections.Add(analog);

@@ -346,9 +346,9 @@ namespace VDCMon
 
             for (int i = 0; i < parametersToWrite.Count;)
             {
-                var currentBlock = parametersToWrite[i];
+                var firstParam = parametersToWrite[i];
                 var blockData = new List<ushort>();
-                ushort startAddress = currentBlock.ModbusHoldingRegisterAddress;
+                ushort startAddress = firstParam.ModbusHoldingRegisterAddress;
                 ushort registersInBlock = 0;
                 int j = i;
 
@@ -406,18 +406,17 @@ namespace VDCMon
                     return new[] { (ushort)(u & 0xFFFF), (ushort)(u >> 16) };
                 case "string":
                     string s = param.Value as string ?? "";
-                    int maxRegisters = param.MaxLength ?? 0;
-                    if (maxRegisters <= 0) return Array.Empty<ushort>(); // Cannot write a string with zero length
+                    int maxLength = param.MaxLength ?? 0;
+                    if (maxLength <= 0) return Array.Empty<ushort>(); // Cannot write a string with zero length
 
-                    // MaxLength is halved, rounding up, to get the register count; maxBytes counts
-                    // registers, not bytes. For example, MaxLength 5 gives 3 registers and 6
+                    // MaxLength is halved, rounding up, to get the register count. For example, MaxLength 5 gives 3 registers and 6
                     // bytes, and the string is padded with NULs or cut to exactly 6 characters.
-                    int maxBytes = (maxRegisters + 1) / 2;
-                    byte[] bytes = System.Text.Encoding.ASCII.GetBytes(s.PadRight(maxBytes * 2, '\0').Substring(0, maxBytes * 2));
-                    ushort[] shorts = new ushort[maxBytes];
+                    int registerCount = (maxLength + 1) / 2;
+                    byte[] bytes = System.Text.Encoding.ASCII.GetBytes(s.PadRight(registerCount * 2, '\0').Substring(0, registerCount * 2));
+                    ushort[] shorts = new ushort[registerCount];
                     // Characters are packed low byte first, two per register, matching the byte
                     // order ParseParameterValue expects on read.
-                    for (int i = 0; i < maxBytes; i++) shorts[i] = (ushort)(bytes[i * 2] | (bytes[i * 2 + 1] << 8));
+                    for (int i = 0; i < registerCount; i++) shorts[i] = (ushort)(bytes[i * 2] | (bytes[i * 2 + 1] << 8));
                     return shorts;
             }
             return Array.Empty<ushort>();

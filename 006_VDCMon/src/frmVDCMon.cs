@@ -242,10 +242,10 @@ namespace VDCMon
             _communicator = communicator;
             _settingsService = settingsService;
 
-            var perser = new JsonFilePersistenceService();
+            var persistenceService = new JsonFilePersistenceService();
 
                 _viewModel = new MainViewModel(
-                    perser,
+                    persistenceService,
                     communicator,
                     uiService
                 );

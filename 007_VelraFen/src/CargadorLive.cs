@@ -31,7 +31,7 @@ namespace VelraFen
             // then returns null.
             ConfigurationModel? Cfg() => vm()?.CurrentConfig;
             // Valores escalados x0.1 (voltaje, corriente, temperatura).
-            double? Bar(string n) => LiveValues.Num(Cfg(), n) / 10.0;
+            double? Tenths(string n) => LiveValues.Num(Cfg(), n) / 10.0;
             // The cast to int? truncates toward zero, so a raw 3.7 gives mode 3.
             int? Int(string n) => (int?)LiveValues.Num(Cfg(), n);
 
@@ -59,19 +59,19 @@ namespace VelraFen
                     new LiveTile
                     {
                         Title = () => Strings.Live_Voltage,
-                        Value = () => LiveValues.Fmt(Bar("voltajeActual"), 1, "V"),
+                        Value = () => LiveValues.Fmt(Tenths("voltajeActual"), 1, "V"),
                         Severity = () => LiveSeverity.Ok,
                     },
                     new LiveTile
                     {
                         Title = () => Strings.Live_Current,
-                        Value = () => LiveValues.Fmt(Bar("corrienteActual"), 1, "A"),
+                        Value = () => LiveValues.Fmt(Tenths("corrienteActual"), 1, "A"),
                         Severity = () => LiveSeverity.Ok,
                     },
                     new LiveTile
                     {
                         Title = () => Strings.Live_Temperature,
-                        Value = () => LiveValues.Fmt(Bar("temperaturaActual"), 1, "°C"),
+                        Value = () => LiveValues.Fmt(Tenths("temperaturaActual"), 1, "°C"),
                         Severity = () => LiveSeverity.Ok,
                     },
                 },
@@ -82,11 +82,11 @@ namespace VelraFen
             // Raw 123 becomes 12.3 V. A missing value gives null rather than 0, because null
             // divided by 10.0 stays null.
             def.Signals.Add(new TrendSignal
-                { Key = "voltajeActual", Group = C, Name = () => Strings.Live_Voltage, Unit = "V", Read = () => Bar("voltajeActual"), DefaultOn = true });
+                { Key = "voltajeActual", Group = C, Name = () => Strings.Live_Voltage, Unit = "V", Read = () => Tenths("voltajeActual"), DefaultOn = true });
             def.Signals.Add(new TrendSignal
-                { Key = "corrienteActual", Group = C, Name = () => Strings.Live_Current, Unit = "A", Read = () => Bar("corrienteActual"), DefaultOn = true });
+                { Key = "corrienteActual", Group = C, Name = () => Strings.Live_Current, Unit = "A", Read = () => Tenths("corrienteActual"), DefaultOn = true });
             def.Signals.Add(new TrendSignal
-                { Key = "temperaturaActual", Group = C, Name = () => Strings.Live_Temperature, Unit = "°C", Read = () => Bar("temperaturaActual"), DefaultOn = true });
+                { Key = "temperaturaActual", Group = C, Name = () => Strings.Live_Temperature, Unit = "°C", Read = () => Tenths("temperaturaActual"), DefaultOn = true });
             // The mode is stored unscaled, unlike the three signals above, so its (int)v cast in
             // Text lines up with the tile's mode numbers.
             def.Signals.Add(new TrendSignal

@@ -392,13 +392,13 @@ public class MainViewModel : INotifyPropertyChanged, IDisposable
         // Also read instantaneous measurement registers 10 through 18
         liveDataStartAddr = 10;
         liveDataEndAddr = 18;
-        var instaneousParams = CurrentConfig.Parameters
+        var instantaneousParams = CurrentConfig.Parameters
             .Where(p => p.ModbusHoldingRegisterAddress >= liveDataStartAddr && p.ModbusHoldingRegisterAddress <= liveDataEndAddr)
             .OrderBy(p => p.ModbusHoldingRegisterAddress).ToList();
 
-        if (!instaneousParams.Any()) return;
+        if (!instantaneousParams.Any()) return;
 
-        await ReadParameterBlocksAsync(instaneousParams, token);
+        await ReadParameterBlocksAsync(instantaneousParams, token);
     }
 
     private async Task ReadParameterBlocksAsync(List<Parameter> paramsToRead, CancellationToken token)

@@ -621,10 +621,10 @@ namespace K1W16V3.MainViewModelNS
 
             for (int i = 0; i < parametersToWrite.Count; )
             {
-                var currentBlock = parametersToWrite[i];
+                var firstParam = parametersToWrite[i];
                 var dataRegisters = new List<ushort>();
 
-                ushort startAddress = currentBlock.ModbusHoldingRegisterAddress;
+                ushort startAddress = firstParam.ModbusHoldingRegisterAddress;
                 ushort totalRegistersInBlock = 0;
                 int j = i;
 
@@ -632,13 +632,13 @@ namespace K1W16V3.MainViewModelNS
                 // opens a new block is encoded once per attempt.
                 while (j < parametersToWrite.Count)
                 {
-                    var nextBlock = parametersToWrite[j];
+                    var nextParam = parametersToWrite[j];
                     ushort expectedAddress = (ushort)(startAddress + totalRegistersInBlock);
 
-                    ushort[] nextData = GetParameterData(nextBlock);
+                    ushort[] nextData = GetParameterData(nextParam);
 
                     // Break block if registers are not contiguous or if block is too large (100 register limit)
-                    if (nextBlock.ModbusHoldingRegisterAddress != expectedAddress ||
+                    if (nextParam.ModbusHoldingRegisterAddress != expectedAddress ||
                         (j > i && totalRegistersInBlock + nextData.Length > 100))
                     {
                         break;
