@@ -426,28 +426,28 @@ namespace VDCMon
         {
             token.ThrowIfCancellationRequested();
             if (!IsOnline) return;
-            await _communicator.SafeMBM_WriteSingleCoilAsync(6, true, token);
+            await _communicator.SafeMBM_WriteSingleCoilAsync(DeviceCommands.SAVE_TO_EEPROM_COIL, true, token);
         }
 
         public async Task ReadFromEepromAsync(CancellationToken token)
         {
             token.ThrowIfCancellationRequested();
             if (!IsOnline) return;
-            await _communicator.SafeMBM_WriteSingleCoilAsync(7, true, token);
+            await _communicator.SafeMBM_WriteSingleCoilAsync(DeviceCommands.READ_CONFIG_FROM_EEPROM_COIL, true, token);
         }
 
         public async Task ReadFirmwareDefaultsAsync(CancellationToken token)
         {
             token.ThrowIfCancellationRequested();
             if (!IsOnline) return;
-            await _communicator.SafeMBM_WriteSingleCoilAsync(8, true, token);
+            await _communicator.SafeMBM_WriteSingleCoilAsync(DeviceCommands.READ_FIRMWARE_DEFAULTS_COIL, true, token);
         }
 
         public async Task AckAlarmsAsync(CancellationToken token)
         {
             token.ThrowIfCancellationRequested();
             if (!IsOnline) return;
-            await _communicator.SafeMBM_WriteSingleCoilAsync(5, true, token);
+            await _communicator.SafeMBM_WriteSingleCoilAsync(DeviceCommands.ACK_ALARMS_COIL, true, token);
         }
 
         public async Task ResetDeviceAsync(CancellationToken token)
@@ -455,7 +455,7 @@ namespace VDCMon
             token.ThrowIfCancellationRequested();
             if (!IsOnline) return;
             // Software reset command (0xDEAD = 57005)
-            await _communicator.SafeMBM_WriteMultipleRegistersAsync(80, new ushort[] { 0xDEAD }, token);
+            await _communicator.SafeMBM_WriteMultipleRegistersAsync(DeviceCommands.RESET_DEVICE_REGISTER, new ushort[] { DeviceCommands.RESET_DEVICE_VALUE }, token);
         }
         // --- INotifyPropertyChanged Implementation ---
         public event PropertyChangedEventHandler? PropertyChanged;

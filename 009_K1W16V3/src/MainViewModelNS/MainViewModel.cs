@@ -4,6 +4,7 @@ using System.ComponentModel;
 using K1W16V3.Persistence;
 using System.IO;
 using System.Text;
+using K1W16V3.DeviceCommandsNS;
 using K1W16V3.Firmware;
 using System;
 using System.Threading;
@@ -803,7 +804,7 @@ namespace K1W16V3.MainViewModelNS
                 throw new InvalidOperationException(K1W16V3.Strings.OfflineCommandError);
 
             // Write Coil 0x0100 (SaveEeepromConfiguration) = ON (0xFF00)
-            return await _communicator.SafeMBM_WriteSingleCoilAsync(0x0100, true, token);
+            return await _communicator.SafeMBM_WriteSingleCoilAsync(DeviceCommands.SAVE_TO_EEPROM_COIL, true, token);
         }
 
         public async Task<bool> ReadConfigurationDefaultsAsync(CancellationToken token)
@@ -812,7 +813,7 @@ namespace K1W16V3.MainViewModelNS
                 throw new InvalidOperationException(K1W16V3.Strings.OfflineCommandError);
 
             // Write Coil 0x0101 (Setting_RestoreFactoryDefaults) = ON (0xFF00)
-            return await _communicator.SafeMBM_WriteSingleCoilAsync(0x0101, true, token);
+            return await _communicator.SafeMBM_WriteSingleCoilAsync(DeviceCommands.READ_FIRMWARE_DEFAULTS_COIL, true, token);
         }
 
         public async Task<bool> ReadConfigurationEEPROMAsync(CancellationToken token)
@@ -821,7 +822,7 @@ namespace K1W16V3.MainViewModelNS
                 throw new InvalidOperationException(K1W16V3.Strings.OfflineCommandError);
 
             // Write Coil 0x0102 (Setting_LoadSavedConfigurationEeprom) = ON (0xFF00)
-            return await _communicator.SafeMBM_WriteSingleCoilAsync(0x0102, true, token);
+            return await _communicator.SafeMBM_WriteSingleCoilAsync(DeviceCommands.READ_CONFIG_FROM_EEPROM_COIL, true, token);
         }
 
         public async Task<bool> ResetDeviceAsync(CancellationToken token)
@@ -830,7 +831,7 @@ namespace K1W16V3.MainViewModelNS
                 throw new InvalidOperationException(K1W16V3.Strings.OfflineCommandError);
 
             // Write Page 0 Doorbell (0x0032) = 0xDEAD
-            return await _communicator.SafeMBM_WriteSingleRegisterAsync(0x0032, 0xDEAD, token);
+            return await _communicator.SafeMBM_WriteSingleRegisterAsync(DeviceCommands.RESET_DEVICE_REGISTER, DeviceCommands.RESET_DEVICE_VALUE, token);
         }
 
         public async Task<bool> ACKDeviceAsync(CancellationToken token)
@@ -839,7 +840,7 @@ namespace K1W16V3.MainViewModelNS
                 throw new InvalidOperationException(K1W16V3.Strings.OfflineCommandError);
 
             // Write Coil 0x00FF (Device_Ack) = ON (0xFF00)
-            return await _communicator.SafeMBM_WriteSingleCoilAsync(0x00FF, true, token);
+            return await _communicator.SafeMBM_WriteSingleCoilAsync(DeviceCommands.ACK_ALARMS_COIL, true, token);
         }
         public async Task BackupEepromToHexAsync(string filePath, IProgress<int>? progress, CancellationToken token)
         {
@@ -852,24 +853,24 @@ namespace K1W16V3.MainViewModelNS
             string content = await _hexFileService.GenerateHexContentAsync(async (byteOffset) =>
             {
                 // Map byte byteOffset to EEPROM word address
-                ushort eepromWordAddress = (ushort)(100 + (byteOffset / 2));
+                ushort eepromWordAddress = (ushort)(DeviceCommands.EEPROM_MODBUS_BASE_ADDRESS + (byteOffset / 2));
 
                 // Read 8 words = 16 bytes
                 ushort[] words = await _communicator.SafeMBM_ReadHoldingRegistersAsync(eepromWordAddress, 8, token);
                 if (words == null)
                     return null;
 
-                byte[] bytes = new byte[16];
+                byte[] bytes = new byte[DeviceCommands.EEPROM_BLOCK_SIZE];
                 // Words are copied in machine byte order, so on Windows each register's low byte
                 // comes first.
-                Buffer.BlockCopy(words, 0, bytes, 0, 16);
+                Buffer.BlockCopy(words, 0, bytes, 0, DeviceCommands.EEPROM_BLOCK_SIZE);
 
-                progress?.Report((byteOffset + 16) * 100 / 1024);
+                progress?.Report((byteOffset + DeviceCommands.EEPROM_BLOCK_SIZE) * 100 / DeviceCommands.EEPROM_TOTAL_BYTES);
 
                 // Small hardware delay to avoid missed commands
                 await Task.Delay(50);
                 return bytes;
-            }, 1024, 16, 0x1E000);
+            }, DeviceCommands.EEPROM_TOTAL_BYTES, DeviceCommands.EEPROM_BLOCK_SIZE, DeviceCommands.EEPROM_START_ADDRESS);
 
             File.WriteAllText(filePath, content);
         }
@@ -882,12 +883,12 @@ namespace K1W16V3.MainViewModelNS
             string content = File.ReadAllText(filePath);
             await _hexFileService.ParseAndWriteHexContentAsync(content, async (physicalAddress, data) =>
             {
-                int byteOffset = physicalAddress - 0x1E000; // 122880
+                int byteOffset = physicalAddress - DeviceCommands.EEPROM_START_ADDRESS;
                 // Records outside the 1024-byte window at 0x1E000 are ignored. An odd byte count
                 // leaves the last word padded with a zero byte.
-                if (byteOffset >= 0 && byteOffset < 1024)
+                if (byteOffset >= 0 && byteOffset < DeviceCommands.EEPROM_TOTAL_BYTES)
                 {
-                    ushort eepromWordAddress = (ushort)(100 + (byteOffset / 2));
+                    ushort eepromWordAddress = (ushort)(DeviceCommands.EEPROM_MODBUS_BASE_ADDRESS + (byteOffset / 2));
 
                     ushort[] words = new ushort[(data.Length + 1) / 2];
                     Buffer.BlockCopy(data, 0, words, 0, data.Length);
