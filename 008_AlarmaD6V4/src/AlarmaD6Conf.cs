@@ -221,7 +221,7 @@ namespace AlarmaD6V4
         /// <summary>Re-describes the live tiles when the device's active function changes.</summary>
         private void UpdateLiveSections()
         {
-            int function = _viewModel?.ActiveFunction ?? 0;
+            int function = _viewModel?.ActiveFunction ?? MainViewModel.FUNC_GENERAL;
             if (function == _liveFunction) return;
             _liveFunction = function;
             AlarmaLive.Populate(_liveDef, () => _viewModel!, function);

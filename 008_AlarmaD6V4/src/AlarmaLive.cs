@@ -119,7 +119,7 @@ namespace AlarmaD6V4
             AddSignals(def, vm);
             // Starts with the Generador tiles (function 0) until Populate is called with the
             // actual active function.
-            Populate(def, vm, 0);
+            Populate(def, vm, MainViewModel.FUNC_GENERAL);
             return def;
         }
 
@@ -222,8 +222,8 @@ namespace AlarmaD6V4
             // sections are still added.
             switch (function)
             {
-                case 0: AddGeneral(def, I, N, Seconds); break;
-                case 1: AddFire(def, I, Seconds); break;
+                case MainViewModel.FUNC_GENERAL: AddGeneral(def, I, N, Seconds); break;
+                case MainViewModel.FUNC_INCENDIO: AddFire(def, I, Seconds); break;
             }
 
             var inputs = new LiveSection { Title = S("Live_Inputs"), Style = LiveTileStyle.Pill };
@@ -393,7 +393,7 @@ namespace AlarmaD6V4
             double? N(string name) => LiveValues.Num(Config(), name);
             // With no view model the function is taken as 0, so the Generador signals keep
             // reading.
-            int ActiveFunction() => vm()?.ActiveFunction ?? 0;
+            int ActiveFunction() => vm()?.ActiveFunction ?? MainViewModel.FUNC_GENERAL;
 
             string boardGroup = S("Live_Board");
             def.Signals.Add(new TrendSignal {
@@ -420,18 +420,18 @@ namespace AlarmaD6V4
             def.Signals.Add(new TrendSignal {
                 Key = "RPM", Group = rpmGroup, Name = () => "RPM",
                 Unit = "rpm", Decimals = 0, DefaultOn = true,
-                Read = () => ActiveFunction() == 0 ? N("RPM") : null
+                Read = () => ActiveFunction() == MainViewModel.FUNC_GENERAL ? N("RPM") : null
             });
             def.Signals.Add(new TrendSignal {
                 Key = "Motor_En_Marcha", Group = rpmGroup, Name = () => S("Live_Running"),
                 Kind = TrendKind.Level,
-                Read = () => ActiveFunction() == 0 ? N("Motor_En_Marcha") : null,
+                Read = () => ActiveFunction() == MainViewModel.FUNC_GENERAL ? N("Motor_En_Marcha") : null,
                 Text = v => OnOff(v)
             });
             def.Signals.Add(new TrendSignal {
                 Key = "Status_OS", Group = rpmGroup, Name = () => S("Live_Overspeed"),
                 Kind = TrendKind.Value,
-                Read = () => ActiveFunction() == 0 ? N("Status_OS") : null,
+                Read = () => ActiveFunction() == MainViewModel.FUNC_GENERAL ? N("Status_OS") : null,
                 Text = v => (int)v == 0 ? S("Rem_0") : Text("Os_", (int)v)
             });
 
@@ -440,7 +440,7 @@ namespace AlarmaD6V4
             def.Signals.Add(new TrendSignal {
                 Key = "Estado_Panel", Group = panelGroup, Name = () => S("Live_Panel"),
                 Kind = TrendKind.Value,
-                Read = () => ActiveFunction() == 1 ? N("Estado_Panel") : null,
+                Read = () => ActiveFunction() == MainViewModel.FUNC_INCENDIO ? N("Estado_Panel") : null,
                 Text = v => PanelStateText((int)v)
             });
 
@@ -455,7 +455,7 @@ namespace AlarmaD6V4
                     Name = () => string.Format(S("Live_Channel"), channel),
                     Kind = TrendKind.Value,
                     Read = () => N($"C{channel}_Estado"),
-                    Text = v => ActiveFunction() == 1 ? ZoneStateText((int)v) : ChannelStateText((int)v)
+                    Text = v => ActiveFunction() == MainViewModel.FUNC_INCENDIO ? ZoneStateText((int)v) : ChannelStateText((int)v)
                 });
             }
         }

@@ -65,7 +65,7 @@ public sealed class BoardEntry
     /// <summary>
     /// Nombre asignado al canal, o <see cref="AcdcMap.DefaultName"/>.
     /// </summary>
-    public string[] ChannelNames { get; set; } = new string[15];
+    public string[] ChannelNames { get; set; } = new string[AcdcMap.ChannelCount];
     /// <summary>
     /// Out-of-range channels, or blank and whitespace names, fall back to the default name. Stored
     /// names are returned trimmed.
@@ -76,9 +76,9 @@ public sealed class BoardEntry
             : ChannelNames![channel].Trim();
     public void SetName(int channel, string? name)
     {
-        if (channel < 0 || channel >= 15) return;
+        if (channel < 0 || channel >= AcdcMap.ChannelCount) return;
         // Short arrays loaded from JSON are padded to 15 so the index below is always valid.
-        if (ChannelNames.Length < 15) { var a = new string[15]; Array.Copy(ChannelNames, a, ChannelNames.Length); ChannelNames = a; }
+        if (ChannelNames.Length < AcdcMap.ChannelCount) { var a = new string[AcdcMap.ChannelCount]; Array.Copy(ChannelNames, a, ChannelNames.Length); ChannelNames = a; }
         ChannelNames[channel] = (name ?? "").Trim();
     }
 }
@@ -229,8 +229,8 @@ public sealed class BoardSnapshot
     public bool[] Outputs { get; set; } = new bool[AcdcMap.CoilCount];
     public List<string> Warnings { get; set; } = [];
 
-    public static ChannelConfig[] NewConfig() { var a = new ChannelConfig[15]; for (var i = 0; i < a.Length; i++) a[i] = new ChannelConfig { Index = i }; return a; }
-    public static ChannelState[] NewState() { var a = new ChannelState[15]; for (var i = 0; i < a.Length; i++) a[i] = new ChannelState { Index = i }; return a; }
+    public static ChannelConfig[] NewConfig() { var a = new ChannelConfig[AcdcMap.ChannelCount]; for (var i = 0; i < a.Length; i++) a[i] = new ChannelConfig { Index = i }; return a; }
+    public static ChannelState[] NewState() { var a = new ChannelState[AcdcMap.ChannelCount]; for (var i = 0; i < a.Length; i++) a[i] = new ChannelState { Index = i }; return a; }
 }
 public static class AcdcDecoder
 {
@@ -340,7 +340,7 @@ public sealed class AcdcSystem
             b.Kind = n == 4 ? BoardKind.MotorSafety : BoardKind.ProcessAlarm;
             // An address of 0 is replaced by the board number.
             if (b.Address == 0) b.Address = (byte)n;
-            var names = new string[15];
+            var names = new string[AcdcMap.ChannelCount];
             // Every name array is forced to exactly 15 entries, with null or missing names stored
             // as empty strings.
             for (var i = 0; i < names.Length; i++) names[i] = b.ChannelNames != null && i < b.ChannelNames.Length ? b.ChannelNames[i] ?? "" : "";

@@ -552,7 +552,7 @@ public class frmLegacyAcdc : Form, IConfigurationForm
 
     /// <summary>Canales que tienen entrada en el tablero (hasta el 14).</summary>
     private static IEnumerable<int> ChannelsOf(BoardEntry entry) =>
-        Enumerable.Range(AcdcMap.FirstInputChannel(entry.Kind), 15 - AcdcMap.FirstInputChannel(entry.Kind));
+        Enumerable.Range(AcdcMap.FirstInputChannel(entry.Kind), AcdcMap.ChannelCount - AcdcMap.FirstInputChannel(entry.Kind));
 
     private void RebuildChannelRows()
     {
@@ -700,7 +700,7 @@ public class frmLegacyAcdc : Form, IConfigurationForm
             ? EvtenexBrand.Text
             : StatusColor(st.Status);
         // Each timer unit is 0.262144 s. For example, 10 units are shown as 10 and 2.62144 s.
-        valTimer.Text = st is null ? "-" : string.Format(CultureInfo.CurrentCulture, Strings.SecondsFormat, st.TimerUnits, st.TimerUnits * 0.262144);
+        valTimer.Text = st is null ? "-" : string.Format(CultureInfo.CurrentCulture, Strings.SecondsFormat, st.TimerUnits, st.TimerUnits * AcdcMap.TimerUnitSeconds);
 
         string note = Strings.NoteNames;
         // The motor-running flag counts only on motor-safety boards. On an annunciator, channels 8
@@ -748,12 +748,12 @@ public class frmLegacyAcdc : Form, IConfigurationForm
         // Only motor-safety boards have a solenoid. Annunciators show "not applicable" instead of
         // "-".
         valBoardSolenoid.Text = motorSafety && snap is { ConfigRead: true }
-            ? string.Format(CultureInfo.CurrentCulture, Strings.SecondsFormat, snap.SolenoidUnits, snap.SolenoidUnits * 0.262144)
+            ? string.Format(CultureInfo.CurrentCulture, Strings.SecondsFormat, snap.SolenoidUnits, snap.SolenoidUnits * AcdcMap.TimerUnitSeconds)
             : (motorSafety ? "-" : Strings.NotApplicable);
         // The shutdown timer comes from the live state, not from the configuration, so it needs
         // StateRead rather than ConfigRead.
         valBoardShutTimer.Text = motorSafety && snap is { StateRead: true }
-            ? string.Format(CultureInfo.CurrentCulture, Strings.SecondsFormat, snap.ShutdownTimerUnits, snap.ShutdownTimerUnits * 0.262144)
+            ? string.Format(CultureInfo.CurrentCulture, Strings.SecondsFormat, snap.ShutdownTimerUnits, snap.ShutdownTimerUnits * AcdcMap.TimerUnitSeconds)
             : (motorSafety ? "-" : Strings.NotApplicable);
         if (snap is { StateRead: true })
         {
