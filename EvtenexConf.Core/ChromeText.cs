@@ -262,7 +262,7 @@ public static class ChromeText
         ["CalFailed"] = "La calibración falló.\n{0}",
     };
 
-    /// <summary>Control or item name → key of its text (table C.6.2).</summary>
+    /// <summary>Control or item name → key of its text.</summary>
     private static readonly Dictionary<string, string> NameKeys = new()
     {
         ["mnuFile"] = "Menu_File",
@@ -314,7 +314,7 @@ public static class ChromeText
         ["lblBID"] = "Lbl_BoardId",
     };
 
-    /// <summary>Icon-only button name → key of its tooltip (table C.6.2).</summary>
+    /// <summary>Icon-only button name → key of its tooltip.</summary>
     private static readonly Dictionary<string, string> TipKeys = new()
     {
         ["btnNew"] = "Tip_New",

@@ -11,7 +11,7 @@ internal sealed class TileView : Control
     private static readonly Font CompactFont = new(Control.DefaultFont.FontFamily, 10.5f, FontStyle.Bold);
     private static readonly Font LampFont = new(Control.DefaultFont.FontFamily, 8.5f, FontStyle.Bold);
 
-    private readonly int _style;
+    private readonly LiveTileStyle _style;
     private string _title = "", _value = "—";
     private string? _detail;
     private LiveSeverity _severity;
@@ -19,7 +19,7 @@ internal sealed class TileView : Control
 
     public TileView(LiveTileStyle style)
     {
-        _style = (int)style;
+        _style = style;
         SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.UserPaint
             | ControlStyles.ResizeRedraw, true);
         Text = _value;
@@ -34,19 +34,19 @@ internal sealed class TileView : Control
     /// <summary>Second line, or <c>null</c>.</summary>
     public string? Detail => _detail;
 
-    public static Size SizeOf(LiveTileStyle style) => (int)style switch
+    public static Size SizeOf(LiveTileStyle style) => style switch
     {
-        1 => new Size(170, 62),
-        2 => new Size(170, 40),
+        LiveTileStyle.Compact => new Size(170, 62),
+        LiveTileStyle.Buttons => new Size(170, 40),
         _ => new Size(220, 88),
     };
 
-    public static Color SeverityColor(LiveSeverity severity) => (int)severity switch
+    public static Color SeverityColor(LiveSeverity severity) => severity switch
     {
-        1 => Color.FromArgb(46, 160, 67),
-        2 => Color.FromArgb(230, 160, 0),
-        3 => Color.FromArgb(215, 45, 45),
-        4 => Color.FromArgb(125, 0, 0),
+        LiveSeverity.Normal => Color.FromArgb(46, 160, 67),
+        LiveSeverity.Warn => Color.FromArgb(230, 160, 0),
+        LiveSeverity.Alarm => Color.FromArgb(215, 45, 45),
+        LiveSeverity.Fault => Color.FromArgb(125, 0, 0),
         _ => Color.FromArgb(150, 150, 150),
     };
 
@@ -83,7 +83,7 @@ internal sealed class TileView : Control
         using (var b = new SolidBrush(back)) g.FillRectangle(b, box);
         using (var p = new Pen(border)) g.DrawRectangle(p, box);
 
-        if (_style == 2)
+        if (_style == LiveTileStyle.Buttons)
         {
             int d = 16, y = (Height - d) / 2;
             using (var b = new SolidBrush(mark)) g.FillEllipse(b, 8, y, d, d);
@@ -94,7 +94,7 @@ internal sealed class TileView : Control
         }
         else
         {
-            bool card = _style == 0;
+            bool card = _style == LiveTileStyle.Standard;
             int band = card ? 6 : 4;
             using (var b = new SolidBrush(mark)) g.FillRectangle(b, 1, 1, band, Height - 2);
             int x = band + 6, w = Width - x - 6;
@@ -107,7 +107,7 @@ internal sealed class TileView : Control
                 TextRenderer.DrawText(g, _detail, SmallFont, new Rectangle(x, Height - 20, w, 16), muted, flags);
         }
 
-        if (!_dim && (int)_severity == 4)
+        if (!_dim && _severity == LiveSeverity.Fault)
         {
             // Fault marker: a dark red disc with "!" in the top right corner.
             var r = new Rectangle(Width - 20, 4, 15, 15);
