@@ -45,7 +45,7 @@ namespace RPMConfV7
             }
         }
 
-        // v3.0: Insignia de conexión (regla 4.7).
+        // v3.0: Insignia de conexión.
         private void UpdateDeviceBadge()
         {
             if (_communicator == null || _shell == null) return;
@@ -260,7 +260,7 @@ namespace RPMConfV7
         {
             if (IsDisposed || Disposing) return;
 
-            // v3.0 regla 7.6: guardar, descartar o cancelar.
+            // v3.0: guardar, descartar o cancelar.
             if (!_shell.HandleClosing(e, _isDirty, _isReloadingForLanguage, SaveOnClose))
             {
                 base.OnFormClosing(e);
@@ -420,7 +420,7 @@ namespace RPMConfV7
         {
             firmwareToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem(Strings.MenuFirmware)
             { Name = "firmwareToolStripMenuItem" };
-            // Tope arriba (regla 2.21).
+            // Tope arriba.
             foreach (var v in System.Linq.Enumerable.Reverse(RPMConfV7.Firmware.FirmwareCatalog.Versions))
             {
                 var item = new System.Windows.Forms.ToolStripMenuItem(v.ToString())
@@ -654,7 +654,7 @@ namespace RPMConfV7
             // edita los parámetros de la configuración nueva) — los reconstruimos.
             if (e.PropertyName == nameof(MainViewModel.CurrentConfig))
             {
-                // Eventos llegan en un hilo arbitrario: delegar a la UI (regla 7.4).
+                // Eventos llegan en un hilo arbitrario: delegar a la UI.
                 this.Invoke(new MethodInvoker(() =>
                 {
                     if (IsDisposed || Disposing) return;
@@ -680,7 +680,7 @@ namespace RPMConfV7
             bool isOnline = _viewModel.IsOnline;
             bool isLiveUpdate = cbLiveUpdate.Checked;
 
-            // Actualizar textos e íconos de estado (regla 7.12)
+            // Actualizar textos e íconos de estado
             stsLabel.Text = _communicator.GetStatusString();
             UpdateDeviceBadge();
 
@@ -692,7 +692,7 @@ namespace RPMConfV7
             desconectarToolStripMenuItem.Enabled = isOnline;
             ajustesToolStripMenuItem.Enabled = !isOnline;
 
-            // v3.0: cluster de escritura/disco con el candado global (regla 7.2).
+            // v3.0: cluster de escritura/disco con el candado global.
             _shell.SetCommandsEnabled(isOnline);
             cbLiveUpdate.Enabled = isOnline;
             gbLiveUpdates.Enabled = isOnline & isLiveUpdate;
@@ -703,7 +703,7 @@ namespace RPMConfV7
         {
             if (_viewModel.IsOnline)
             {
-                // Regla 4.6: el panel manda — avisar antes de escribir un equipo cuya versión
+                // El panel manda — avisar antes de escribir un equipo cuya versión
                 // no coincide con la elegida en el menú de firmware. No se bloquea la escritura.
                 if (_viewModel.IsTargetMismatch)
                 {
@@ -1097,7 +1097,7 @@ namespace RPMConfV7
             string newLang = (clickedItem == englishToolStripMenuItem) ? "en-US" :
                              (clickedItem == spanishToolStripMenuItem) ? "es-UY" : "";
 
-            // v3.0: guardar + aviso + recargar (regla 5.11) con el flujo común.
+            // v3.0: guardar + aviso + recargar con el flujo común.
             if (!_shell.SwitchLanguage(newLang, _isDirty, _settingsService, () =>
             {
                 _isReloadingForLanguage = true;

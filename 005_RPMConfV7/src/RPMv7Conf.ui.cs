@@ -168,7 +168,7 @@ namespace RPMConfV7
             return tab;
         }
 
-        // Control Forzar→Auto por canal (regla 11.7): Forzar escribe el registro indexado
+        // Control Forzar→Auto por canal: Forzar escribe el registro indexado
         // (DAC: SA 98/99) y se relibera con "Automático" (65535). Valor temporal — no se
         // guarda en EEPROM.
         private Control BuildDacTest(int canal)
@@ -220,7 +220,7 @@ namespace RPMConfV7
             }
         }
 
-        // Habilitado real = conectado + candado por versión (regla 6.3) + presencia del
+        // Habilitado real = conectado + candado por versión + presencia del
         // esquema (BindParam). Llamado desde UpdateUiForConnectionStatus.
         private void UpdateV7Ui(bool isOnline)
         {
@@ -233,7 +233,7 @@ namespace RPMConfV7
                 c.Enabled = isOnline && (!v70 || !_v7OnlyV70D.Contains(c));
         }
 
-        // v3.0 PV2 P2: Forzar = escribir el registro indexado (DAC: SA 98/99, 0..1023
+        // Forzar = escribir el registro indexado (DAC: SA 98/99, 0..1023
         // escala directa). "Automático" (65535) relibera el control. Valor temporal —
         // no se guarda en EEPROM.
         private async System.Threading.Tasks.Task ForceDacAsync(int canal, ushort valor)
