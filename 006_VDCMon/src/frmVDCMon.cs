@@ -619,8 +619,7 @@ namespace VDCMon
             b.Format += (s, e) =>
             {
                 // Convert.ToInt32 throws on a non-numeric value.
-                int v = Convert.ToInt32(e.Value);
-                e.Value = StatusText(v); // texto de estado resuelto
+                e.Value = StatusText(Convert.ToInt32(e.Value)); // texto de estado resuelto
             };
             lbl.DataBindings.Add(b);
         }

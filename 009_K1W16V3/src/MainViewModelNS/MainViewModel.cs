@@ -681,8 +681,7 @@ namespace K1W16V3.MainViewModelNS
 
                 case "byte":
                     // Write as 8-bit byte: must write zero-padded word to 16-bit register!
-                    byte unsignedByte = Convert.ToByte(param.Value);
-                    return new ushort[] { unsignedByte };
+                    return new ushort[] { Convert.ToByte(param.Value) };
 
                 case "sbyte":
                     sbyte signedByte = Convert.ToSByte(param.Value);
