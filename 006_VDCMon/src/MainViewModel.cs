@@ -409,7 +409,8 @@ namespace VDCMon
                     int maxLength = param.MaxLength ?? 0;
                     if (maxLength <= 0) return Array.Empty<ushort>(); // Cannot write a string with zero length
 
-                    // MaxLength is halved, rounding up, to get the register count. For example, MaxLength 5 gives 3 registers and 6
+                    // MaxLength is halved, rounding up, to get the register count. For example,
+                    // MaxLength 5 gives 3 registers and 6
                     // bytes, and the string is padded with NULs or cut to exactly 6 characters.
                     int registerCount = (maxLength + 1) / 2;
                     byte[] bytes = System.Text.Encoding.ASCII.GetBytes(s.PadRight(registerCount * 2, '\0').Substring(0, registerCount * 2));

@@ -268,22 +268,24 @@ namespace MultinV5.MainViewModelNS
 
             string deviceId = FirmwareCatalog.Resolve(sid).Id;
             if (followDevice || !_targetChosenByUser)
-            {
-                // Only a real version change rebuilds the model, so reconnecting to the same
-                // firmware keeps the user's edited values.
-                if (deviceId != _targetId)
-                {
-                    var newModel = CreateModelForId(deviceId);
-                    if (CurrentConfig != null)
-                        LastMigration = ConfigMigrationService.Migrate(CurrentConfig, newModel);
-                    _targetId = deviceId;
-                    _targetChosenByUser = false;
-                    CurrentConfig = newModel;
-                }
-            }
+                FollowDeviceVersion(deviceId);
 
             OnPropertyChanged(nameof(TargetVersion));
             OnPropertyChanged(nameof(IsTargetMismatch));
+        }
+
+        /// <summary>Makes the device's version the target, migrating the open values into its model.</summary>
+        private void FollowDeviceVersion(string deviceId)
+        {
+            // Only a real version change rebuilds the model, so reconnecting to the same
+            // firmware keeps the user's edited values.
+            if (deviceId == _targetId) return;
+            var newModel = CreateModelForId(deviceId);
+            if (CurrentConfig != null)
+                LastMigration = ConfigMigrationService.Migrate(CurrentConfig, newModel);
+            _targetId = deviceId;
+            _targetChosenByUser = false;
+            CurrentConfig = newModel;
         }
 
         public async Task ConnectAsync()
@@ -293,19 +295,7 @@ namespace MultinV5.MainViewModelNS
             _pollingCts = new CancellationTokenSource();
             await _communicator.ConnectAsync();
             FirmwareSID = _communicator.GetSID();
-            if (!_targetChosenByUser)
-            {
-                // Like RefreshDetectedFirmware, a version change rebuilds and migrates CurrentConfig.
-                string deviceId = FirmwareCatalog.Resolve(FirmwareSID).Id;
-                if (deviceId != _targetId)
-                {
-                    var newModel = CreateModelForId(deviceId);
-                    if (CurrentConfig != null)
-                        LastMigration = ConfigMigrationService.Migrate(CurrentConfig, newModel);
-                    _targetId = deviceId;
-                    CurrentConfig = newModel;
-                }
-            }
+            if (!_targetChosenByUser) FollowDeviceVersion(FirmwareCatalog.Resolve(FirmwareSID).Id);
             OnPropertyChanged(nameof(TargetVersion));
             OnPropertyChanged(nameof(IsTargetMismatch));
             IsOnline = _communicator.GetConnectionStatus();

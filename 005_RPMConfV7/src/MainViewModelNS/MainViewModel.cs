@@ -247,19 +247,21 @@ public class MainViewModel : INotifyPropertyChanged, IDisposable
         // the detected version differs, the current values are migrated into a model for the
         // device's version.
         if (followDevice || !_targetChosenByUser)
-        {
-            if (detected.Id != _targetId)
-            {
-                var newModel = CreateModelForId(detected.Id);
-                if (CurrentConfig != null)
-                    LastMigration = ConfigMigrationService.Migrate(CurrentConfig, newModel);
-                _targetId = detected.Id;
-                _targetChosenByUser = false;
-                CurrentConfig = newModel;
-            }
-        }
+            FollowDeviceVersion(detected.Id);
         OnPropertyChanged(nameof(TargetVersion));       // now reflects detection
         OnPropertyChanged(nameof(IsTargetMismatch));
+    }
+
+    /// <summary>Makes the device's version the target, migrating the current values into its model.</summary>
+    private void FollowDeviceVersion(string deviceId)
+    {
+        if (deviceId == _targetId) return;
+        var newModel = CreateModelForId(deviceId);
+        if (CurrentConfig != null)
+            LastMigration = ConfigMigrationService.Migrate(CurrentConfig, newModel);
+        _targetId = deviceId;
+        _targetChosenByUser = false;
+        CurrentConfig = newModel;
     }
 
     public async Task ConnectAsync()
@@ -270,18 +272,7 @@ public class MainViewModel : INotifyPropertyChanged, IDisposable
         FirmwareSID = _communicator.GetSID();
         // As in RefreshDetectedFirmware, a user-selected target survives a connect. Otherwise the
         // current values are migrated into a model for the device's version.
-        if (!_targetChosenByUser)
-        {
-            var detectedId = FirmwareCatalog.Resolve(FirmwareSID).Id;
-            if (detectedId != _targetId)
-            {
-                var newModel = CreateModelForId(detectedId);
-                if (CurrentConfig != null)
-                    LastMigration = ConfigMigrationService.Migrate(CurrentConfig, newModel);
-                _targetId = detectedId;
-                CurrentConfig = newModel;
-            }
-        }
+        if (!_targetChosenByUser) FollowDeviceVersion(FirmwareCatalog.Resolve(FirmwareSID).Id);
 
         OnPropertyChanged(nameof(TargetVersion));
         OnPropertyChanged(nameof(IsTargetMismatch));

@@ -287,19 +287,8 @@ namespace K1W16V3.MainViewModelNS
             FirmwareSID = sid;
             string detected = FirmwareCatalog.Resolve(sid).Id;
 
-            if ((followDevice || !_targetChosenByUser) && detected != _targetId)
-            {
-                ConfigurationModel target = CreateModelForId(detected);
-                if (CurrentConfig != null)
-                {
-                    LastMigration = ConfigMigrationService.Migrate(CurrentConfig, target);
-                }
-                _targetId = detected;
-                // A target adopted from the device counts as unpinned, so the next device hint may
-                // move it again.
-                _targetChosenByUser = false;
-                CurrentConfig = target;
-            }
+            if (followDevice || !_targetChosenByUser)
+                FollowDeviceVersion(detected);
 
             OnPropertyChanged(nameof(TargetVersion));
             OnPropertyChanged(nameof(IsTargetMismatch));
@@ -311,24 +300,30 @@ namespace K1W16V3.MainViewModelNS
             _pollingCts = new CancellationTokenSource();
             await _communicator.ConnectAsync();
             FirmwareSID = _communicator.GetSID();
+            // As in RefreshDetectedFirmware, CurrentConfig is migrated whenever the target id
+            // moves, so the model stays in step with TargetVersion.
             if (!_targetChosenByUser)
-            {
-                // As in RefreshDetectedFirmware, CurrentConfig is migrated whenever the target id
-                // moves, so the model stays in step with TargetVersion.
-                string detected = FirmwareCatalog.Resolve(FirmwareSID).Id;
-                if (detected != _targetId)
-                {
-                    ConfigurationModel target = CreateModelForId(detected);
-                    if (CurrentConfig != null)
-                    {
-                        LastMigration = ConfigMigrationService.Migrate(CurrentConfig, target);
-                    }
-                    _targetId = detected;
-                    CurrentConfig = target;
-                }
-            }
+                FollowDeviceVersion(FirmwareCatalog.Resolve(FirmwareSID).Id);
             OnPropertyChanged(nameof(TargetVersion));
             OnPropertyChanged(nameof(IsTargetMismatch));
+        }
+
+        /// <summary>Makes the device's version the target, migrating the open values into its model.</summary>
+        private void FollowDeviceVersion(string detected)
+        {
+            if (detected == _targetId)
+                return;
+
+            ConfigurationModel target = CreateModelForId(detected);
+            if (CurrentConfig != null)
+            {
+                LastMigration = ConfigMigrationService.Migrate(CurrentConfig, target);
+            }
+            _targetId = detected;
+            // A target adopted from the device counts as unpinned, so the next device hint may
+            // move it again.
+            _targetChosenByUser = false;
+            CurrentConfig = target;
         }
 
 
