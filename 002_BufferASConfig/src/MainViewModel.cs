@@ -366,11 +366,11 @@ namespace BufferASConfig
                     break;
             }
         }
-        public async Task WriteAllToDeviceAsync(CancellationToken token, IProgress<int>? progress)
+        public async Task<bool> WriteAllToDeviceAsync(CancellationToken token, IProgress<int>? progress)
         {
             token.ThrowIfCancellationRequested();
 
-            if (!IsOnline || CurrentConfig == null) return;
+            if (!IsOnline || CurrentConfig == null) return false;
 
             var parametersToWrite = CurrentConfig.Parameters
                 .Where(p => !p.IsReadOnly)
@@ -409,7 +409,7 @@ namespace BufferASConfig
                 // for it.
                 if (block.Any())
                 {
-                    await _communicator.SafeMBM_WriteMultipleRegistersAsync(startAddress, block.ToArray(), token);
+                    if (!await _communicator.SafeMBM_WriteMultipleRegistersAsync(startAddress, block.ToArray(), token)) return false;
                     // A small delay between write blocks can increase reliability on some devices
                     await Task.Delay(50);
                 }
@@ -421,6 +421,7 @@ namespace BufferASConfig
                 }
                 i = j;
             }
+            return true;
         }
         private static ushort[] GetParameterData(Parameter param)
         {

@@ -518,13 +518,13 @@ public class frmBufferAS : Form, IConfigurationForm
 
             try
             {
-                // The write goes to the device's working registers. The EEPROM save that follows
-                // is what decides success or failure in the message.
-                await _viewModel.WriteAllToDeviceAsync(_viewModel.PollingToken, progress);
+                // The write goes to the device's working registers; the EEPROM save follows only
+                // when every block was written, and both decide success or failure in the message.
+                bool written = await _viewModel.WriteAllToDeviceAsync(_viewModel.PollingToken, progress);
                 progressBar1.Value = 100;
                 // Runs only if the write did not throw. A false result means the device did not
                 // confirm the command.
-                bool eepromSaved = await _viewModel.SaveConfigurationToDeviceEepromAsync(_viewModel.PollingToken);
+                bool eepromSaved = written && await _viewModel.SaveConfigurationToDeviceEepromAsync(_viewModel.PollingToken);
 
                 if (eepromSaved)
                     MessageBox.Show(this, Strings.WriteSuccessMessage, Strings.WriteToDeviceTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);

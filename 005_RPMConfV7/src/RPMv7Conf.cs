@@ -724,10 +724,10 @@ namespace RPMConfV7
                 {
                     try
                     {
-                        await _viewModel.WriteAllToDeviceAsync(_viewModel.PollingToken);
+                        bool written = await _viewModel.WriteAllToDeviceAsync(_viewModel.PollingToken);
                         // Persistir a EEPROM inmediatamente: sin pulsar además "Guardar
                         // configuración", un corte de alimentación devolvía lo escrito.
-                        bool eepromOk = await _viewModel.SaveConfigurationToDeviceEepromAsync(_viewModel.PollingToken);
+                        bool eepromOk = written && await _viewModel.SaveConfigurationToDeviceEepromAsync(_viewModel.PollingToken);
                         ShowCommandResult(eepromOk, Strings.WriteSuccessMessage,
                             Strings.WriteToDeviceTitle);
                     }
@@ -1017,7 +1017,6 @@ namespace RPMConfV7
                         // Detener el scan/polling mientras se lee la memoria EEPROM
                         _viewModel.SetLiveUpdateStatus(false);
                         await _viewModel.BackupEepromToHexAsync(saveDialog.FileName, progress, _viewModel.PollingToken);
-                        _viewModel.SetLiveUpdateStatus(cbLiveUpdate.Checked);
                         MessageBox.Show(Strings.EepromBackupSuccessMessage, Strings.SaveSuccessTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     catch (OperationCanceledException)
@@ -1031,6 +1030,8 @@ namespace RPMConfV7
                     finally
                     {
                         progressBar1.Visible = false;
+                        // Reanudar el polling según la casilla, haya salido bien o no
+                        if (!IsDisposed) _viewModel.SetLiveUpdateStatus(cbLiveUpdate.Checked);
                     }
                 }
             }
@@ -1058,7 +1059,6 @@ namespace RPMConfV7
                         // Detener el scan/polling mientras se escribe en EEPROM
                         _viewModel.SetLiveUpdateStatus(false);
                         await _viewModel.RestoreEepromFromHexAsync(openDialog.FileName, progress, _viewModel.PollingToken);
-                        _viewModel.SetLiveUpdateStatus(cbLiveUpdate.Checked);
                         MessageBox.Show(Strings.EepromRestoreSuccessMessage, Strings.SaveSuccessTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     catch (OperationCanceledException)
@@ -1072,6 +1072,8 @@ namespace RPMConfV7
                     finally
                     {
                         progressBar1.Visible = false;
+                        // Reanudar el polling según la casilla, haya salido bien o no
+                        if (!IsDisposed) _viewModel.SetLiveUpdateStatus(cbLiveUpdate.Checked);
                     }
                 }
             }

@@ -556,8 +556,8 @@ namespace VelraFen
                 }
                 try
                 {
-                    await _viewModel.WriteAllToDeviceAsync(_viewModel.PollingToken);
-                    var eep = await _viewModel.SaveConfigurationToDeviceEepromAsync(_viewModel.PollingToken);
+                    var written = await _viewModel.WriteAllToDeviceAsync(_viewModel.PollingToken);
+                    var eep = written && await _viewModel.SaveConfigurationToDeviceEepromAsync(_viewModel.PollingToken);
                     ShowCommandResult(eep, Strings.WriteSuccessMessage, Strings.WriteToDeviceTitle);
                 }
                 catch (OperationCanceledException)

@@ -326,6 +326,7 @@ public class K1W16Tests : IDisposable
             Assert.Equal(new ushort[] { 0x0201, 0x0003 }, Registers(sim, 124, 2));
             Assert.Equal(new ushort[] { 0x0102 }, Registers(sim, 103, 1));   // untouched
 
+            F<CheckBox>(module, "cbLiveUpdate").Checked = true;
             using (var dialogs = new Boxes(DialogResult.Yes, bad))
             {
                 Click(module, "btnRestoreEEPROMFromHex");
@@ -333,6 +334,9 @@ public class K1W16Tests : IDisposable
                 string invalid = string.Format(ChromeText.Get("HexInvalid"), 2, ChromeText.Get("HexReasonChecksum"));
                 Assert.Contains(string.Format(S("EepromRestoreErrorMessage"), invalid), dialogs.Shown[0]);
             }
+            // The failed restore hands live polling back to the ticked box.
+            await Ui.Until(() => Ui.Field<System.Timers.Timer>(F<object>(module, "_viewModel"), "_statusPollingTimer").Enabled, 5);
+            F<CheckBox>(module, "cbLiveUpdate").Checked = false;
             Modules.Close(main, module);
         });
     }

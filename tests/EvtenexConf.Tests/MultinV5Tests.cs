@@ -343,6 +343,7 @@ public class MultinV5Tests : IDisposable
             // Records are packed from HR3500 in file order; the odd last byte fills a register's low half.
             Assert.Equal(new ushort[] { 0xA1A0, 0xA3A2, 0xA5A4, 0xA7A6, 0xA9A8, 0xABAA, 0xADAC, 0xAFAE, 0x0201, 0x0403, 0x0605, 0x0007, 0 }, Registers(sim, 3500, 13));
 
+            F<CheckBox>(module, "cbLiveUpdate").Checked = true;
             using (var dialogs = new Boxes(DialogResult.Yes, bad))
             {
                 Click(module, "btnRestoreEEPROMFromHex");
@@ -350,6 +351,9 @@ public class MultinV5Tests : IDisposable
                 string invalid = string.Format(ChromeText.Get("HexInvalid"), 2, ChromeText.Get("HexReasonChecksum"));
                 Assert.Contains(string.Format(S("EepromRestoreErrorMessage"), invalid), dialogs.Shown[0]);
             }
+            // The failed restore hands live polling back to the ticked box.
+            await Ui.Until(() => Ui.Field<System.Timers.Timer>(F<object>(module, "_viewModel"), "_statusPollingTimer").Enabled, 5);
+            F<CheckBox>(module, "cbLiveUpdate").Checked = false;
             Modules.Close(main, module);
         });
     }

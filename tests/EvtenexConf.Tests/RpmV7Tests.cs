@@ -262,6 +262,7 @@ public class RpmV7Tests : IDisposable
             }
             Assert.Equal(new ushort[] { 0xB1B0, 0xB3B2, 0xB5B4, 0xB7B6, 0xB9B8, 0xBBBA, 0xBDBC, 0xBFBE, 0 }, Registers(sim, 108, 9));
             Assert.Equal(new ushort[] { 0x0201, 0x0003 }, Registers(sim, 124, 2));
+            F<CheckBox>(module, "cbLiveUpdate").Checked = true;
             using (var boxes = new Boxes(DialogResult.OK, bad))
             {
                 Click(module, "btnRestoreEEPROMFromHex");
@@ -269,6 +270,9 @@ public class RpmV7Tests : IDisposable
                 string invalid = string.Format(ChromeText.Get("HexInvalid"), 2, ChromeText.Get("HexReasonChecksum"));
                 Assert.Contains(string.Format(S("EepromRestoreErrorMessage"), invalid), boxes.Shown[0]);
             }
+            // The failed restore hands live polling back to the ticked box.
+            await Ui.Until(() => Ui.Field<System.Timers.Timer>(F<object>(module, "_viewModel"), "_statusPollingTimer").Enabled, 5);
+            F<CheckBox>(module, "cbLiveUpdate").Checked = false;
             Modules.Close(main, module);
         });
         // HR100-611 as 64 records of 16 bytes at 0x1E000, each register low byte first.

@@ -562,10 +562,10 @@ namespace MultinV5.MainViewModelNS
             }
         }
 
-        public async Task WriteAllToDeviceAsync(CancellationToken token, IProgress<int>? progress)
+        public async Task<bool> WriteAllToDeviceAsync(CancellationToken token, IProgress<int>? progress)
         {
             token.ThrowIfCancellationRequested();
-            if (!IsOnline) return;
+            if (!IsOnline) return false;
 
             // Must match the filter and ordering used for reading so the same blocks are written
             // back. Throws if CurrentConfig is null.
@@ -609,9 +609,7 @@ namespace MultinV5.MainViewModelNS
 
                 if (blockData.Any())
                 {
-                    // The write result is not checked; progress counts parameters as processed
-                    // even if the device rejected them.
-                    await _communicator.SafeMBM_WriteMultipleRegistersAsync(startAddress, blockData.ToArray(), token);
+                    if (!await _communicator.SafeMBM_WriteMultipleRegistersAsync(startAddress, blockData.ToArray(), token)) return false;
                     await Task.Delay(50); // Small delay between block sends.
                 }
 
@@ -623,6 +621,7 @@ namespace MultinV5.MainViewModelNS
 
                 i = j;
             }
+            return true;
         }
 
         /// <summary>

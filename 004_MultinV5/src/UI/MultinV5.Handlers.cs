@@ -143,10 +143,10 @@ namespace MultinV5.UI
                     try
                     {
                         // La función WriteAllToDeviceAsync ahora maneja la activación/desactivación del PollActiveFlag internamente
-                        await _viewModel.WriteAllToDeviceAsync(_viewModel.PollingToken, progressReporter);
+                        bool written = await _viewModel.WriteAllToDeviceAsync(_viewModel.PollingToken, progressReporter);
                         progressBar1.Value = 100;
                         // Salvar todo en la EEPROM tras la escritura
-                        bool saveOk = await _viewModel.SaveConfigurationToDeviceEepromAsync(_viewModel.PollingToken);
+                        bool saveOk = written && await _viewModel.SaveConfigurationToDeviceEepromAsync(_viewModel.PollingToken);
                         ShowCommandResult(saveOk, Strings.WriteSuccessMessage, Strings.WriteToDeviceTitle);
                     }
                     catch (OperationCanceledException)
@@ -415,11 +415,10 @@ namespace MultinV5.UI
                     try
                     {
                         // Live update is paused so polling does not compete with the memory
-                        // transfer. It is turned back on, following the checkbox, only after a
-                        // successful backup. On an error it stays off.
+                        // transfer. It is turned back on, following the checkbox, once the backup
+                        // ends, whether it succeeded or not.
                         _viewModel.SetLiveUpdateStatus(false); // Detener live update
                         await _viewModel.BackupEepromToHexAsync(saveDialog.FileName, progressReporter, _viewModel.PollingToken);
-                        _viewModel.SetLiveUpdateStatus(this.cbLiveUpdate.Checked); // Reactivar live update si estaba habilitado
                         MessageBox.Show(Strings.EepromBackupSuccessMessage, Strings.SaveSuccessTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     catch(OperationCanceledException) { }
@@ -430,6 +429,7 @@ namespace MultinV5.UI
                     finally
                     {
                         progressBar1.Visible = false;
+                        if (!IsDisposed) _viewModel.SetLiveUpdateStatus(this.cbLiveUpdate.Checked); // Reactivar live update si estaba habilitado
                     }
                 }
             }
@@ -452,11 +452,9 @@ namespace MultinV5.UI
 
                     try
                     {
-                        // Pauses live update the same way as the backup. It is turned back on only
-                        // when the restore succeeds.
+                        // Pauses and resumes live update the same way as the backup.
                         _viewModel.SetLiveUpdateStatus(false); // Detener live update
                         await _viewModel.RestoreEepromFromHexAsync(openDialog.FileName, progressReporter, _viewModel.PollingToken);
-                        _viewModel.SetLiveUpdateStatus(this.cbLiveUpdate.Checked); // Reactivar live update si estaba habilitado
                         MessageBox.Show(Strings.EepromRestoreSuccessMessage, Strings.SaveSuccessTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                      catch(OperationCanceledException) { }
@@ -467,6 +465,7 @@ namespace MultinV5.UI
                     finally
                     {
                         progressBar1.Visible = false;
+                        if (!IsDisposed) _viewModel.SetLiveUpdateStatus(this.cbLiveUpdate.Checked); // Reactivar live update si estaba habilitado
                     }
                 }
             }

@@ -504,11 +504,11 @@ public class MainViewModel : INotifyPropertyChanged, IDisposable
         }
     }
 
-    public async Task WriteAllToDeviceAsync(CancellationToken token)
+    public async Task<bool> WriteAllToDeviceAsync(CancellationToken token)
     {
         token.ThrowIfCancellationRequested();
 
-        if (!IsOnline) return;
+        if (!IsOnline) return false;
 
         var parametersToWrite = CurrentConfig.Parameters.Where(p => !p.IsReadOnly).OrderBy(p => p.ModbusHoldingRegisterAddress).ToList();
 
@@ -546,7 +546,7 @@ public class MainViewModel : INotifyPropertyChanged, IDisposable
 
             if (combinedData.Any())
             {
-                await _communicator.SafeMBM_WriteMultipleRegistersAsync(blockStartAddr, combinedData.ToArray(), token);
+                if (!await _communicator.SafeMBM_WriteMultipleRegistersAsync(blockStartAddr, combinedData.ToArray(), token)) return false;
                 // Give the device reasonable time to process/save
                 await Task.Delay(50);
             }
@@ -554,6 +554,7 @@ public class MainViewModel : INotifyPropertyChanged, IDisposable
 
             i = j;
         }
+        return true;
     }
 
     private ushort[] GetParameterData(Parameter param)

@@ -361,10 +361,10 @@ namespace VelraFen.MainViewModelNS
 			}
 		}
 
-		public async Task WriteAllToDeviceAsync(CancellationToken token)
+		public async Task<bool> WriteAllToDeviceAsync(CancellationToken token)
 		{
 			token.ThrowIfCancellationRequested();
-			if (!IsOnline) return;
+			if (!IsOnline) return false;
 
 			var parametersToWrite = CurrentConfig.Parameters
 				.Where(p => !p.IsReadOnly)
@@ -406,12 +406,13 @@ namespace VelraFen.MainViewModelNS
 
 				if (writeData.Any())
 				{
-					await _communicator.SafeMBM_WriteMultipleRegistersAsync(baseAddress, writeData.ToArray(), token);
+					if (!await _communicator.SafeMBM_WriteMultipleRegistersAsync(baseAddress, writeData.ToArray(), token)) return false;
 					await Task.Delay(50);
 				}
 
 				startIdx = nextIdx;
 			}
+			return true;
 		}
 
 		private ushort[] GetParameterData(Parameter param)

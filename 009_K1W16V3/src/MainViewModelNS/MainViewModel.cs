@@ -600,11 +600,11 @@ namespace K1W16V3.MainViewModelNS
         /// <summary>
         /// Writes all writable parameters to the device using optimized blocks.
         /// </summary>
-        public async Task WriteAllToDeviceAsync(CancellationToken token, IProgress<int>? progress = null)
+        public async Task<bool> WriteAllToDeviceAsync(CancellationToken token, IProgress<int>? progress = null)
         {
             token.ThrowIfCancellationRequested();
 
-            if (!IsOnline) return;
+            if (!IsOnline) return false;
 
             // Sort by address
             var parametersToWrite = CurrentConfig.Parameters
@@ -650,7 +650,7 @@ namespace K1W16V3.MainViewModelNS
                 // a new block.
                 if (dataRegisters.Any())
                 {
-                    await _communicator.SafeMBM_WriteMultipleRegistersAsync(startAddress, dataRegisters.ToArray(), token);
+                    if (!await _communicator.SafeMBM_WriteMultipleRegistersAsync(startAddress, dataRegisters.ToArray(), token)) return false;
 
                     // Delay between blocks so the hardware device does not miss incoming Modbus requests
                     await Task.Delay(50);
@@ -665,6 +665,7 @@ namespace K1W16V3.MainViewModelNS
 
                 i = j;
             }
+            return true;
         }
 
         private ushort[] GetParameterData(Parameter param)

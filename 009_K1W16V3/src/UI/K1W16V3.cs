@@ -469,14 +469,14 @@ namespace K1W16V3.UI
 
                     try
                     {
-                        await _viewModel.WriteAllToDeviceAsync(_viewModel.PollingToken, progress);
+                        bool written = await _viewModel.WriteAllToDeviceAsync(_viewModel.PollingToken, progress);
                         // 100 marks the end of the register write. The EEPROM save that follows
                         // has no progress of its own.
                         progressBar1.Value = 100;
 
-                        // Written values are committed to device EEPROM only after the whole write
-                        // completed. Only the EEPROM result decides which message is shown.
-                        var eepromok = await _viewModel.SaveConfigurationToDeviceEepromAsync(_viewModel.PollingToken);
+                        // Written values are committed to device EEPROM only after every block was
+                        // written; both results decide which message is shown.
+                        var eepromok = written && await _viewModel.SaveConfigurationToDeviceEepromAsync(_viewModel.PollingToken);
                         ShowCommandResult(eepromok, Strings.WriteSuccessMessage, Strings.WriteToDeviceTitle);
                     }
                     catch (OperationCanceledException)
@@ -758,8 +758,6 @@ namespace K1W16V3.UI
 
                         await _viewModel.BackupEepromToHexAsync(saveDialog.FileName, progress, _viewModel.PollingToken);
 
-                        // Polling is restored from the checkbox on the success path.
-                        _viewModel.SetLiveUpdateStatus(cbLiveUpdate.Checked);
                         MessageBox.Show(Strings.EepromBackupSuccessMessage, Strings.SaveSuccessTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     catch (OperationCanceledException)
@@ -772,6 +770,8 @@ namespace K1W16V3.UI
                     finally
                     {
                         progressBar1.Visible = false;
+                        // Polling follows the checkbox again, whether the backup succeeded or not.
+                        if (!IsDisposed) _viewModel.SetLiveUpdateStatus(cbLiveUpdate.Checked);
                     }
                 }
             }
@@ -798,7 +798,6 @@ namespace K1W16V3.UI
 
                         await _viewModel.RestoreEepromFromHexAsync(openDialog.FileName, progress, _viewModel.PollingToken);
 
-                        _viewModel.SetLiveUpdateStatus(cbLiveUpdate.Checked);
                         MessageBox.Show(Strings.EepromRestoreSuccessMessage, Strings.SaveSuccessTitle, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     catch (OperationCanceledException)
@@ -811,6 +810,7 @@ namespace K1W16V3.UI
                     finally
                     {
                         progressBar1.Visible = false;
+                        if (!IsDisposed) _viewModel.SetLiveUpdateStatus(cbLiveUpdate.Checked);
                     }
                 }
             }
