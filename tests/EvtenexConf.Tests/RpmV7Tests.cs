@@ -474,7 +474,8 @@ public class RpmV7Tests : IDisposable
             using (var boxes = new Boxes(DialogResult.OK, second))
             {
                 F<ToolStripMenuItem>(module, "saveAsToolStripMenuItem").PerformClick();
-                await Ui.Until(() => boxes.Shown.Count == 1);
+                // Mono can bring back the migration box answered above when this dialog closes: wait for the save's own box.
+                await boxes.Answered(S("SaveSuccessMessage"));
             }
             Assert.Contains("\"Value\": 44", File.ReadAllText(second));
             teeth.Value = 45;
